@@ -1,0 +1,56 @@
+using UnityEngine;
+/// <summary>
+/// Pet fragment pickup that credits one fragment of targetPetId to the pet before the normal pickup
+/// handling runs.
+/// </summary>
+public class Pickup_petFragment : Pickup {
+
+    public Transform petRoot;
+
+    public int targetPetId = 0;
+
+    public Pickup_petFragment()
+    {
+    }
+
+    public void Start() {
+        base.Start();
+    }
+
+    /// <summary>
+    /// Shows only the child named after the pet ID.
+    /// </summary>
+    public void Init(int targetPetId)
+    {
+        this.targetPetId = targetPetId;
+        petRoot.SetAllChildInactive();
+        petRoot.SetChildActive(targetPetId.ToString(), true);
+        EventCollection.EventSend_Pet((int)EventCollection.PetOptions.InitPetFragment, targetPetId);
+    }
+
+    public void FixedUpdate() {
+        base.FixedUpdate();
+    }
+
+
+    public void OnTriggerEnter(Collider col) {
+        Player player = col.gameObject.GetComponentInParent<Player>();
+        if (player)
+        {
+            // Compares the robot to this pickup instead of to the player. Fragments are credited
+            // on every overlap frame before base decides to remove the item.
+            if (player == Player.GetMyPlayer() || RobotGameManager.robotPlayer == this)
+            {
+                if (Common.FrameCount() > invFrame)
+                {
+                    DataManager.PetUpdateFragments(targetPetId, 1);
+                }
+            }
+        }
+        base.OnTriggerEnter(col);
+    }
+
+    public void OnTriggerStay(Collider col) {
+        base.OnTriggerStay(col);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+public class StagePanel_Personal : MonoBehaviour
+{
+	public GameObject floorItemPrefab;
+	public Transform itemRoot;
+	/// <summary>
+	/// customFlag has the same meaning as in the online panel.
+	/// </summary>
+	public void Init(bool customFlag = false){
+		gameObject.SetActive (true);
+		if (!customFlag) {
+			GameUI.SetCurFloorData (DataManager.GetFloorRecordByType (TypeManager.FloorType.Floor_Single));
+			GameUI.mapID = Mathf.Min (GameUI.unlockedStage [GameUI.curFloorData.id], CsvDataManager.stageDatas.Count);
+		}
+		List<FloorData> floorList = CsvDataManager.floorDatasByType [TypeManager.FloorType.Floor_Single];
+		// Clearing first keeps repeated Init calls from stacking duplicate items.
+		itemRoot.DeleteAllChild ();
+		foreach (FloorData m_floorData in floorList) {
+			GameObject g = Instantiate (floorItemPrefab, itemRoot) as GameObject;
+			g.transform.localScale = Vector3.one;
+			g.name = m_floorData.id.ToString();
+			FloorItem fi = g.GetComponent<FloorItem>();
+			fi.Init (m_floorData);
+		}
+		// The highlight is sent in group 3 after all floor items exist.
+		Evt<int,int>.Dispatch("EVT_GROUP_BUTTONS",3,GameUI.curFloorData.id );
+	}
+}
