@@ -1,11 +1,5 @@
-using C2D;
-using dcl;
-using DYP;
-using Spine.Unity;
 using System;
-using TinyJSON;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public partial class Enemy : GameObj {
     /// <summary>

@@ -10,6 +10,8 @@ public class EventCollection : MonoBehaviour {
     /// Gates only the Debug.Log lines. Events are sent whether this is true or false.
     /// </summary>
     public static bool showEventLog = true;
+
+    public enum PetOptions { InitPetFragment }
     // Use this for initialization
     void Awake()
     {

@@ -72,7 +72,7 @@ public class Game_TaskUI : MonoBehaviour {
             return;
         }
 
-        if (taskData.taskType == TypeManager.TaskType.Task_NoDeathAndDamage)
+        if (taskData.taskType == TypeManager.TaskType.Task_NoDamage)
         {
             txt_taskDesc_noDamage.gameObject.SetActive(true);
             // Shown with one decimal, e.g. 12.34 becomes "12.3".
@@ -99,7 +99,7 @@ public class Game_TaskUI : MonoBehaviour {
         }
 
         //播放动画
-        if (taskData.taskType == TypeManager.TaskType.Task_NoDeathAndDamage)
+        if (taskData.taskType == TypeManager.TaskType.Task_NoDamage)
         {
             taskAnim_noDamage.SetTrigger("TaskFinishTrigger");
             // The finish text is a fixed 20 with no decimal, unlike the running "0.0" format.

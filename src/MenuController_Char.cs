@@ -1,4 +1,3 @@
-using I2.Loc;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -418,7 +417,7 @@ public class MenuController_Char : MenuAbstract
                 }
                 GameUI.storePage = 3;
                 GameUI.setState(GameUI.ST_SHOP);
-            }, yesStr: "是", noStr: "否", tabBox: true);
+            }, txtBtnYes: "是", txtBtnNo: "否", closeByBack: true);
         }
     }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DG.Tweening;
 
 /// <summary>
 /// Collectible that drifts on screen and is pulled toward the local player or a controlled robot.

@@ -1,4 +1,3 @@
-using Gs;
 using UnityEngine;
 using UnityEngine.UI;
 

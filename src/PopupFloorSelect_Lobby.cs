@@ -32,7 +32,7 @@ public class PopupFloorSelect_Lobby : PopupFloorSelect
 		base.Invoke_OK();
 		// The floor data is taken from the multiplayer table when in multi mode, otherwise from
 		// the base table.
-		TypeManager.FloorType floorType = (!GameUI.isMulti) ? TypeManager.FloorType.BASE : TypeManager.FloorType.MUL;
+		TypeManager.FloorType floorType = (!GameUI.isMulti) ? TypeManager.FloorType.Floor_Single : TypeManager.FloorType.Floor_Multi;
 		GameUI.SetCurFloorData(floorType, this.floorNumSel);
 		MenuController_Lobby.Instance.txt_selectFloor.text = string.Format(Utils.GetStringFromLanguage("floorDesc"), GameUI.curFloorData.floorId);
 		// Picking one floor cancels any earlier "all floors" choice before reconnecting.

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using P31RestKit;
-using Rewired;
 using I2.Loc;
 
 public class TaskController : MonoBehaviour
@@ -310,7 +308,7 @@ public class TaskController : MonoBehaviour
         int index = UnityEngine.Random.Range(0, typeCount);
         
         // 选出奖励类型
-        InfoType.ItemType rewardType = UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f ? InfoType.ItemType.Item_coin : InfoType.ItemType.Item_coin_multi;
+        InfoType.ItemType rewardType = UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f ? InfoType.ItemType.Item_coin : InfoType.ItemType.Item_energy;
         // 设定奖励
         TaskRewardData_Map taskRewardData_Map = CsvDataManager.taskRewardData_maps[mapId];
         TaskRewardData_Type taskRewardData_Type = CsvDataManager.taskRewardData_types[index];
@@ -473,7 +471,7 @@ public class TaskController : MonoBehaviour
             case InfoType.ItemType.Item_coin:
                 DataManager.UpdateCoins(taskData.rewardCount);
                 break;
-            case InfoType.ItemType.Item_coin_multi:
+            case InfoType.ItemType.Item_energy:
                 DataManager.UpdateEnergy(taskData.rewardCount);
                 break;
         }
@@ -541,7 +539,7 @@ public class TaskController : MonoBehaviour
         // 选出任务类型  1 为击杀任务  0 不受伤
         int index = UnityEngine.Random.Range(0, 2);
         // 选出奖励类型
-        InfoType.ItemType rewardType = UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f ? InfoType.ItemType.Item_coin : InfoType.ItemType.Item_coin_multi;
+        InfoType.ItemType rewardType = UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f ? InfoType.ItemType.Item_coin : InfoType.ItemType.Item_energy;
         // 设定奖励
         TaskRewardData_Map taskRewardData_Map = CsvDataManager.taskRewardData_maps[mapId - 1];
         TaskRewardData_Type taskRewardData_Type = CsvDataManager.taskRewardData_types[index];

@@ -196,7 +196,7 @@ public class Utils : MonoBehaviour
         return per;
     }
 
-    public static string ShowIntFormat(int num, int minDigits)
+    public static string ShowIntFormat(int num, int minDigits = 1)
     {
         // Adds leading zeros up to minDigits: 7 with 3 gives "007". A number already that long or
         // longer comes back unchanged.
