@@ -9,6 +9,7 @@ using UnityEngine;
 public class BroadcastService : MonoBehaviour
 {
     public string port = "6890";
+    public string broadcastAddress = IPAddress.Broadcast.ToString(); //广播发往的地址
     public bool sendMessageFlag; //发送消息开始标志
 
     //本地局域网发出的Rooms，暂时只存RoomName
@@ -88,7 +89,7 @@ public class BroadcastService : MonoBehaviour
                 // decode with the same encoding and store it as the room key.
                 Byte[] sendBytes = System.Text.Encoding.Unicode.GetBytes(PhotonNetwork.room.GetHashCode().ToString());
                 objUDPClient.Send(sendBytes, sendBytes.Length,
-                    new IPEndPoint(IPAddress.Broadcast, Convert.ToInt32(port)));
+                    new IPEndPoint(IPAddress.Parse(broadcastAddress), Convert.ToInt32(port)));
             }
             catch (Exception e)
             {

@@ -1,0 +1,237 @@
+// The start: stands in for the Unity player. It lays out the first scene's objects (as blank
+// placeholders carrying their components), runs frames, hands on the player's taps and prints
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | wait N | show | quit
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public const int SettleFrames = 100;
+
+	static readonly Type[] Managers = {
+		typeof(AndroidInfo), typeof(DataManager), typeof(TimeServer), typeof(Common), typeof(MapManager),
+		typeof(MyCamera), typeof(PurchaseManager), typeof(PhotonMenu), typeof(BroadcastService), typeof(GameUI),
+	};
+
+	static readonly Type[] UiParts = {
+		typeof(TopBarController), typeof(TaskController), typeof(GuideManager), typeof(UICanvases),
+		typeof(PopupAbout), typeof(PopupAchievement), typeof(PopupConfirm), typeof(PopupContinue), typeof(PopupDailyReward),
+		typeof(PopupFloorPass), typeof(PopupFloorSelect_Lobby), typeof(PopupFloorSelect), typeof(PopupGetFragment),
+		typeof(PopupGift_Shenyuan), typeof(PopupGift_Shouchong), typeof(PopupGift_UpgradePack), typeof(PopupInfo),
+		typeof(PopupInfo_halfOff), typeof(PopupInfo_reward), typeof(PopupPauseGame), typeof(PopupPurchase_ContinueInGame),
+		typeof(PopupPurchase_Energy), typeof(PopupPurchase_EnergyInGame), typeof(PopupPurchase_OneKeyUpgrade), typeof(PopupQQ),
+		typeof(PopupQuitGame), typeof(PopupRedeem), typeof(PopupSmallInfo), typeof(PopupToast),
+	};
+
+	/// <summary>Creates the first scene's objects and runs the first frames, as the player does on start.</summary>
+	public static void Boot()
+	{
+		TimeServer.configPath = TimeService.Start();
+		StubPlayer.Placeholder("EventSystem").AddComponent<EventSystem>();
+		foreach (Type t in Managers)
+		{
+			GameObject go = StubPlayer.Placeholder(t.Name);
+			go.AddComponent(t);
+			if (t == typeof(BroadcastService))
+				go.GetComponent<BroadcastService>().broadcastAddress = "127.0.0.1";
+		}
+		GameObject uiRoot = StubPlayer.Placeholder("UIRoot");
+		foreach (Type t in UiParts)
+		{
+			GameObject go = StubPlayer.Placeholder(t.Name);
+			go.transform.SetParent(uiRoot.transform);
+			Component c = go.AddComponent(t);
+			// In the scene a popup's parts sit under its root, which starts hidden.
+			if (c is Popup)
+			{
+				Transform root = ((Popup)c).popupRoot.transform;
+				for (int i = go.transform.childCount - 1; i >= 0; i--)
+					if (go.transform.GetChild(i) != root)
+						go.transform.GetChild(i).SetParent(root);
+				root.gameObject.SetActive(false);
+			}
+		}
+		Settle();
+	}
+
+	public static void Settle(int frames = SettleFrames)
+	{
+		for (int i = 0; i < frames && !StubPlayer.QuitRequested; i++)
+			StubPlayer.Frame();
+	}
+
+	/// <summary>Runs one command line and returns what it printed.</summary>
+	public static string Run(string line)
+	{
+		string[] parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0)
+			return "";
+		switch (parts[0])
+		{
+			case "tap":
+				return Tap(parts[1], parts.Skip(2).ToArray());
+			case "click":
+				return Click(string.Join(" ", parts.Skip(1)));
+			case "wait":
+				Settle(int.Parse(parts[1]));
+				return "";
+			case "show":
+				return Show();
+			case "quit":
+				Application.Quit();
+				return "";
+		}
+		return "unknown command: " + parts[0] + "\n";
+	}
+
+	static string Tap(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+		Type type = typeof(GameUI).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+		if (type == null)
+			return "no type " + typeName + "\n";
+		// The native side's replies (payment, redeem, ads) reach these only from the device.
+		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
+			return "not a button: " + target + "\n";
+		Component comp = FindActive(type);
+		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
+				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
+		if (method == null)
+			return "no method " + target + "\n";
+		if (comp == null && !method.IsStatic)
+			return "no active " + typeName + "\n";
+		ParameterInfo[] ps = method.GetParameters();
+		object[] values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; i++)
+			values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
+		method.Invoke(method.IsStatic ? null : comp, values);
+		Settle();
+		return "";
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (t.IsEnum)
+			return Enum.Parse(t, s);
+		if (t == typeof(GameObject))
+			return FindObject(s);
+		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	static string Click(string name)
+	{
+		GameObject go = FindObject(name);
+		Button button = go == null ? null : Strict<Button>(go);
+		if (button == null)
+			return "no active button " + name + "\n";
+		button.onClick.Invoke();
+		Settle();
+		return "";
+	}
+
+	/// <summary>The active component of that type; the one on the screen or an open popup first.</summary>
+	static Component FindActive(Type type)
+	{
+		List<Component> found = new List<Component>();
+		foreach (GameObject go in AllActive())
+			foreach (Component c in go.GetComponents<Component>())
+				if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+					found.Add(c);
+		return found.OrderBy(c => c.GetType() == type ? 0 : 1).FirstOrDefault();
+	}
+
+	static GameObject FindObject(string name)
+	{
+		GameObject best = null;
+		foreach (GameObject go in AllActive())
+			if (go.name == name && (best == null || Strict<Button>(go) != null))
+				best = go;
+		return best;
+	}
+
+	/// <summary>A component lookup that never adds one, unlike GetComponent on a placeholder.</summary>
+	static T Strict<T>(GameObject go) where T : Component
+	{
+		return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
+	}
+
+	static IEnumerable<GameObject> AllActive()
+	{
+		List<GameObject> result = new List<GameObject>();
+		// The current screen and the open popups first, then the rest of the scene.
+		List<GameObject> roots = StubPlayer.Roots();
+		if (GameUI.objUI != null)
+			roots = roots.OrderBy(r => r == GameUI.objUI ? 0 : 1).ToList();
+		foreach (GameObject root in roots)
+			Collect(root.transform, result);
+		return result;
+	}
+
+	static void Collect(Transform t, List<GameObject> into)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return;
+		into.Add(t.gameObject);
+		for (int i = 0; i < t.childCount; i++)
+			Collect(t.GetChild(i), into);
+	}
+
+	/// <summary>The screen as text: the current screen, then every active object that shows a text, a picture or a button.</summary>
+	public static string Show()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.Append("screen: ").Append(GameUI.objUI != null ? GameUI.objUI.name : "-").Append(" (state ").Append(GameUI.state).Append(")\n");
+		if (GameUI.objOverlay != null)
+			sb.Append("overlay: ").Append(GameUI.objOverlay.transform.parent != null ? GameUI.objOverlay.transform.parent.name : GameUI.objOverlay.name).Append("\n");
+		foreach (GameObject root in StubPlayer.Roots())
+			Print(root.transform, "", sb);
+		return sb.ToString();
+	}
+
+	static void Print(Transform t, string path, StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return;
+		path = path.Length == 0 ? t.name : path + "/" + t.name;
+		Text text = Strict<Text>(t.gameObject);
+		Button button = Strict<Button>(t.gameObject);
+		if (text != null && !string.IsNullOrEmpty(text.text))
+			sb.Append("  ").Append(path).Append(": \"").Append(text.text.Replace("\n", "\\n")).Append("\"\n");
+		Image image = Strict<Image>(t.gameObject);
+		if (image != null && image.sprite != null)
+			sb.Append("  ").Append(path).Append(" <").Append(image.sprite.name).Append(">\n");
+		if (button != null)
+			sb.Append("  ").Append(path).Append(" [button").Append(button.interactable ? "" : ", off").Append("]\n");
+		for (int i = 0; i < t.childCount; i++)
+			Print(t.GetChild(i), path, sb);
+	}
+
+	public static int Main(string[] argv)
+	{
+		Boot();
+		string line;
+		while (!StubPlayer.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			try
+			{
+				Console.Write(Run(line));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+			}
+		}
+		if (!StubPlayer.QuitRequested)
+			Application.Quit();
+		TimeService.Stop();
+		return 0;
+	}
+}

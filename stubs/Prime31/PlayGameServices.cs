@@ -1,0 +1,11 @@
+// Stands in for Prime31's Google Play Game Services plugin (Prime31.PlayGameServices): there is no
+// achievements screen, so the request is logged.
+using UnityEngine;
+
+namespace Prime31
+{
+	public static class PlayGameServices
+	{
+		public static void showAchievements() { Debug.Log("PlayGameServices.showAchievements"); }
+	}
+}

@@ -1,0 +1,33 @@
+// Stand-in for Unity's Application, QualitySettings, Network and NetworkPlayer (UnityEngine).
+namespace UnityEngine
+{
+    public static class Application
+    {
+        // The player ends its loop on StubPlayer.QuitRequested; OnApplicationQuit goes out at the end of the frame.
+        public static void Quit()
+        {
+            PlayerPrefs.Save();
+            StubPlayer.QuitRequested = true;
+        }
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+        public static void ExternalEval(string script) { Debug.Log("Application.ExternalEval: " + script); }
+    }
+
+    public static class QualitySettings
+    {
+        static int level = 2;
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { level = index; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+    }
+
+    public struct NetworkPlayer
+    {
+        public string ipAddress { get { return "127.0.0.1"; } }
+    }
+
+    public class Network
+    {
+        public static NetworkPlayer player { get { return new NetworkPlayer(); } }
+    }
+}
