@@ -227,6 +227,7 @@ public static class Program
 			catch (Exception e)
 			{
 				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+				Debug.LogError(e.InnerException ?? e);
 			}
 		}
 		if (!StubPlayer.QuitRequested)

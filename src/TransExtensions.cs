@@ -15,16 +15,10 @@ public static class TransExtensions //trans expand
     public static Transform SetChildActive(this Transform trans, string childName, bool active = true)
     {
         // Only direct children are checked, and the first exact name match wins.
-        for (int i = 0, max = trans.childCount; i < max; i++)
-        {
-            GameObject go = trans.GetChild(i).gameObject;
-            if (go.name.Equals(childName))
-            {
-                go.SetActive(active);
-                return go.transform;
-            }
-        }
-        return null;
+        Transform child = trans.Find(childName);
+        if (child != null)
+            child.gameObject.SetActive(active);
+        return child;
     }
 
     public static void SetAllChildInactive(this Transform trans)

@@ -367,7 +367,7 @@ namespace UnityEngine
 
         // ---- placeholders (no scene or prefab data exists) ----
         static List<Type> filling = new List<Type>();
-        const int MaxFillDepth = 3;
+        const int MaxFillDepth = 6;
 
         internal static bool Serialized(FieldInfo f)
         {
@@ -422,7 +422,7 @@ namespace UnityEngine
         {
             if (t.IsAbstract || t == typeof(Object)) return null;
             bool comp = typeof(Component).IsAssignableFrom(t);
-            if (comp && (filling.Contains(t) || filling.Count >= MaxFillDepth)) return null;
+            if (comp && t.Assembly != typeof(Object).Assembly && (filling.Contains(t) || filling.Count >= MaxFillDepth)) return null;
             if (t == typeof(GameObject) || comp)
             {
                 GameObject g = Placeholder(name);

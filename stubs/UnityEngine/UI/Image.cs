@@ -4,7 +4,7 @@ namespace UnityEngine.UI
 {
 	public class Image : MaskableGraphic
 	{
-		[SerializeField] Sprite m_Sprite;
+		Sprite m_Sprite;
 		Sprite m_OverrideSprite;
 		float m_FillAmount = 1f;
 
