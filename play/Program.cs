@@ -60,10 +60,16 @@ public static class Program
 		Settle();
 	}
 
+	/// <summary>Runs frames until the screen settles: a request under way is waited for (up to 5 s), then frames run again.</summary>
 	public static void Settle(int frames = SettleFrames)
 	{
 		for (int i = 0; i < frames && !StubPlayer.QuitRequested; i++)
 			StubPlayer.Frame();
+		if (StubPlayer.PendingIO == 0)
+			return;
+		for (int waited = 0; StubPlayer.PendingIO > 0 && waited < 5000; waited += 5)
+			System.Threading.Thread.Sleep(5);
+		Settle(frames);
 	}
 
 	/// <summary>Runs one command line and returns what it printed.</summary>
@@ -145,6 +151,9 @@ public static class Program
 			foreach (Component c in go.GetComponents<Component>())
 				if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
 					found.Add(c);
+		if (found.Count == 0 && GameUI.objUI != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
+			// A button of the screen's prefab carries it: the placeholder screen hands one.
+			return GameUI.objUI.GetComponent(type);
 		return found.OrderBy(c => c.GetType() == type ? 0 : 1).FirstOrDefault();
 	}
 

@@ -32,6 +32,9 @@ namespace UnityEngine
 
         public static bool QuitRequested { get { return quitRequested; } internal set { quitRequested = value; } }
         public static int FrameCount { get { return frameCount; } }
+        // Requests still under way in the background (HTTP), which a run may wait for.
+        internal static int pendingIO;
+        public static int PendingIO { get { return pendingIO; } }
         public static List<GameObject> Roots() { return new List<GameObject>(roots); }
         public static void Post(Action a) { posted.Add(a); }
 

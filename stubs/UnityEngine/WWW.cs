@@ -39,6 +39,7 @@ namespace UnityEngine
 
 		internal static void Start(string url, Action<string, string, string> done)
 		{
+			System.Threading.Interlocked.Increment(ref StubPlayer.pendingIO);
 			Task.Run(async () =>
 			{
 				string text = string.Empty, httpError = null, networkError = null;
@@ -59,6 +60,7 @@ namespace UnityEngine
 					networkError = e.Message;
 				}
 				done(text, httpError, networkError);
+				System.Threading.Interlocked.Decrement(ref StubPlayer.pendingIO);
 			});
 		}
 	}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game as play does, on a save file of its own.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	readonly string prefs = Path.GetTempFileName();
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
+		StubPlayer.Reset();
+	}
+
+	/// <summary>Runs play's commands and returns what they printed.</summary>
+	protected static string Play(params string[] lines)
+	{
+		string output = "";
+		foreach (string line in lines)
+			output += Program.Run(line);
+		return output;
+	}
+
+	/// <summary>Ends the program and starts it again on the same save.</summary>
+	protected static void Restart()
+	{
+		Play("quit");
+		StubPlayer.Frame();
+		StubPlayer.Reset();
+		Program.Boot();
+	}
+
+	public virtual void Dispose()
+	{
+		StubPlayer.Reset();
+		File.Delete(prefs);
+	}
+}
