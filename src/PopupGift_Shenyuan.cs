@@ -21,9 +21,8 @@ public class PopupGift_Shenyuan : Popup
 
 	public override void Show()
 	{
-		// Does not open when the "gift2" purchase flag is already set, even though the product
-		// offered below is "gift3".
-		if (DataManager.GetPurchaseFlag("toonshooters2gift2"))
+		// Does not open once the gift it offers has been bought.
+		if (DataManager.GetPurchaseFlag("toonshooters2gift3"))
 		{
 			return;
 		}

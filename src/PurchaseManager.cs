@@ -224,9 +224,6 @@ public class PurchaseManager : MonoBehaviour
             case InfoType.ItemType.Item_charTrial:
                 DataManager.UpdateItems(TypeManager.ItemType.Item_charTrial, infoType.itemAmount, infoType.typeId, showInfo);
                 break;
-            case InfoType.ItemType.Item_taskRefreshTimeReduce:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_taskRefreshTimeReduce, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
             case InfoType.ItemType.Item_heart:
                 GameUI.myHeart += infoType.itemAmount;
                 break;
