@@ -1,6 +1,6 @@
 // The start: stands in for the Unity player. It lays out the first scene's objects (as blank
 // placeholders carrying their components), runs frames, hands on the player's taps and prints
-// the screen as text. Commands, one a line: tap Type.Method [args] | click name | wait N | show | quit
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | wait N | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +40,17 @@ public static class Program
 			go.AddComponent(t);
 			if (t == typeof(BroadcastService))
 				go.GetComponent<BroadcastService>().broadcastAddress = "127.0.0.1";
+			// A scene setting of the channel's build: purchases hidden behind the contact prompt.
+			if (t == typeof(GameUI))
+				go.GetComponent<GameUI>().hidePurchase = Environment.GetEnvironmentVariable("HIDE_PURCHASE") == "1";
 		}
+		// Prefab data: the title's ad button with its weighted rewards, and its contact button.
+		Transform title = Resources.Load<GameObject>("uiTitle").transform;
+		title.Find("btnWatchAd").gameObject.AddComponent<WatchAd_uiTitle>().rewardDatas = new List<AdvertRewardData> {
+			new AdvertRewardData { rewardType = TypeManager.ItemType.Item_Coin, rewardCount = 500, probability = 0.6f },
+			new AdvertRewardData { rewardType = TypeManager.ItemType.Item_Energy, rewardCount = 2, probability = 0.3f },
+			new AdvertRewardData { rewardType = TypeManager.ItemType.Item_Continue, rewardCount = 1, probability = 0.1f } };
+		title.Find("btnOfficialQQ").gameObject.AddComponent<ButtonOfficialQQ>();
 		GameObject uiRoot = StubPlayer.Placeholder("UIRoot");
 		foreach (Type t in UiParts)
 		{
@@ -84,6 +94,8 @@ public static class Program
 				return Tap(parts[1], parts.Skip(2).ToArray());
 			case "click":
 				return Click(string.Join(" ", parts.Skip(1)));
+			case "type":
+				return TypeText(parts[1], string.Join(" ", parts.Skip(2)));
 			case "wait":
 				Settle(int.Parse(parts[1]));
 				return "";
@@ -140,6 +152,16 @@ public static class Program
 			return "no active button " + name + "\n";
 		button.onClick.Invoke();
 		Settle();
+		return "";
+	}
+
+	static string TypeText(string name, string text)
+	{
+		GameObject go = FindObject(name);
+		InputField field = go == null ? null : Strict<InputField>(go);
+		if (field == null)
+			return "no active input field " + name + "\n";
+		field.text = text;
 		return "";
 	}
 
