@@ -47,14 +47,16 @@ public static class Program
 			GameObject go = StubPlayer.Placeholder(t.Name);
 			go.transform.SetParent(uiRoot.transform);
 			Component c = go.AddComponent(t);
-			// In the scene a popup's parts sit under its root, which starts hidden.
-			if (c is Popup)
+			// In the scene a popup's (or the guide's) parts sit under its root, which starts hidden.
+			if (c is Popup || c is GuideManager)
 			{
-				Transform root = ((Popup)c).popupRoot.transform;
+				Transform root = c is Popup ? ((Popup)c).popupRoot.transform : ((GuideManager)c).guideRoot.transform;
 				for (int i = go.transform.childCount - 1; i >= 0; i--)
 					if (go.transform.GetChild(i) != root)
 						go.transform.GetChild(i).SetParent(root);
 				root.gameObject.SetActive(false);
+				if (c is GuideManager)
+					((GuideManager)c).guideDescTypeRoot.SetParent(((GuideManager)c).guideDescRoot.transform);
 			}
 		}
 		Settle();

@@ -218,6 +218,7 @@ public class GameUI : MonoBehaviour
 			{
 				setState(ST_GAME);
 				SetShowLoading(false);
+				menuLoad.SetToHide(true, false);
 			}
 		}
 		else if (state == ST_GAME)
@@ -284,6 +285,8 @@ public class GameUI : MonoBehaviour
 			damageTotal = 0;
 			hpTotal = 0;
 			coinCollectCount = 0;
+			// The stage loads under the mask, lifted when the run starts.
+			GetInstance().menuLoad.SetToShow(true, true);
 			ShowScreen<MenuController_Game>("uiGame", ST_GAME, false);
 		}
 		else
@@ -318,6 +321,7 @@ public class GameUI : MonoBehaviour
 		{
 			menu.defaultState = screenState;
 			menu.showTopBar = topBar;
+			menu.isMenuLoadSetToHide = screenState != ST_GAME;
 		}
 	}
 
