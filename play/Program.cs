@@ -59,6 +59,9 @@ public static class Program
 					((GuideManager)c).guideDescTypeRoot.SetParent(((GuideManager)c).guideDescRoot.transform);
 			}
 		}
+		// Prefab data: the guide's triggers sit on the title and chest screens.
+		((GameObject)Resources.Load("uiTitle")).transform.Find("guideTrigger").gameObject.AddComponent<GuideTirgger_Talent>();
+		((GameObject)Resources.Load("uiBox")).transform.Find("guideTrigger").gameObject.AddComponent<GuideTrigger_Box>();
 		Settle();
 	}
 

@@ -285,6 +285,7 @@ public class GameUI : MonoBehaviour
 			damageTotal = 0;
 			hpTotal = 0;
 			coinCollectCount = 0;
+			MenuController_Game.ResetDefaultWeaponAmmo();
 			// The stage loads under the mask, lifted when the run starts.
 			GetInstance().menuLoad.SetToShow(true, true);
 			ShowScreen<MenuController_Game>("uiGame", ST_GAME, false);
