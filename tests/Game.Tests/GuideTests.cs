@@ -5,9 +5,37 @@ public class GuideTests : GameTest
 {
 	const string Desc = "guideDescTypeRoot/type1: ";
 
+	// A new process starts with no step showing; the tests' process keeps the guide's statics.
+	public GuideTests() { NoStepShowing(); }
+
+	static void NoStepShowing()
+	{
+		typeof(GuideManager).GetField("m_guiding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+	}
+
+	static new void Restart()
+	{
+		Play("quit");
+		StubPlayer.Frame();
+		StubPlayer.Reset();
+		NoStepShowing();
+		Program.Boot();
+	}
+
 	static string Launch()
 	{
 		return Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_Launch", "wait 150", "show");
+	}
+
+	/// <summary>Saves the chapters up to last as finished (their step counts), then boots.</summary>
+	static void BootWithChaptersDone(int last, int unlockedStage)
+	{
+		int[] steps = { 2, 2, 2, 1, 2, 6, 3 };
+		for (int c = 0; c <= last; c++)
+			PlayerPrefs.SetInt("DATA_GUIDE_FINISH_1024" + c, steps[c]);
+		PlayerPrefs.SetInt("unlockedStage0", unlockedStage);
+		PlayerPrefs.Save();
+		Program.Boot();
 	}
 
 	[Fact]
@@ -24,5 +52,76 @@ public class GuideTests : GameTest
 		Assert.DoesNotContain("maskBtn", Play("tap GuideManager.FinishGuide", "show"));
 		Assert.True(GuideManager.GetGuideFinish(GuideManager.Guide_Chapter.Chapter_Start));
 		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void AChapterWaitsForTheOneBeforeThenClonesItsTargetAndResumesOnTheNextScreen()
+	{
+		BootWithChaptersDone(2, 4);
+		Assert.DoesNotContain("maskBtn", Play("show"));
+		PlayerPrefs.SetInt("DATA_GUIDE_FINISH_10243", 1);
+		// The daily reward popup (shown again once after closing) holds the title's guide check back.
+		string screen = Play("tap MenuController_Title.Invoke_options", "tap MenuController_Options.Invoke_btnBackOptions",
+			"tap PopupDailyReward.Invoke_Close", "tap PopupDailyReward.Invoke_Close", "show");
+		Assert.Contains(Desc + "\"Your hero can get stronger.", screen);
+		Assert.Contains("trans_copyBtnRoot/btnChar(Clone) [button]", screen);
+		Assert.True(GuideManager.Instance.arrowObj.activeSelf);
+		Play("click btnChar(Clone)");
+		Assert.Equal(1, GuideManager.GetGuide(5));
+		Assert.Contains(Desc + "\"Each hero has three stats", Play("tap MenuController_Title.Invoke_Char", "show"));
+		// Quit halfway: the next step can't be skipped, so the chapter starts over.
+		Restart();
+		Assert.Equal(0, GuideManager.GetGuide(5));
+	}
+
+	[Fact]
+	public void TheChestChapterIsStartedByTheTitleTriggerAndEndedByTheChestTrigger()
+	{
+		BootWithChaptersDone(6, 6);
+		Assert.Contains(Desc + "\"You earned a chest!", Play("show"));
+		Play("tap GuideManager.FinishGuide", "tap MenuController_Title.Invoke_Char", "tap GuideManager.FinishGuide", "tap MenuController_Char.Invoke_Box");
+		for (int i = 0; i < 5; i++)
+			Play("tap GuideManager.FinishGuide");
+		Assert.Contains("btnOpenWithCoin(Clone)", Play("show"));
+		string screen = Play("click btnOpenWithCoin(Clone)", "show");
+		Assert.Contains(Desc + "\"A pet came out of the chest.", screen);
+		Assert.Equal(8, GuideManager.GetGuide(7));
+	}
+
+	[Fact]
+	public void GuideButtonsAndTriggersReactToTheirStep()
+	{
+		Program.Boot();
+		GameObject root = StubPlayer.Placeholder("guideParts");
+		root.SetActive(false);
+		GuideButton lockBtn = root.AddComponent<GuideButton>();
+		lockBtn.unLockGuideId = 2;
+		BtnLaunchFX fx = root.AddComponent<BtnLaunchFX>();
+		fx.unLockGuideId = 2;
+		GameObject collider = StubPlayer.Placeholder("collider");
+		collider.transform.SetParent(root.transform);
+		collider.AddComponent<GuideTrigger_GameCollider>().guideId = 1;
+		root.SetActive(true);
+		Launch();
+		Assert.False(lockBtn.btn.activeSelf);
+		Assert.False(fx.btn.activeSelf);
+		Play("tap GuideManager.FinishGuide");
+		Assert.False(collider.activeSelf);
+		Play("tap GuideManager.FinishGuide");
+		Assert.True(lockBtn.btn.activeSelf);
+		Assert.False(fx.btn.activeSelf || fx.enabled);
+	}
+
+	[Fact]
+	public void SixTapsSkipEveryChapterAndQuit()
+	{
+		Program.Boot();
+		for (int i = 0; i < 6; i++)
+			Play("tap GuideManager.Invoke_DebugSkipGuide");
+		Assert.True(StubPlayer.QuitRequested);
+		Restart();
+		Assert.True(GuideManager.GetAllGuideFinish());
+		Assert.Equal(6, GameUI.unlockedStage[0]);
+		Assert.DoesNotContain("maskBtn", Launch());
 	}
 }
