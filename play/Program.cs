@@ -1,6 +1,6 @@
 // The start: stands in for the Unity player. It lays out the first scene's objects (as blank
 // placeholders carrying their components), runs frames, hands on the player's taps and prints
-// the screen as text. Commands, one a line: tap Type.Method [args] | click name | wait N | show | quit
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | wait N | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,6 +84,8 @@ public static class Program
 				return Tap(parts[1], parts.Skip(2).ToArray());
 			case "click":
 				return Click(string.Join(" ", parts.Skip(1)));
+			case "type":
+				return Type(parts[1], string.Join(" ", parts.Skip(2)));
 			case "wait":
 				Settle(int.Parse(parts[1]));
 				return "";
@@ -130,6 +132,17 @@ public static class Program
 		if (t == typeof(GameObject))
 			return FindObject(s);
 		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>Puts the text into the active input field of that name, as typing there does.</summary>
+	static string Type(string name, string text)
+	{
+		GameObject go = FindObject(name);
+		InputField field = go == null ? null : Strict<InputField>(go);
+		if (field == null)
+			return "no active input field " + name + "\n";
+		field.text = text;
+		return "";
 	}
 
 	static string Click(string name)
@@ -214,6 +227,9 @@ public static class Program
 		Button button = Strict<Button>(t.gameObject);
 		if (text != null && !string.IsNullOrEmpty(text.text))
 			sb.Append("  ").Append(path).Append(": \"").Append(text.text.Replace("\n", "\\n")).Append("\"\n");
+		InputField field = Strict<InputField>(t.gameObject);
+		if (field != null)
+			sb.Append("  ").Append(path).Append(" [input \"").Append(field.text).Append("\"]\n");
 		Image image = Strict<Image>(t.gameObject);
 		if (image != null && image.sprite != null)
 			sb.Append("  ").Append(path).Append(" <").Append(image.sprite.name).Append(">\n");

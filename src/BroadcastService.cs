@@ -142,7 +142,7 @@ public class BroadcastService : MonoBehaviour
         {
             if (objUDPClient == null)
             {
-                objUDPClient = new UdpClient(Convert.ToInt32(port));
+                objUDPClient = NewUdpClient();
             }
 
             objUDPClient.EnableBroadcast = true;
@@ -151,10 +151,20 @@ public class BroadcastService : MonoBehaviour
         {
             if (objUDPClient == null)
             {
-                objUDPClient = new UdpClient(Convert.ToInt32(port));
+                objUDPClient = NewUdpClient();
             }
             objUDPClient.EnableBroadcast = true;
         }
+    }
+
+    // The port is shared, so two instances on one machine can both bind it; on loopback it is bound there only.
+    private UdpClient NewUdpClient()
+    {
+        UdpClient client = new UdpClient();
+        client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+        IPAddress to = IPAddress.Parse(broadcastAddress);
+        client.Client.Bind(new IPEndPoint(IPAddress.IsLoopback(to) ? to : IPAddress.Any, Convert.ToInt32(port)));
+        return client;
     }
 
     public void StopBroadCasting()
@@ -211,6 +221,8 @@ public class BroadcastService : MonoBehaviour
     /// <param name="objResult"></param>
     private void EndAsyncReceive(IAsyncResult objResult)
     {
+        try
+        {
         if (objUDPClient != null)
         {
             // EndReceive fills this with the real sender address.
@@ -230,8 +242,8 @@ public class BroadcastService : MonoBehaviour
                     if (!localRoomsHashCode.Contains(tempRoomProperName))
                     {
                         localRoomsHashCode.Add(tempRoomProperName);
-                        //刷新房间列表
-                        PhotonMenu.getInstance().OnReceivedRoomListUpdate();
+                        //刷新房间列表(主线程)
+                        Loom.QueueOnMainThread(PhotonMenu.getInstance().OnReceivedRoomListUpdate);
                     }
                 }
             }
@@ -242,6 +254,12 @@ public class BroadcastService : MonoBehaviour
         if (GameUI.state == GameUI.ST_LOBBY)
         {
             BeginAsyncReceive();
+        }
+        }
+        catch (Exception e)
+        {
+            // The socket was closed meanwhile: this receive ends here.
+            Debug.Log("Receive exception : " + e.Message);
         }
     }
     #endregion

@@ -267,7 +267,11 @@ public class GameUI : MonoBehaviour
 		else if (newState == ST_BOXSELECT)
 			ShowScreen<MenuController_Box>("uiBox", ST_BOXSELECT, true);
 		else if (newState == ST_LOBBY)
+		{
 			ShowScreen<MenuController_Lobby>("uiLobby", ST_LOBBY, true);
+			MenuController_Lobby.Instance.CheckPlayerName();
+			MenuController_Lobby.Instance.Show();
+		}
 		else if (newState == ST_SHOP)
 			ShowScreen<MenuController_Store>("uiStore", ST_SHOP, true);
 		else if (newState == ST_OPTIONS)

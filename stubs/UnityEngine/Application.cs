@@ -23,7 +23,18 @@ namespace UnityEngine
 
     public struct NetworkPlayer
     {
-        public string ipAddress { get { return "127.0.0.1"; } }
+        // As Unity's: this machine's own network address (its first IPv4 one that is not loopback), "0.0.0.0" without one.
+        public string ipAddress
+        {
+            get
+            {
+                foreach (System.Net.NetworkInformation.NetworkInterface ni in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+                    foreach (System.Net.NetworkInformation.UnicastIPAddressInformation a in ni.GetIPProperties().UnicastAddresses)
+                        if (a.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(a.Address))
+                            return a.Address.ToString();
+                return "0.0.0.0";
+            }
+        }
     }
 
     public class Network
