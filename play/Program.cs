@@ -1,6 +1,6 @@
 // The start: stands in for the Unity player. It lays out the first scene's objects (as blank
 // placeholders carrying their components), runs frames, hands on the player's taps and prints
-// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | wait N | show | quit
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | remote player floor map [code] | wait N | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +39,7 @@ public static class Program
 			GameObject go = StubPlayer.Placeholder(t.Name);
 			go.AddComponent(t);
 			if (t == typeof(BroadcastService))
-				go.GetComponent<BroadcastService>().broadcastAddress = "127.0.0.1";
+				go.GetComponent<BroadcastService>().broadcastAddress = "127.255.255.255";
 		}
 		GameObject uiRoot = StubPlayer.Placeholder("UIRoot");
 		foreach (Type t in UiParts)
@@ -86,6 +86,8 @@ public static class Program
 				return Click(string.Join(" ", parts.Skip(1)));
 			case "type":
 				return Type(parts[1], string.Join(" ", parts.Skip(2)));
+			case "remote":
+				return Remote(parts[1], int.Parse(parts[2]), int.Parse(parts[3]), parts.Length > 4 ? parts[4] : "");
 			case "wait":
 				Settle(int.Parse(parts[1]));
 				return "";
@@ -142,6 +144,18 @@ public static class Program
 		if (field == null)
 			return "no active input field " + name + "\n";
 		field.text = text;
+		return "";
+	}
+
+	/// <summary>Another device's player hosts a game on that floor and stage, locked when a code is given, as the game's host does.</summary>
+	static string Remote(string player, int floor, int map, string lockPass)
+	{
+		RoomOptions options = new RoomOptions();
+		options.maxPlayers = MenuController_Lobby.PLAYER_MAX_NUM;
+		options.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "gameMode", floor }, { "map", "map" + map },
+			{ "robot", 0 }, { "robotExist", 0 }, { "lockFlag", lockPass.Length > 0 ? 1 : 0 }, { "lockPass", lockPass } };
+		PhotonCloud.AddRemotePlayer(player + "_" + UnityEngine.Random.Range(1000, 10000), player, options);
+		Settle();
 		return "";
 	}
 

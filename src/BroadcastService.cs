@@ -157,7 +157,8 @@ public class BroadcastService : MonoBehaviour
         }
     }
 
-    // The port is shared, so two instances on one machine can both bind it; on loopback it is bound there only.
+    // The port is shared, so two instances on one machine can both bind it; sent to the loopback's
+    // broadcast address, it is bound to that address only, and each instance gets every packet.
     private UdpClient NewUdpClient()
     {
         UdpClient client = new UdpClient();

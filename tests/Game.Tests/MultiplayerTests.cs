@@ -1,0 +1,129 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MultiplayerTests : GameTest
+{
+	public MultiplayerTests()
+	{
+		PhotonCloud.Reset();
+		Program.Boot();
+		GuideManager.SetAllGuideFinish();
+		Play("tap MenuController_Title.Invoke_Multi");
+	}
+
+	static string Lobby()
+	{
+		return Play("show");
+	}
+
+	[Fact]
+	public void LobbyConnectsListsBotRoomsRenamesAndCreatesAGame()
+	{
+		string screen = Lobby();
+		Assert.Contains("txt_status: \"JoinedLobby\"", screen);
+		Assert.Contains("robotRoomItem0/txt_roomName: \"otis0689\"", screen);
+		Assert.Contains("txt_selectFloor: \"allFloor\"", screen);
+		Assert.Contains("input_playerName [input \"Bob_*****\"]",
+			Play("type input_playerName Bob_idiot", "tap MenuController_Lobby.Invoke_RenameComplete", "show"));
+		Assert.Equal("Bob_*****", PlayerPrefs.GetString("playerName"));
+		// A name too long is cut to 16 characters.
+		Play("type input_playerName ABCDEFGHIJKLMNOPQRST", "tap MenuController_Lobby.Invoke_RenameComplete");
+		Assert.Equal("ABCDEFGHIJKLMNOP", PhotonNetwork.playerName);
+		// One floor: only its bot rooms stay listed.
+		screen = Play("tap MenuController_Lobby.Invoke_SelectFloor", "tap PopupFloorSelect_Lobby.Invoke_OK", "show");
+		Assert.Contains("txt_selectFloor: \"floorDesc\"", screen);
+		Assert.DoesNotContain("robotRoomItem3", screen);
+		Assert.StartsWith("screen: uiStage", Play("tap MenuController_Lobby.Invoke_NewGame", "show"));
+		Assert.StartsWith("ABCDEFGHIJKLMNOP_", PhotonNetwork.room.name);
+		Assert.Equal("choosing", PhotonNetwork.room.customProperties["map"]);
+	}
+
+	[Fact]
+	public void LockedRoomRefusesAWrongCodeAndJoinsWithTheRightOne()
+	{
+		Play("remote bob 1 3 1234");
+		Assert.Contains("txt_roomName: \"bob\"", Lobby());
+		Assert.Contains("请输入正确的密码！", Play("tap LobbyRoomItem.Invoke_Join", "tap PopupFloorPass.Invoke_OK", "show"));
+		Assert.Null(PhotonNetwork.room);
+		Play("tap PopupInfo.Invoke_OK", "tap LobbyRoomItem.Invoke_Join", "type inputField 1234",
+			"tap PopupFloorPass.Invoke_InputChange", "tap PopupFloorPass.Invoke_OK");
+		Assert.StartsWith("screen: uiGame", Lobby());
+		Assert.Equal(2, PhotonNetwork.room.playerCount);
+		Assert.Equal(3, GameUI.mapID);
+	}
+
+	[Fact]
+	public void FullRoomIsRefused()
+	{
+		Play("remote bob 1 3");
+		Room room = (Room)PhotonNetwork.GetRoomList()[0];
+		for (int i = 0; i < 4; i++)
+			PhotonCloud.AddRemotePlayer(room.name, "p" + i, null);
+		Assert.Contains("txt_playerNum: \"full\"", Play("wait 5", "show"));
+		Assert.StartsWith("screen: uiLobby", Play("tap LobbyRoomItem.Invoke_Join", "show"));
+		Assert.Null(PhotonNetwork.room);
+		Assert.Equal(5, room.playerCount);
+	}
+
+	[Fact]
+	public void LostConnectionInTheLobbyConnectsAgain()
+	{
+		PhotonNetwork.Disconnect();
+		Assert.Contains("txt_status: \"JoinedLobby\"", Play("wait 5", "show"));
+	}
+
+	[Fact]
+	public void HostLocksTheFloorAndTheLaunchedRoomShowsIt()
+	{
+		Play("tap MenuController_Lobby.Invoke_NewGame", "tap StagePanel_Multi.Invoke_LockFloor", "type inputField 4321",
+			"tap PopupFloorPass.Invoke_InputChange", "tap PopupFloorPass.Invoke_OK");
+		Assert.True(GameUI.lockFloorFlag);
+		Play("tap StagePanel_Multi.Invoke_UnlockFloor", "tap StagePanel_Multi.Invoke_LockFloor", "tap PopupFloorPass.Invoke_OK",
+			"tap MenuController_Stage.Invoke_Launch");
+		Assert.Equal(1, PhotonNetwork.room.customProperties["lockFlag"]);
+		Assert.Equal("4321", PhotonNetwork.room.customProperties["lockPass"]);
+		Assert.Equal("map1", PhotonNetwork.room.customProperties["map"]);
+		Assert.StartsWith("screen: uiGame", Lobby());
+	}
+
+	[Fact]
+	public void AnnouncedRoomIsFoundByAnotherInstanceOnThisMachine()
+	{
+		Play("tap MenuController_Lobby.Invoke_NewGame", "tap MenuController_Stage.Invoke_Launch");
+		BroadcastService other = StubPlayer.Placeholder("BroadcastService2").AddComponent<BroadcastService>();
+		other.broadcastAddress = "127.255.255.255";
+		other.StartSearchBroadCasting();
+		string hash = PhotonNetwork.room.GetHashCode().ToString();
+		for (int i = 0; i < 200 && !other.localRoomsHashCode.Contains(hash); i++)
+		{
+			StubPlayer.Frame();
+			System.Threading.Thread.Sleep(5);
+		}
+		Assert.Contains(hash, other.localRoomsHashCode);
+		other.StopBroadCasting();
+	}
+
+	[Fact]
+	public void BotRoomBringsTheBotAndAFallenPlayerIsRevivedWithAHeartButNotByAnUnpaidPurchase()
+	{
+		Play("tap LobbyRobotRoomItem.Invoke_Join", "wait 200");
+		Assert.True(RobotGameManager.ControlFlag);
+		Assert.NotNull(MapManager.objectMap[RobotGameManager.RobotID] as Player);
+		DataManager.UpdateContinues(1);
+		Kill();
+		Assert.Contains("overlay: PopupPurchase_ContinueInGame", Play("wait 3", "show"));
+		Play("tap PopupPurchase_ContinueInGame.Invoke_No", "wait 10");
+		Assert.Equal(0, GameUI.myContinue);
+		Assert.True(Player.GetMyPlayer().hp > 0);
+		Kill();
+		Play("wait 3", "tap PopupPurchase_ContinueInGame.Invoke_OK", "wait 10");
+		Assert.Equal(GameUI.ST_LEAVEGAMEMULTI, GameUI.state);
+	}
+
+	static void Kill()
+	{
+		Player me = Player.GetMyPlayer();
+		typeof(Player).GetMethod("onHurt", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(me, new object[] { null, me.hp + 1 });
+	}
+}
