@@ -41,6 +41,17 @@ public static class Program
 			if (t == typeof(BroadcastService))
 				go.GetComponent<BroadcastService>().broadcastAddress = "127.0.0.1";
 		}
+		// The heroes' and the dropped items' prefabs carry their trigger boxes.
+		foreach (GameObject hero in MapManager.GetInstance().charList)
+			hero.AddComponent<BoxCollider>().isTrigger = true;
+		foreach (string item in new[] { "itemcoin1", "itemrespawn", "pickupheart", "pickupclear", "pickuppowup" })
+			((GameObject)Resources.Load(item)).AddComponent<SphereCollider>().isTrigger = true;
+		// The bot's AI (its player set when the bot comes in), whose sensing area is a trigger box around the bot.
+		GameObject area = new GameObject("robotAI_detect");
+		area.transform.SetParent(new GameObject("RobotAI").transform);
+		area.AddComponent<BoxCollider>().size = new Vector3(20, 20, 20);
+		area.GetComponent<BoxCollider>().isTrigger = true;
+		area.transform.parent.gameObject.AddComponent<RobotAI>().robotAI_detect = area.AddComponent<RobotAI_Detect>();
 		GameObject uiRoot = StubPlayer.Placeholder("UIRoot");
 		foreach (Type t in UiParts)
 		{
@@ -89,6 +100,8 @@ public static class Program
 				return "";
 			case "show":
 				return Show();
+			case "put":
+				return Put(parts[1], parts[2], parts.Skip(3).ToArray());
 			case "quit":
 				Application.Quit();
 				return "";
@@ -120,6 +133,28 @@ public static class Program
 			values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
 		method.Invoke(method.IsStatic ? null : comp, values);
 		Settle();
+		return "";
+	}
+
+	/// <summary>Places an object in the running stage's room as the stage prefab would: named like its prefab, facing left,
+	/// with a trigger box and its component with the given field=value settings, at x y from the camera target. No frames run.</summary>
+	static string Put(string name, string typeName, string[] args)
+	{
+		Type type = typeof(GameUI).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+		if (!MapManager.rootRoom || type == null)
+			return "no running stage or no type " + typeName + "\n";
+		GameObject go = StubPlayer.Placeholder(name);
+		go.transform.SetParent(MapManager.rootRoom.transform);
+		go.transform.position = MapManager.targetCamPos + new Vector3((float)Convert(args[0], typeof(float)), (float)Convert(args[1], typeof(float)), 0);
+		go.transform.LookAt(go.transform.position + Vector3.left);
+		go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+		go.GetComponent<BoxCollider>().isTrigger = true;
+		Component c = go.AddComponent(type);
+		foreach (string[] kv in args.Skip(2).Select(a => a.Split('=')))
+		{
+			FieldInfo f = type.GetField(kv[0]);
+			f.SetValue(c, Convert(kv[1], f.FieldType));
+		}
 		return "";
 	}
 

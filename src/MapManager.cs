@@ -47,6 +47,10 @@ public class MapManager : MonoBehaviour {
         if (!(objectMap[Common.getMyPlayerID()] as GameObj)) {
             spawnPlayer(Common.getMyPlayerID(), PhotonNetwork.playerName, GameUI.mySkinID, GameUI.myRank, GameUI.myCountry, GameUI.myRating);
         }
+        // In a bot room the client that drives the bot brings it in too.
+        if (RobotGameManager.ControlFlag && !(objectMap[RobotGameManager.RobotID] as GameObj)) {
+            RobotGameManager.SetRobotPlayer();
+        }
         if (GameUI.state == GameUI.ST_GAME) {
             targetCamPos += scrollVel;
         }
