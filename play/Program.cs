@@ -147,7 +147,7 @@ public static class Program
 		go.transform.SetParent(MapManager.rootRoom.transform);
 		go.transform.position = MapManager.targetCamPos + new Vector3((float)Convert(args[0], typeof(float)), (float)Convert(args[1], typeof(float)), 0);
 		go.transform.LookAt(go.transform.position + Vector3.left);
-		go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+		go.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
 		go.GetComponent<BoxCollider>().isTrigger = true;
 		Component c = go.AddComponent(type);
 		foreach (string[] kv in args.Skip(2).Select(a => a.Split('=')))

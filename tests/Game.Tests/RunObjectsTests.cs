@@ -1,25 +1,92 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Objects of a running stage, placed in it with play's put as the stage's room places them.</summary>
 public class RunObjectsTests : GameTest
 {
-	readonly ITestOutputHelper o;
-	public RunObjectsTests(ITestOutputHelper o) { this.o = o; }
-
-	[Fact]
-	public void Scratch()
+	static Player Launch()
 	{
 		Program.Boot();
+		Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_Launch", "wait 200");
+		return Player.GetMyPlayer();
+	}
+
+	static Enemy Placed(string name)
+	{
+		return GameObject.Find(name).GetComponent<Enemy>();
+	}
+
+	public override void Dispose()
+	{
+		RobotGameManager.isInRobotRoom = RobotGameManager.ControlFlag = RobotGameManager.robotExist = false;
+		DataManager.talent_Params.Remove(TypeManager.paramType.Param_Attack);
+		base.Dispose();
+	}
+
+	[Fact]
+	public void EnemiesAreSetUpByNameAndBossesShowTheirBars()
+	{
+		Launch();
+		string screen = Play("put enemycruiser1 Enemy 14 8", "put bossfortress Enemy 18 -8", "put enemyswarmbig Enemy 18 8", "wait 1", "show");
+		Assert.Equal((17f + 14f * GameUI.aiHPRatio) * GameUI.secondDifficulty * GameUI.curFloorData.paramScale, Placed("enemycruiser1").maxHP);
+		Assert.Equal(0.14f, Placed("enemycruiser1").walkSpeed);
+		Assert.Equal(20f * GameUI.aiDamageRatio, Placed("enemycruiser1").damage);
+		Assert.Contains("bossBar/txtName: \"THE FORTRESS\"", screen);
+		Assert.Contains("midBossBar/txtName: \"THE SWARM\"", screen);
+	}
+
+	[Fact]
+	public void PlayerShotsKillAnEnemyAndItsCoinsArePickedUp()
+	{
+		Launch();
+		Play("put enemyplane1 Enemy 12 0", "wait 1");
+		Enemy enemy = Placed("enemyplane1");
+		Play("wait 60");
+		Assert.False(enemy);
+		Assert.True(GameUI.coinsInStage > 0);
+		Assert.Equal(GameUI.coinsInStage, GameUI.myCoin);
+		Assert.NotNull(GameObject.Find("objDie(Clone)"));
+	}
+
+	[Fact]
+	public void EnemyBulletHitsThePlayer()
+	{
+		Player player = Launch();
+		Play("put enemycruiser1 Enemy 10 6 attackRange=30 attackPercent=1", "wait 120");
+		Assert.Equal(player.maxHP - 20f * GameUI.aiDamageRatio, player.hp);
+	}
+
+	[Fact]
+	public void PowerUpsBringThePetWhoseShotsHitAnEnemy()
+	{
+		Launch();
+		GameUI.myPetID[0] = 0;
+		Play("put itempowup Pickup 4 0", "wait 5", "put itempowup Pickup 4 0", "put enemycruiser1 Enemy 12 4", "wait 60");
+		Assert.Equal(2, GameUI.powerLv);
+		Assert.True(Placed("enemycruiser1").hp < Placed("enemycruiser1").maxHP);
+	}
+
+	[Fact]
+	public void PickupsAreCreditedWhenTouched()
+	{
+		Player player = Launch();
+		player.hp = 10;
+		Play("put itemcoin10 Pickup 4 0", "put itemheart Pickup 4 0", "put itempetfragment Pickup_petFragment 4 0 targetPetId=1", "wait 5");
+		Assert.Equal(10 + (int)DataManager.GetParamScale(TypeManager.paramType.Param_ItemExtraCoins, false, true), GameUI.myCoin);
+		Assert.Equal(10 + 20 + player.maxHP * 0.2f, player.hp);
+		Assert.Equal(1, DataManager.pet_Fragments[1]);
+		Play("put itemclear Pickup 4 0", "wait 5");
+		Assert.NotNull(GameObject.Find("weaponList25(Clone)"));
+	}
+
+	[Fact]
+	public void BotSensesEnemiesAndFiresItsSuper()
+	{
 		RobotGameManager.isInRobotRoom = RobotGameManager.ControlFlag = true;
-		Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_Launch", "wait 600");
-		GameObj bot = RobotGameManager.robotPlayer;
-		o.WriteLine("bot " + (bot ? bot.name + " " + bot.pos + " hp " + bot.hp + " char " + bot.charID : "none"));
-		RobotAI ai = GameObject.Find("RobotAI").GetComponent<RobotAI>();
-		o.WriteLine("ai " + ai.transform.position + " detects " + ai.robotAI_detect.enmeyDetects.Count);
-		Play("put enemycruiser1 Enemy 8 3", "put enemycruiser1 Enemy 8 -3", "put enemycruiser1 Enemy 9 5", "put enemycruiser1 Enemy 9 -5", "put enemycruiser1 Enemy 7 0");
-		for (int i = 0; i < 5; i++) { StubPlayer.Frame(); o.WriteLine("detects " + ai.robotAI_detect.enmeyDetects.Count + " weapons " + string.Join(",", Weapon.weaponList.ToArray().Select(w => ((Weapon)w).weaponType + (((Weapon)w).objParent == bot ? "b" : "")))); }
+		Launch();
+		Play("wait 500", "put enemycruiser1 Enemy 8 3", "put enemycruiser1 Enemy 8 -3", "put enemycruiser1 Enemy 9 5", "put enemycruiser1 Enemy 9 -5", "put enemycruiser1 Enemy 7 0", "wait 2");
+		Assert.Equal(5, GameObject.Find("RobotAI").GetComponent<RobotAI>().robotAI_detect.enmeyDetects.Count);
+		Assert.Contains(Weapon.weaponList.Cast<Weapon>(), w => w.objParent == RobotGameManager.robotPlayer && w.weaponType >= Weapon.weaponBomb);
 	}
 }
