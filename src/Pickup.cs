@@ -245,7 +245,7 @@ public class Pickup : GameObj {
         }
     }
 
-    public void OnTriggerEnter(Collider col) {
+    public virtual void OnTriggerEnter(Collider col) {
         if (!canTrigger)
             return;
         // A revive-flagged token cannot be picked up; it is only consumed by the edge logic.

@@ -33,13 +33,12 @@ public class Pickup_petFragment : Pickup {
     }
 
 
-    public void OnTriggerEnter(Collider col) {
+    public override void OnTriggerEnter(Collider col) {
         Player player = col.gameObject.GetComponentInParent<Player>();
         if (player)
         {
-            // Compares the robot to this pickup instead of to the player. Fragments are credited
-            // on every overlap frame before base decides to remove the item.
-            if (player == Player.GetMyPlayer() || RobotGameManager.robotPlayer == this)
+            // The fragment is credited before base decides to remove the item.
+            if (player == Player.GetMyPlayer() || RobotGameManager.robotPlayer == player)
             {
                 if (Common.FrameCount() > invFrame)
                 {

@@ -2531,7 +2531,7 @@ public class Weapon : GameObj
 			damage = baseDamage * 1f;
 
             // set damage multiplier
-            damage = baseDamage *= DataManager.GetParamScale(TypeManager.paramType.Param_Attack);
+            damage = baseDamage * DataManager.GetParamScale(TypeManager.paramType.Param_Attack);
 			
 			walkSpeed = 1.2f;
 			walkSpeed *= DataManager.GetParamScale(TypeManager.paramType.Param_BulletSpeed);

@@ -89,4 +89,51 @@ public class RunObjectsTests : GameTest
 		Assert.Equal(5, GameObject.Find("RobotAI").GetComponent<RobotAI>().robotAI_detect.enmeyDetects.Count);
 		Assert.Contains(Weapon.weaponList.Cast<Weapon>(), w => w.objParent == RobotGameManager.robotPlayer && w.weaponType >= Weapon.weaponBomb);
 	}
+
+	[Fact]
+	public void SpecialWeaponsHitLessAgainstResistanceAndShotsEndOutsideTheCamera()
+	{
+		Player player = Launch();
+		Play("put bossschlurgle Enemy 14 8", "wait 1");
+		Enemy boss = Placed("bossschlurgle");
+		MapManager.spawnWeapon(player, boss.pos, Weapon.weaponShot).isSpecialWeapon = true;
+		Play("wait 2");
+		Weapon shot = (Weapon)MapManager.spawnWeapon(player, boss.pos, Weapon.weaponShot);
+		Play("wait 1");
+		float full = shot.damage;
+		Play("wait 1");
+		Assert.Equal(boss.maxHP - full * 0.5f - full, boss.hp, 3);
+		Weapon gone = (Weapon)MapManager.spawnWeapon(player, MapManager.targetCamPos + Vector3.right * (MapManager.camRangeX + 1), Weapon.weaponShot);
+		Play("wait 2");
+		Assert.False(gone);
+	}
+
+	[Fact]
+	public void RearShotKeepsItsDamage()
+	{
+		Player player = Launch();
+		DataManager.talent_Params[TypeManager.paramType.Param_Attack] = 0.5f;
+		Weapon rear = (Weapon)MapManager.spawnWeapon(player, player.pos, Weapon.weaponRear);
+		Play("wait 5");
+		Assert.Equal(1.5f, rear.damage);
+	}
+
+	[Fact]
+	public void APickupTouchedTwiceCountsOnceAndAFragmentIsCreditedAfterItsWait()
+	{
+		Launch();
+		Play("put itemcoin10 Pickup 4 0", "put itempetfragment Pickup_petFragment 4 0 targetPetId=1 invFrame=" + (Common.FrameCount() + 5), "wait 20");
+		Assert.Equal(10, GameUI.myCoin);
+		Assert.Equal(1, DataManager.pet_Fragments[1]);
+	}
+
+	[Fact]
+	public void BotPicksUpAFragmentForThePlayer()
+	{
+		RobotGameManager.isInRobotRoom = RobotGameManager.ControlFlag = true;
+		Player player = Launch();
+		player.dragVel = new Vector2(0, -400);
+		Play("wait 1", "put itempetfragment Pickup_petFragment 4 0 targetPetId=1", "wait 5");
+		Assert.Equal(1, DataManager.pet_Fragments[1]);
+	}
 }
