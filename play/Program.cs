@@ -15,7 +15,7 @@ public static class Program
 	public const int SettleFrames = 100;
 
 	static readonly Type[] Managers = {
-		typeof(AndroidInfo), typeof(DataManager), typeof(TimeServer), typeof(Common), typeof(MapManager),
+		typeof(AndroidInfo), typeof(DataManager), typeof(TimeServer), typeof(TimeManager), typeof(Common), typeof(MapManager),
 		typeof(MyCamera), typeof(PurchaseManager), typeof(PhotonMenu), typeof(BroadcastService), typeof(GameUI),
 	};
 
@@ -55,6 +55,14 @@ public static class Program
 					if (go.transform.GetChild(i) != root)
 						go.transform.GetChild(i).SetParent(root);
 				root.gameObject.SetActive(false);
+			}
+			// The quest panel's slots and buttons sit under its two roots.
+			if (c is TaskController)
+			{
+				TaskController tc = (TaskController)c;
+				foreach (Component part in new Component[] { tc.taskItem1, tc.taskItem2, tc.taskRefresh, tc.closeBtn, tc.continueBtn })
+					part.transform.SetParent(tc.taskRoot.transform);
+				tc.yesBtn_info.transform.SetParent(tc.noMoneyInfoRoot.transform);
 			}
 		}
 		Settle();

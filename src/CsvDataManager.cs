@@ -23,6 +23,7 @@ public class CsvDataManager
     public static List<DailyRewardData> dailyRewardDatas = new List<DailyRewardData>();
     public static List<TaskRewardData_Map> taskRewardData_maps = new List<TaskRewardData_Map>();
     public static List<TaskRewardData_Type> taskRewardData_types = new List<TaskRewardData_Type>();
+    public static List<BoxRewardData> boxRewardDatas = new List<BoxRewardData>();
     public static List<string> sensitiveStrDatas = new List<string>();
 
     /// <summary>
@@ -105,6 +106,7 @@ public class CsvDataManager
         dailyRewardDatas = CsvData.LoadCSV<DailyRewardData>("DailyRewardData");
         taskRewardData_maps = CsvData.LoadCSV<TaskRewardData_Map>("TaskRewardData_Map");
         taskRewardData_types = CsvData.LoadCSV<TaskRewardData_Type>("TaskRewardData_Type");
+        boxRewardDatas = CsvData.LoadCSV<BoxRewardData>("BoxRewardData");
 
         // One word a line; the first line is the title, as in the other tables.
         sensitiveStrDatas = new List<string>();

@@ -236,7 +236,10 @@ public class GameUI : MonoBehaviour
 		else if (state == ST_STAGECLEAR)
 		{
 			if (frame == 120)
+			{
+				Evt<TypeManager.TaskType>.Dispatch(Utils.EVT_TASK_CHECK_FINISH, TypeManager.TaskType.Task_PassLevel);
 				GameResult.UnlockStageAndFloor();
+			}
 			else if (frame == 541)
 				GameResult.StageSuccess();
 		}

@@ -5,9 +5,10 @@ using UnityEngine;
 /// The game's clock. Until the first server sync it is the local clock; after a sync it is the
 /// server time plus the local time elapsed since the reply arrived. curTime counts seconds since
 /// 1970 and is what the saved countdown starts hold; serverTime, localTime and serverTimestamp
-/// count milliseconds.
+/// count milliseconds. In the scene it ticks once a second: the top bar's energy timer and the
+/// chest countdowns.
 /// </summary>
-public class TimeManager
+public class TimeManager : MonoBehaviour
 {
     const string DATA_ENERGY_AUTO_GET_TIME = "DATA_ENERGY_AUTO_GET_TIME";
     const string DATA_ENERGY_NO_COST_TIME = "DATA_ENERGY_NO_COST_TIME";
@@ -75,26 +76,61 @@ public class TimeManager
 
     /// <summary>
     /// Day states: 0 not yet, 1 claimable today, 2 collected. The first day not yet reached
-    /// becomes claimable; once every day is collected the cycle starts again from the first.
+    /// becomes claimable; once every day is collected there is none.
     /// </summary>
     static void SetDailyRewardCollectable()
     {
-        if (CsvDataManager.dailyRewardDatas.Count == 0 || DataManager.dailyRewardState.ContainsValue(1))
-            return;
         DailyRewardData next = CsvDataManager.dailyRewardDatas.Find(o => DataManager.dailyRewardState[o.dayID] == 0);
-        if (next == null)
-        {
-            foreach (DailyRewardData data in CsvDataManager.dailyRewardDatas)
-            {
-                DataManager.dailyRewardState[data.dayID] = 0;
-                PlayerPrefs.SetInt("DATA_DAILY_REWARD_STATE" + data.dayID, 0);
-            }
-            next = CsvDataManager.dailyRewardDatas[0];
-        }
+        if (next == null || DataManager.dailyRewardState.ContainsValue(1))
+            return;
         DataManager.dailyRewardState[next.dayID] = 1;
         PlayerPrefs.SetInt("DATA_DAILY_REWARD_STATE" + next.dayID, 1);
         PlayerPrefs.Save();
         Evt.Dispatch("EVT_DAILY_REWARD_UPDATE");
+    }
+
+    long m_lastTick;
+
+    void Update()
+    {
+        if (curTime == m_lastTick)
+            return;
+        m_lastTick = curTime;
+        GetCountDown_BoxTime();
+        GetCountDown_BoxFree();
+        Evt.Dispatch(Utils.EVT_ENERGY_TIME_UPDATE);
+    }
+
+    /// <summary>
+    /// Seconds until the counting timed chest is ready; 0 when none counts. A finished one is
+    /// booked through DataManager and announced.
+    /// </summary>
+    public static long GetCountDown_BoxTime()
+    {
+        if (DataManager.boxTime_Time_Countdown == 0)
+            return 0;
+        long countDown = DataManager.boxTime_Time_Countdown + DataManager.curBoxTimeOpenCD - curTime;
+        if (countDown > 0)
+            return countDown;
+        DataManager.BoxTimeCountDownFinish();
+        Evt.Dispatch(Utils.EVT_BOX_TIME_COUNTDOWN_FINISH);
+        return 0;
+    }
+
+    /// <summary>
+    /// Seconds until the next free chest; 0 while the free chests are at their maximum. Each
+    /// finished period adds one, counted also while the game was closed.
+    /// </summary>
+    public static long GetCountDown_BoxFree()
+    {
+        while (DataManager.boxTime_Free_Countdown > 0 && DataManager.boxTime_Free_Countdown + DataManager.curBoxFreeOpenCD <= curTime)
+        {
+            DataManager.BoxFreeCountDownFinish();
+            Evt.Dispatch(Utils.EVT_BOX_FREE_COUNTDOWN_FINISH);
+        }
+        if (DataManager.boxTime_Free_Countdown == 0)
+            return 0;
+        return DataManager.boxTime_Free_Countdown + DataManager.curBoxFreeOpenCD - curTime;
     }
 
     /// <summary>
