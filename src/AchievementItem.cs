@@ -92,7 +92,7 @@ public class AchievementItem : MonoBehaviour
 		Common.PlayForcedSound("click");
 		EventCollection.EventSend_Achievement(70, m_achievementData.id);
 		//奖励
-		DataManager.UpdateItems(m_achievementData.RewardType, m_achievementData.rewardCount, 0, true);
+		DataManager.UpdateItems(m_achievementData.RewardType, m_achievementData.rewardCount, m_achievementData.rewardTypeId, true);
 		//进度推进
 		DataManager.achievementStatus[m_achievementType] = DataManager.achievementStatus[m_achievementType] + 1;
 		PlayerPrefs.SetInt("DATA_ACHIEVEMENT" + (int)m_achievementType, DataManager.achievementStatus[m_achievementType]);

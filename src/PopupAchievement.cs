@@ -165,10 +165,11 @@ public class PopupAchievement : Popup
     {
         base.Hide();
 
-        // Only the update event of the open tab is unregistered here.
+        // Only the update events of the open tab are unregistered here.
         if (m_curDailyTaskFlag)
         {
             Evt.Unregister("EVT_DAILY_TASK_UPDATE", ShowDailyTask);
+            Evt.Unregister("EVT_SERVER_TIME_SYNC", ShowDailyTask);
         }
         else
         {

@@ -89,13 +89,14 @@ public class TimeManager : MonoBehaviour
         Evt.Dispatch("EVT_DAILY_REWARD_UPDATE");
     }
 
-    long m_lastTick;
+    float m_tickTime;
 
     void Update()
     {
-        if (curTime == m_lastTick)
+        m_tickTime += Time.unscaledDeltaTime;
+        if (m_tickTime < 1f)
             return;
-        m_lastTick = curTime;
+        m_tickTime -= 1f;
         GetCountDown_BoxTime();
         GetCountDown_BoxFree();
         Evt.Dispatch(Utils.EVT_ENERGY_TIME_UPDATE);
