@@ -47,14 +47,14 @@ public static class Program
 			GameObject go = StubPlayer.Placeholder(t.Name);
 			go.transform.SetParent(uiRoot.transform);
 			Component c = go.AddComponent(t);
-			// In the scene a popup's parts sit under its root, which starts hidden.
-			if (c is Popup)
+			// In the scene a popup's parts sit under its root, which starts hidden; the top bar's under its root.
+			if (c is Popup || c is TopBarController)
 			{
-				Transform root = ((Popup)c).popupRoot.transform;
+				Transform root = c is Popup ? ((Popup)c).popupRoot.transform : ((TopBarController)c).root.transform;
 				for (int i = go.transform.childCount - 1; i >= 0; i--)
 					if (go.transform.GetChild(i) != root)
 						go.transform.GetChild(i).SetParent(root);
-				root.gameObject.SetActive(false);
+				root.gameObject.SetActive(!(c is Popup));
 			}
 		}
 		Settle();
@@ -98,6 +98,10 @@ public static class Program
 
 	static string Tap(string target, string[] args)
 	{
+		// "name/Type.Method": the component on the object of that name (or path end), e.g. a list item.
+		int slash = target.LastIndexOf('/');
+		string on = slash < 0 ? null : target.Substring(0, slash);
+		target = target.Substring(slash + 1);
 		int dot = target.LastIndexOf('.');
 		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
 		Type type = typeof(GameUI).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
@@ -106,7 +110,7 @@ public static class Program
 		// The native side's replies (payment, redeem, ads) reach these only from the device.
 		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
 			return "not a button: " + target + "\n";
-		Component comp = FindActive(type);
+		Component comp = FindActive(type, on);
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
 				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
@@ -144,17 +148,23 @@ public static class Program
 	}
 
 	/// <summary>The active component of that type; the one on the screen or an open popup first.</summary>
-	static Component FindActive(Type type)
+	static Component FindActive(Type type, string on)
 	{
 		List<Component> found = new List<Component>();
 		foreach (GameObject go in AllActive())
 			foreach (Component c in go.GetComponents<Component>())
-				if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+				if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)
+					&& (on == null || ("/" + PathOf(go.transform)).EndsWith("/" + on)))
 					found.Add(c);
-		if (found.Count == 0 && GameUI.objUI != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
+		if (found.Count == 0 && on == null && GameUI.objUI != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
 			// A button of the screen's prefab carries it: the placeholder screen hands one.
 			return GameUI.objUI.GetComponent(type);
 		return found.OrderBy(c => c.GetType() == type ? 0 : 1).FirstOrDefault();
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
 	static GameObject FindObject(string name)
