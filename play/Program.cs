@@ -57,6 +57,22 @@ public static class Program
 				root.gameObject.SetActive(!(c is Popup));
 			}
 		}
+		// Prefab data: the run's screen carries its task counters; an ending's room, its camera, the five it moves and the parts it finds.
+		Resources.Load<GameObject>("uiGame").AddComponent<Game_TaskUI>();
+		for (int end = 1; end <= 2; end++)
+		{
+			GameObject room = Resources.Load<GameObject>("end" + end);
+			EndingCamera2 cam = room.AddComponent<EndingCamera2>();
+			cam.charList = new GameObject[5];
+			for (int i = 0; i < 5; i++)
+			{
+				cam.charList[i] = StubPlayer.Placeholder("char" + i);
+				cam.charList[i].transform.SetParent(room.transform);
+				cam.charList[i].AddComponent<EndingChar>();
+			}
+			foreach (string part in new[] { "imgBlack", "txtDialog1", "txtDialog2", "txtDialog3", "bossshield", "bossskull", "bossheart" })
+				StubPlayer.Placeholder(part).transform.SetParent(room.transform);
+		}
 		Settle();
 	}
 

@@ -81,14 +81,16 @@ public class GameResult : MonoBehaviour
 
             EventCollection.EventSend_SingleMode(6, GameUI.curFloorData.floorId, GameUI.mapID);
 
+            // The endings follow the story stages just cleared.
+            int clearedMap = GameUI.mapID;
             NextStage();
-            if (GameUI.mapID == 16)
+            if (clearedMap == 15)
             {
                 GameUI.GetInstance().menuLoad.SetToShow(true, false);
                 GameUI.endId = GameUI.EndType.EndGameTV;
                 GameUI.setState(GameUI.ST_END);
             }
-            else if (GameUI.mapID == 11)
+            else if (clearedMap == 10)
             {
                 GameUI.GetInstance().menuLoad.SetToShow(true, false);
                 GameUI.endId = GameUI.EndType.EndGameVideo;

@@ -245,6 +245,9 @@ public class GameUI : MonoBehaviour
 	#region state
 	public static void setState(int newState)
 	{
+		// The ending's room goes with it.
+		if (state == ST_END)
+			MapManager.removeRooms();
 		lastState = state;
 		state = newState;
 		stateFrame = 0;
@@ -276,7 +279,8 @@ public class GameUI : MonoBehaviour
 			ShowScreen<QRCodeController>("uiQRCode", ST_QRCode, false);
 		else if (newState == ST_READY)
 		{
-			// A new stage: its difficulty, no bosses yet, nobody waiting for a continue.
+			// A new stage: its own room, its difficulty, no bosses yet, nobody waiting for a continue.
+			MapManager.removeRooms();
 			curDifficulty = curFloorData.difficulty;
 			bossList.Clear();
 			midBossList.Clear();
@@ -290,6 +294,12 @@ public class GameUI : MonoBehaviour
 		{
 			ShowScreen<UICanvases>(ScreenName(newState), newState, false);
 			GetInstance().menuLoad.SetToHide(true, false);
+			if (newState == ST_END)
+			{
+				// The ending plays in its own room.
+				MapManager.removeRooms();
+				MapManager.rootRoom = (GameObject)Instantiate(Resources.Load("end" + endId));
+			}
 		}
 	}
 
@@ -382,7 +392,8 @@ public class GameUI : MonoBehaviour
 		Pickup token = null;
 		foreach (DictionaryEntry de in MapManager.objectMap)
 		{
-			if (de.Key.ToString().Contains("respawn") && ((Pickup)de.Value).targetID == Common.getMyPlayerID())
+			// A token already used stays a few frames while it is removed.
+			if (de.Key.ToString().Contains("respawn") && ((Pickup)de.Value).targetID == Common.getMyPlayerID() && ((Pickup)de.Value).state != Pickup.ST_REMOVE)
 				token = (Pickup)de.Value;
 		}
 		if (msgBoxStatus == string.Empty && token)
