@@ -1,0 +1,118 @@
+using UnityEngine;
+using Xunit;
+
+public class StageTests : GameTest
+{
+	static string Launch(int stage)
+	{
+		GameUI.unlockedStage[0] = Mathf.Max(GameUI.unlockedStage[0], stage);
+		return Play("tap MenuController_Title.Invoke_StartGame", "tap " + stage + "/StageItem.Invoke_Stage",
+			"tap MenuController_Stage.Invoke_Launch", "show");
+	}
+
+	[Fact]
+	public void StageSelectShowsThePickedStageAndRefusesLockedOnes()
+	{
+		Program.Boot();
+		Assert.Contains("txt_stageName: \"map5\"", Play("tap MenuController_Title.Invoke_StartGame", "tap 5/StageItem.Invoke_Stage", "show"));
+		Assert.Contains("Stage Locked  for now", Play("tap MenuController_Stage.Invoke_Launch", "show"));
+		Assert.Contains("Ending Locked", Play("tap story10/StageItem_Story.Invoke_Story", "show"));
+		Assert.Contains("txtFloorName: \"Floor 1\"", Play("tap 1/FloorItem.Invoke_Floor", "show"));
+		Assert.Equal(0, GameUI.curFloorData.id);
+	}
+
+	[Fact]
+	public void HeroLaunchSpendsOneEnergyAndWithNoneLeftOffersEnergyUnpaid()
+	{
+		Program.Boot();
+		Assert.StartsWith("screen: uiGame (state 10)", Play("tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Launch", "wait 200", "show"));
+		Assert.Equal(9, PlayerPrefs.GetInt("myEnergy"));
+
+		Play("tap PopupPauseGame.Invoke_Quit", "tap MenuController_Stage.Invoke_Back", "tap MenuController_Title.Invoke_Char");
+		DataManager.UpdateEnergy(-9);
+		Assert.Contains("overlay: PopupPurchase_Energy", Play("tap MenuController_Char.Invoke_Launch", "show"));
+		Assert.Contains("WHOOPS!", Play("tap PopupPurchase_Energy.Invoke_OK", "show"));
+		Assert.Equal(0, GameUI.myEnergy);
+		Assert.Equal(GameUI.ST_CHARSELECT, GameUI.state);
+	}
+
+	[Fact]
+	public void HudRefillsAmmoFiresTheSuperLevelsUpPausesAndCountsTasks()
+	{
+		Program.Boot();
+		Assert.Contains("txt_taskDesc_noDamage", Launch(3));
+		Assert.Contains("txt_weaponCount: \"1\"", Play("wait 1200", "show"));
+		Assert.Contains("txt_weaponCount: \"0\"", Play("tap MenuController_Game.Invoke_pressA", "show"));
+		Assert.Contains("txt_playerLv: \"Lv.2\"", Play("tap MenuController_Game.AddExp 150", "show"));
+		Assert.Equal(50f, GameUI.playerXP);
+
+		Assert.Contains("overlay: PopupPauseGame", Play("tap MenuController_Game.Invoke_pause", "show"));
+		Assert.Equal(0f, Time.timeScale);
+		Play("tap PopupPauseGame.Invoke_Resume");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(GameUI.isPaused);
+	}
+
+	[Fact]
+	public void AClearedStageUnlocksTheNextKeptAfterARestartAndLeavingUnlocksNothing()
+	{
+		Program.Boot();
+		Launch(1);
+		Play("tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 600");
+		Restart();
+		Assert.Contains("txt_stageName: \"map2\"", Play("tap MenuController_Title.Invoke_StartGame", "show"));
+
+		Play("tap MenuController_Stage.Invoke_Launch", "tap MenuController_Game.Invoke_pause");
+		Assert.StartsWith("screen: uiStage", Play("tap PopupPauseGame.Invoke_Quit", "show"));
+		Assert.Equal(2, GameUI.unlockedStage[0]);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void TheLastStageOfAFloorOpensTheNextFloorAfterItsEnding()
+	{
+		Program.Boot();
+		Launch(15);
+		Assert.StartsWith("screen: uiEnd", Play("tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 600", "show"));
+		Assert.Equal(1, GameUI.unlockedStage[1]);
+		Assert.Contains("txt_stageName: \"map1\"", Play("tap UICanvases.btnFinish 2", "show"));
+		Assert.Equal(1, GameUI.curFloorData.id);
+	}
+
+	[Fact]
+	public void ContinuePaysASavedContinueThenCoinsByDeathCountThenAVideo()
+	{
+		Program.Boot();
+		Launch(1);
+		DataManager.UpdateContinues(1);
+		Assert.Contains("overlay: PopupContinue", Play("tap Player.die", "show"));
+		Assert.DoesNotContain("overlay", Play("tap PopupContinue.Invoke_continue", "show"));
+		Assert.Equal(0, GameUI.myContinue);
+		Assert.True(Player.GetMyPlayer().hp > 0);
+
+		// The second death costs 200 coins, the third 500.
+		DataManager.UpdateCoins(250);
+		Play("tap Player.die", "tap PopupContinue.Invoke_continue");
+		Assert.Equal(50, GameUI.myCoin);
+		Play("tap Player.die", "tap PopupContinue.Invoke_continue");
+		Assert.Contains("WHOOPS!", Play("tap PopupConfirm.Invoke_Yes", "show"));
+		Assert.Equal(50, GameUI.myCoin);
+		Play("tap PopupInfo.Invoke_OK", "tap PopupContinue.Invoke_watchAd");
+		Assert.Equal(1, GameUI.continueCount);
+		Assert.Equal(3, GameUI.deathCount);
+		Assert.True(Player.GetMyPlayer().hp > 0);
+		Assert.StartsWith("screen: uiStage", Play("tap Player.die", "tap PopupContinue.Invoke_DontContinue", "show"));
+	}
+
+	[Fact]
+	public void AStoryEntryPlaysItsEndingAndReturns()
+	{
+		Program.Boot();
+		GameUI.unlockedStage[0] = 11;
+		Play("tap MenuController_Title.Invoke_StartGame", "tap story10/StageItem_Story.Invoke_Story");
+		Assert.Contains("end1(Clone)/txtDialog1: \"憎尸", Play("wait 300", "show"));
+		string screen = Play("tap UICanvases.btnFinish 1", "show");
+		Assert.Contains("txt_stageName: \"map10\"", screen);
+		Assert.DoesNotContain("txtDialog1", screen);
+	}
+}
