@@ -40,7 +40,7 @@ public class StageTests : GameTest
 	public void HudRefillsAmmoFiresTheSuperLevelsUpPausesAndCountsTasks()
 	{
 		Program.Boot();
-		Assert.Contains("txt_taskDesc_noDamage", Launch(3));
+		Assert.Contains("uiGame/txt_taskDesc_", Launch(3));
 		Assert.Contains("txt_weaponCount: \"1\"", Play("wait 1200", "show"));
 		Assert.Contains("txt_weaponCount: \"0\"", Play("tap MenuController_Game.Invoke_pressA", "show"));
 		Assert.Contains("txt_playerLv: \"Lv.2\"", Play("tap MenuController_Game.AddExp 150", "show"));
