@@ -129,6 +129,12 @@ public static class Program
 			return Enum.Parse(t, s);
 		if (t == typeof(GameObject))
 			return FindObject(s);
+		if (t == typeof(BaseEventData))
+		{
+			// A drag: "x,y" is the pointer's move since the last event.
+			string[] xy = s.Split(',');
+			return new PointerEventData(EventSystem.current) { delta = new Vector2(float.Parse(xy[0]), float.Parse(xy[1])) };
+		}
 		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
@@ -199,7 +205,7 @@ public static class Program
 		StringBuilder sb = new StringBuilder();
 		sb.Append("screen: ").Append(GameUI.objUI != null ? GameUI.objUI.name : "-").Append(" (state ").Append(GameUI.state).Append(")\n");
 		if (GameUI.objOverlay != null)
-			sb.Append("overlay: ").Append(GameUI.objOverlay.transform.parent != null ? GameUI.objOverlay.transform.parent.name : GameUI.objOverlay.name).Append("\n");
+			sb.Append("overlay: ").Append(GameUI.objOverlay.transform.parent != null ? GameUI.objOverlay.transform.parent.name + "/" + GameUI.objOverlay.name : GameUI.objOverlay.name).Append("\n");
 		foreach (GameObject root in StubPlayer.Roots())
 			Print(root.transform, "", sb);
 		return sb.ToString();

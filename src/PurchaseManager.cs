@@ -106,6 +106,11 @@ public class PurchaseManager : MonoBehaviour
     public void PayCallBack(string end)
     {
         Debug.Log("PayCallBack end=" + end + ", productName=" + m_productName);
+        // The older button hub waits for the answer under its connecting popup.
+        if (GameUI.objOverlay && GameUI.objOverlay.name == "popupConnecting")
+        {
+            GameUI.removeOverlay();
+        }
         if (end == "Success")
         {
             PurchaseSuccess();
@@ -181,6 +186,11 @@ public class PurchaseManager : MonoBehaviour
         if (fail != null)
         {
             fail();
+        }
+        else
+        {
+            // An order placed without callbacks (the older button hub) shows the failure here.
+            PopupInfo.Instance.Show(Utils.GetStringFromLanguage("WHOOPS!"), Utils.GetStringFromLanguage("Something went wrong."), string.Empty, 1f, null, "确定");
         }
     }
 

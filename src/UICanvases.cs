@@ -897,6 +897,7 @@ public class UICanvases : MonoBehaviour
             popup.transform.Find("txtDesc").GetComponent<Text>().text = GameUI.getCharShortDescription(GameUI.selectedCharID);
             popup.transform.Find("imageChar").GetComponent<Image>().overrideSprite = Resources.Load<Sprite>("uichar" + GameUI.getCharMapName(GameUI.selectedCharID));
             popupType = 0;
+            tempPetID = -1;
 
             GameUI.setOverlay(popup, "btnYes");
         }else
