@@ -44,13 +44,19 @@ public class UICanvasesTests : GameTest
 		Play("tap UICanvases.btnBuy 1", "tap UICanvases.btnBuyFinish true");
 		Assert.Equal(2, GameUI.stat[1, 1]);
 		Assert.Equal(300, GameUI.myCoin);
-		Assert.StartsWith("screen: uiStore", Play("tap UICanvases.btnCharBuy", "tap UICanvases.btnNoMoneyFinish true", "show"));
+		Play("tap UICanvases.btnPet 0", "tap UICanvases.btnCharBuyFinish true");
+		Assert.True(GameUI.unlockedPet[0]);
+		Assert.Equal(0, GameUI.myPetID[GameUI.petSlotID]);
+		Assert.StartsWith("screen: uiStore", Play("tap UICanvases.btnChar 2", "tap UICanvases.btnCharBuy", "tap UICanvases.btnNoMoneyFinish true", "show"));
 	}
 
 	[Fact]
-	public void HubPurchasesAnswerUnpaidAndVideosPay()
+	public void HubOffersShowTheProductAnswerUnpaidAndAGiftIsBoughtOnce()
 	{
 		Program.Boot();
+		string offer = Play("tap UICanvases.btnOpenPurchaseGift 3", "show");
+		Assert.Contains("popupPurchaseGift3/txtPurchaseGift3: \"Hero Gift\"", offer);
+		Assert.Contains("popupPurchaseGift3/txtPurchaseGift3Price: \"￥30\"", offer);
 		foreach (string tap in new[] { "btnPurchaseInStore toonshooters2gift1", "btnPurchaseCoin 1", "btnPurchaseUpgradePack",
 			"btnPurchaseEnergyYes", "btnPurchaseGift_title 2", "btnPurchaseOneKeyUpgrade" })
 		{
@@ -65,6 +71,19 @@ public class UICanvasesTests : GameTest
 		Play("tap UICanvases.btnWatchVideoForCoin", "tap UICanvases.btnWatchVideoForContinue");
 		Assert.Equal(100, GameUI.myCoin);
 		Assert.Equal(1, GameUI.myContinue);
+
+		Android.MUtils.AnswerPaidForTest(true);
+		try
+		{
+			Play("tap UICanvases.btnPurchaseInStore toonshooters2gift1", "tap UICanvases.btnPurchaseInStore toonshooters2gift1");
+		}
+		finally
+		{
+			Android.MUtils.AnswerPaidForTest(false);
+		}
+		Assert.True(GameUI.purchaseGift1);
+		Assert.Equal(20100, GameUI.myCoin);
+		Assert.Equal(11, GameUI.myContinue);
 	}
 
 	[Fact]
@@ -98,6 +117,9 @@ public class UICanvasesTests : GameTest
 		Assert.StartsWith("screen: uiStage", Play("tap UICanvases.btnFinish 1", "show"));
 		DataManager.UpdateEnergy(-GameUI.myEnergy);
 		Assert.Contains("overlay: PopupPurchase_Energy", Play("tap UICanvases.btnLaunch", "show"));
+		Assert.StartsWith("screen: uiLobby", Play("tap UICanvases.btnBackMulti", "show"));
+		Play("tap UICanvases.OnDragZone 3,4");
+		Assert.Equal(new Vector2(3, 4), GameUI.dragVel);
 	}
 
 	[Fact]
