@@ -189,8 +189,10 @@ public class PurchaseManager : MonoBehaviour
         }
         else
         {
-            // An order placed without callbacks (the older button hub) shows the failure here.
-            PopupInfo.Instance.Show(Utils.GetStringFromLanguage("WHOOPS!"), Utils.GetStringFromLanguage("Something went wrong."), string.Empty, 1f, null, "确定");
+            // An order placed without callbacks (the older button hub) shows the failure here; the
+            // hub's overlay is its own again once the message is closed.
+            GameObject hubOverlay = GameUI.objOverlay;
+            PopupInfo.Instance.Show(Utils.GetStringFromLanguage("WHOOPS!"), Utils.GetStringFromLanguage("Something went wrong."), string.Empty, 1f, delegate { GameUI.objOverlay = hubOverlay; }, "确定");
         }
     }
 

@@ -63,7 +63,7 @@ public class UICanvasesTests : GameTest
 			string screen = Play("tap UICanvases." + tap, "show");
 			Assert.Contains("overlay: PopupInfo", screen);
 			Assert.Contains("Something went wrong.", screen);
-			Play("tap PopupInfo.Invoke_Yes");
+			Play("tap PopupInfo.Invoke_OK");
 		}
 		Assert.False(GameUI.purchaseGift1 || GameUI.upgradePackBuyFlag);
 		Assert.Equal(0, GameUI.myCoin);
@@ -99,7 +99,8 @@ public class UICanvasesTests : GameTest
 		Assert.Contains("popupPurchase/txtTitle: \"supplyClear\"", screen);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("Something went wrong.", Play("tap UICanvases.btnPurhasePopupYes", "show"));
-		Play("tap PopupInfo.Invoke_Yes", "tap UICanvases.btnPurchasePopupNo");
+		Assert.Contains("popupPurchase/txtTitle", Play("tap PopupInfo.Invoke_OK", "show"));
+		Assert.DoesNotContain("popupPurchase/txtTitle", Play("tap UICanvases.btnPurchasePopupNo", "show"));
 		Assert.Equal(0, GameUI.myClear);
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -156,7 +157,7 @@ public class UICanvasesTests : GameTest
 		Assert.Contains("Something went wrong.", Play("tap UICanvases.btnPurchaseCoin 1", "show"));
 		Assert.Equal(0, GameUI.myCoin);
 
-		Play("tap PopupInfo.Invoke_Yes", "tap MenuController_Options.Invoke_btnBackOptions", "tap MenuController_Title.Invoke_StartGame",
+		Play("tap PopupInfo.Invoke_OK", "tap MenuController_Options.Invoke_btnBackOptions", "tap MenuController_Title.Invoke_StartGame",
 			"tap UICanvases.btnLaunch", "wait 200", "tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 300");
 		Assert.Equal(2, GameUI.unlockedStage[0]);
 		Play("tap MenuController_Stage.Invoke_Back", "tap MenuController_Title.Invoke_options", "tap MenuController_Options.Invoke_Debug_clearData");
