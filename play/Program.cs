@@ -57,6 +57,14 @@ public static class Program
 				root.gameObject.SetActive(false);
 			}
 		}
+		// The pet screen's prefab lists its five skill rows; its curPetItem is not shown.
+		MenuController_Pet uiPet = Resources.Load<MenuController_Pet>("uiPet");
+		for (int i = 0; i < 5; i++)
+			uiPet.curPetParamTrans.Add(uiPet.transform.Find("curPetParamTrans" + i));
+		uiPet.curPetItem.gameObject.SetActive(false);
+		// The hero screen's trial time sits in the lock panel's trial box.
+		CharPanel_Lock charLock = Resources.Load<MenuController_Char>("uiChar").charPanel_Lock;
+		charLock.txtTrialTime.transform.SetParent(charLock.objTrial.transform);
 		Settle();
 	}
 
@@ -98,15 +106,17 @@ public static class Program
 
 	static string Tap(string target, string[] args)
 	{
-		int dot = target.LastIndexOf('.');
-		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+		int dot = target.LastIndexOf('.'), hash = target.IndexOf('#');
+		string typeName = target.Substring(0, hash > 0 ? hash : dot), methodName = target.Substring(dot + 1);
+		// Type#n: the n-th (from 0) active one, e.g. the n-th item of a list.
+		int index = hash > 0 ? int.Parse(target.Substring(hash + 1, dot - hash - 1)) : 0;
 		Type type = typeof(GameUI).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
 		if (type == null)
 			return "no type " + typeName + "\n";
 		// The native side's replies (payment, redeem, ads) reach these only from the device.
 		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
 			return "not a button: " + target + "\n";
-		Component comp = FindActive(type);
+		Component comp = FindActive(type, index);
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
 				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
@@ -144,7 +154,7 @@ public static class Program
 	}
 
 	/// <summary>The active component of that type; the one on the screen or an open popup first.</summary>
-	static Component FindActive(Type type)
+	static Component FindActive(Type type, int index)
 	{
 		List<Component> found = new List<Component>();
 		foreach (GameObject go in AllActive())
@@ -154,7 +164,7 @@ public static class Program
 		if (found.Count == 0 && GameUI.objUI != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
 			// A button of the screen's prefab carries it: the placeholder screen hands one.
 			return GameUI.objUI.GetComponent(type);
-		return found.OrderBy(c => c.GetType() == type ? 0 : 1).FirstOrDefault();
+		return found.OrderBy(c => c.GetType() == type ? 0 : 1).ElementAtOrDefault(index);
 	}
 
 	static GameObject FindObject(string name)

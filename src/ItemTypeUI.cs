@@ -34,7 +34,7 @@ public class ItemTypeUI : MonoBehaviour {
         }
         if (txtCount != null)
         {
-            if (itemType == TypeManager.ItemType.Item_char || itemType == TypeManager.ItemType.Item_energyNoCost)
+            if (itemType == TypeManager.ItemType.Item_charTrial || itemType == TypeManager.ItemType.Item_energyNoCost)
             {
                 txtCount.text = count * 24 + "h";
             }
