@@ -57,11 +57,12 @@ public static class Program
 				root.gameObject.SetActive(false);
 			}
 		}
-		// The pet screen's prefab lists its five skill rows; its curPetItem is not shown.
+		// The pet screen's prefab lists its five skill rows; its curPetItem is not shown; the price sits on the buy button.
 		MenuController_Pet uiPet = Resources.Load<MenuController_Pet>("uiPet");
 		for (int i = 0; i < 5; i++)
 			uiPet.curPetParamTrans.Add(uiPet.transform.Find("curPetParamTrans" + i));
 		uiPet.curPetItem.gameObject.SetActive(false);
+		uiPet.txtCurPetCostCoins.transform.SetParent(uiPet.btn_buyPet.transform);
 		// The hero screen's trial time sits in the lock panel's trial box.
 		CharPanel_Lock charLock = Resources.Load<MenuController_Char>("uiChar").charPanel_Lock;
 		charLock.txtTrialTime.transform.SetParent(charLock.objTrial.transform);

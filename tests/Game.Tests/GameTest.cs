@@ -16,6 +16,18 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
 		StubPlayer.Reset();
+		NewProcess();
+	}
+
+	/// <summary>The totals DataManager adds up on each load start empty, as in a new process.</summary>
+	static void NewProcess()
+	{
+		DataManager.talent_maxLevels.Clear();
+		DataManager.talent_Params.Clear();
+		DataManager.pet_params.Clear();
+		DataManager.pet_Params_display.Clear();
+		DataManager.charTrialsEndTime.Clear();
+		DataManager.myTalentTotalCost = 0;
 	}
 
 	/// <summary>Runs play's commands and returns what they printed.</summary>
@@ -33,6 +45,7 @@ public abstract class GameTest : IDisposable
 		Play("quit");
 		StubPlayer.Frame();
 		StubPlayer.Reset();
+		NewProcess();
 		Program.Boot();
 	}
 

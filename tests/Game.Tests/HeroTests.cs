@@ -1,0 +1,100 @@
+using UnityEngine;
+using Xunit;
+
+public class HeroTests : GameTest
+{
+	static string HeroScreen(params string[] lines)
+	{
+		Program.Boot();
+		Play("tap MenuController_Title.Invoke_Char");
+		return Play(lines);
+	}
+
+	[Fact]
+	public void PickingAnOwnedHeroMakesItCurrentAndALockedOneIsOnlyPreviewed()
+	{
+		string screen = HeroScreen("tap CharItem#7.Invoke_Char", "show");
+		Assert.Contains("txt_charName: \"Hex\"", screen);
+		Assert.Contains("charPanel_Lock/txtPrice: \"5000\"", screen);
+		Assert.Equal(0, GameUI.myCharID);
+		DataManager.CharPurchase(2);
+		Assert.Contains("txtHealth: \"1/5\"", Play("tap CharItem#2.Invoke_Char", "show"));
+		Assert.Equal(2, GameUI.myCharID);
+	}
+
+	[Fact]
+	public void UnlockingAHeroSpendsItsPriceAndIsKeptAfterARestart()
+	{
+		HeroScreen("tap CharItem#1.Invoke_Char");
+		DataManager.UpdateCoins(700);
+		Play("tap MenuController_Char.Invoke_Launch", "tap PopupConfirm.Invoke_Yes");
+		Assert.Equal(200, GameUI.myCoin);
+		Restart();
+		Assert.True(GameUI.unlockedChar[1]);
+		Assert.Equal(1, GameUI.myCharID);
+	}
+
+	[Fact]
+	public void TooFewCoinsForAHeroLeadToTheCoinStorePage()
+	{
+		Assert.Contains("Oops  not enough coins", HeroScreen("tap CharItem#6.Invoke_Char",
+			"tap MenuController_Char.Invoke_Launch", "tap PopupConfirm.Invoke_Yes", "show"));
+		Assert.StartsWith("screen: uiStore", Play("tap PopupConfirm.Invoke_Yes", "show"));
+		Assert.Equal(3, GameUI.storePage);
+		Assert.False(GameUI.unlockedChar[6]);
+	}
+
+	[Fact]
+	public void StatUpgradeCostsMoreEachLevelAndStopsAtFive()
+	{
+		HeroScreen();
+		DataManager.UpdateCoins(300);
+		string screen = Play("tap UICanvases.btnBuy 0", "tap UICanvases.btnBuyFinish true", "show");
+		Assert.Contains("txtHealth: \"2/5\"", screen);
+		Assert.Contains("txtHealthPrice: \"400\"", screen);
+		Assert.Equal(100, GameUI.myCoin);
+		Assert.Equal(1, DataManager.myTalent);
+		// Too few coins: the no-money prompt leads to the coin store.
+		Assert.StartsWith("screen: uiStore", Play("tap UICanvases.btnBuy 0", "tap UICanvases.btnNoMoneyFinish true", "show"));
+		DataManager.CharStasUpgrade(0, 0, 3);
+		DataManager.UpdateCoins(5000);
+		screen = Play("tap ReturnLastMenuButton.Invoke_Click", "tap UICanvases.btnBuy 0", "show");
+		Assert.Contains("txtHealthPrice: \"MAX\"", screen);
+		Assert.Null(GameUI.objOverlay);
+	}
+
+	[Fact]
+	public void TrialHeroIsKeptWhileItLastsAndTakenBackOnceItRunsOut()
+	{
+		Assert.Contains("txtTrialTime: \"00:00:43\"", HeroScreen("tap CharItem#3.Invoke_Char",
+			"tap MenuController_Char.Invoke_DebugCharTrial", "show"));
+		Restart();
+		Assert.True(GameUI.unlockedChar[3]);
+		TimeManager.serverTimestamp += 60000;
+		Play("tap MenuController_Title.Invoke_Char", "tap CharItem#3.Invoke_Char");
+		Assert.False(GameUI.unlockedChar[3]);
+		Assert.DoesNotContain("txtTrialTime", Play("show"));
+	}
+
+	[Fact]
+	public void TrialThatRanOutWhileTheGameWasClosedIsGone()
+	{
+		Program.Boot();
+		PlayerPrefs.SetString("DATA_CHAR_TRIAL_END_TIME4", "1");
+		Restart();
+		Assert.False(GameUI.unlockedChar[4]);
+		Assert.False(PlayerPrefs.HasKey("DATA_CHAR_TRIAL_END_TIME4"));
+	}
+
+	[Fact]
+	public void TrialRewardShowsItsHoursAndAPermanentHeroGivenAsATrialOneToast()
+	{
+		Program.Boot();
+		Assert.Contains("rewardItemRoot/7/itemTypeUI/txtCount: \"24h\"", Play("tap MenuController_Title.Invoke_DailyReward", "show"));
+		DataManager.UpdateItems(TypeManager.ItemType.Item_charTrial, -1, 5);
+		Assert.True(GameUI.unlockedChar[5]);
+		string screens = Play("show", "wait 100", "show", "wait 100", "show");
+		Assert.Contains("\"x 1\"", screens);
+		Assert.DoesNotContain("x -1", screens);
+	}
+}
