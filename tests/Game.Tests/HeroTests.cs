@@ -77,6 +77,18 @@ public class HeroTests : GameTest
 	}
 
 	[Fact]
+	public void LobbySendsAHeroWhoseTrialRanOutBackToTheHeroScreen()
+	{
+		HeroScreen("tap CharItem#3.Invoke_Char", "tap MenuController_Char.Invoke_DebugCharTrial", "tap CharItem#3.Invoke_Char",
+			"tap MenuController_Char.Invoke_Back");
+		GuideManager.SetAllGuideFinish();
+		Assert.StartsWith("screen: uiLobby", Play("tap MenuController_Title.Invoke_Multi", "show"));
+		TimeManager.serverTimestamp += 60000;
+		Assert.Contains("角色已失效", Play("wait 1", "show"));
+		Assert.StartsWith("screen: uiChar", Play("tap PopupInfo.Invoke_OK", "show"));
+	}
+
+	[Fact]
 	public void TrialThatRanOutWhileTheGameWasClosedIsGone()
 	{
 		Program.Boot();
