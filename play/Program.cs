@@ -107,6 +107,15 @@ public static class Program
 			foreach (string part in new[] { "imgBlack", "txtDialog1", "txtDialog2", "txtDialog3", "bossshield", "bossskull", "bossheart" })
 				StubPlayer.Placeholder(part).transform.SetParent(room.transform);
 		}
+		// The pet screen's prefab lists its five skill rows; its curPetItem is not shown; the price sits on the buy button.
+		MenuController_Pet uiPet = Resources.Load<MenuController_Pet>("uiPet");
+		for (int i = 0; i < 5; i++)
+			uiPet.curPetParamTrans.Add(uiPet.transform.Find("curPetParamTrans" + i));
+		uiPet.curPetItem.gameObject.SetActive(false);
+		uiPet.txtCurPetCostCoins.transform.SetParent(uiPet.btn_buyPet.transform);
+		// The hero screen's trial time sits in the lock panel's trial box.
+		CharPanel_Lock charLock = Resources.Load<MenuController_Char>("uiChar").charPanel_Lock;
+		charLock.txtTrialTime.transform.SetParent(charLock.objTrial.transform);
 		Settle();
 	}
 
@@ -158,15 +167,17 @@ public static class Program
 		int slash = target.LastIndexOf('/');
 		string on = slash < 0 ? null : target.Substring(0, slash);
 		target = target.Substring(slash + 1);
-		int dot = target.LastIndexOf('.');
-		string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+		int dot = target.LastIndexOf('.'), hash = target.IndexOf('#');
+		string typeName = target.Substring(0, hash > 0 ? hash : dot), methodName = target.Substring(dot + 1);
+		// Type#n: the n-th (from 0) active one, e.g. the n-th item of a list.
+		int index = hash > 0 ? int.Parse(target.Substring(hash + 1, dot - hash - 1)) : 0;
 		Type type = typeof(GameUI).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
 		if (type == null)
 			return "no type " + typeName + "\n";
 		// The native side's replies (payment, redeem, ads) reach these only from the device.
 		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
 			return "not a button: " + target + "\n";
-		Component comp = FindActive(type, on);
+		Component comp = FindActive(type, on, index);
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
 				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
@@ -255,7 +266,7 @@ public static class Program
 	}
 
 	/// <summary>The active component of that type; the one on the screen or an open popup first.</summary>
-	static Component FindActive(Type type, string on)
+	static Component FindActive(Type type, string on, int index)
 	{
 		List<Component> found = new List<Component>();
 		foreach (GameObject go in AllActive())
@@ -266,7 +277,7 @@ public static class Program
 		if (found.Count == 0 && on == null && GameUI.objUI != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
 			// A button of the screen's prefab carries it: the placeholder screen hands one.
 			return GameUI.objUI.GetComponent(type);
-		return found.OrderBy(c => c.GetType() == type ? 0 : 1).FirstOrDefault();
+		return found.OrderBy(c => c.GetType() == type ? 0 : 1).ElementAtOrDefault(index);
 	}
 
 	static string PathOf(Transform t)
