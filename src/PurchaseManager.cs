@@ -208,34 +208,28 @@ public class PurchaseManager : MonoBehaviour
         AndroidInfo.instance.PurchaseRestore(itemName);
     }
 
+    // Contents that DataManager grants, under its own item type.
+    static readonly Dictionary<InfoType.ItemType, TypeManager.ItemType> dataItems = new Dictionary<InfoType.ItemType, TypeManager.ItemType>
+    {
+        { InfoType.ItemType.Item_coin, TypeManager.ItemType.Item_Coin },
+        { InfoType.ItemType.Item_continue, TypeManager.ItemType.Item_Continue },
+        { InfoType.ItemType.Item_respawn, TypeManager.ItemType.Item_respawn },
+        { InfoType.ItemType.Item_energy, TypeManager.ItemType.Item_Energy },
+        { InfoType.ItemType.Item_energyNoCost, TypeManager.ItemType.Item_energyNoCost },
+        { InfoType.ItemType.Item_char, TypeManager.ItemType.Item_char },
+        { InfoType.ItemType.Item_charTrial, TypeManager.ItemType.Item_charTrial },
+    };
+
     /// <summary>
     /// Grants one content entry of a product (or of a redeemed code).
     /// </summary>
     public void GetItem(InfoType infoType, bool showInfo)
     {
+        TypeManager.ItemType dataItem;
+        if (dataItems.TryGetValue(infoType.itemType, out dataItem))
+            DataManager.UpdateItems(dataItem, infoType.itemAmount, infoType.typeId, showInfo);
         switch (infoType.itemType)
         {
-            case InfoType.ItemType.Item_coin:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_Coin, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
-            case InfoType.ItemType.Item_continue:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_Continue, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
-            case InfoType.ItemType.Item_respawn:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_respawn, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
-            case InfoType.ItemType.Item_energy:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_Energy, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
-            case InfoType.ItemType.Item_energyNoCost:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_energyNoCost, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
-            case InfoType.ItemType.Item_char:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_char, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
-            case InfoType.ItemType.Item_charTrial:
-                DataManager.UpdateItems(TypeManager.ItemType.Item_charTrial, infoType.itemAmount, infoType.typeId, showInfo);
-                break;
             case InfoType.ItemType.Item_heart:
                 GameUI.myHeart += infoType.itemAmount;
                 break;
