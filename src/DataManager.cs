@@ -182,20 +182,6 @@ public class DataManager : MonoBehaviour
         EventCollection.EventSend_FirstTrigger(55);
     }
 
-    void Update()
-    {
-        // A trial that runs out while the game runs takes its hero back, and the screens are told.
-        long curTime = TimeManager.isSync ? TimeManager.serverTime : TimeManager.localTime;
-        foreach (int charId in new List<int>(charTrialsEndTime.Keys))
-        {
-            if (charTrialsEndTime[charId] <= curTime)
-            {
-                ClearCharTrial(charId);
-                Evt<int>.Dispatch(Utils.EVT_CHAR_TRIAL_TIME_UPDATE, charId);
-            }
-        }
-    }
-
     public static void Init()
     {
         //数据

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -100,6 +101,15 @@ public class TimeManager : MonoBehaviour
         GetCountDown_BoxTime();
         GetCountDown_BoxFree();
         Evt.Dispatch(Utils.EVT_ENERGY_TIME_UPDATE);
+        // A trial that runs out while the game runs takes its hero back, and the screens are told.
+        foreach (int charId in new List<int>(DataManager.charTrialsEndTime.Keys))
+        {
+            if (DataManager.charTrialsEndTime[charId] <= (isSync ? serverTime : localTime))
+            {
+                DataManager.ClearCharTrial(charId);
+                Evt<int>.Dispatch(Utils.EVT_CHAR_TRIAL_TIME_UPDATE, charId);
+            }
+        }
     }
 
     /// <summary>

@@ -84,7 +84,7 @@ public class HeroTests : GameTest
 		GuideManager.SetAllGuideFinish();
 		Assert.StartsWith("screen: uiLobby", Play("tap MenuController_Title.Invoke_Multi", "show"));
 		TimeManager.serverTimestamp += 60000;
-		Assert.Contains("角色已失效", Play("wait 1", "show"));
+		Assert.Contains("角色已失效", Play("wait 50", "show"));
 		Assert.StartsWith("screen: uiChar", Play("tap PopupInfo.Invoke_OK", "show"));
 	}
 
