@@ -106,12 +106,13 @@ public class Player : GameObj {
     }
 
     /// <summary>
-    /// The body stays, dead, under its id; its respawn token floats where it fell, at least at the
-    /// camera target, until it is picked up or runs out.
+    /// The body stays, dead, under its id, touching nothing; its respawn token floats where it fell,
+    /// at least at the camera target, until it is picked up or runs out.
     /// </summary>
     void die() {
         hp = 0;
         setState(0);
+        GetComponentInChildren<BoxCollider>().enabled = false;
         Vector3 p = pos;
         if (p.x < MapManager.targetCamPos.x) {
             p.x = MapManager.targetCamPos.x;
