@@ -16,6 +16,20 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
 		StubPlayer.Reset();
+		NewProcess();
+	}
+
+	/// <summary>As in a new process: the totals DataManager adds up on each load start empty, no guide step is showing, no bot room's hero (drawn at random) is left.</summary>
+	static void NewProcess()
+	{
+		DataManager.talent_maxLevels.Clear();
+		DataManager.talent_Params.Clear();
+		DataManager.pet_params.Clear();
+		DataManager.pet_Params_display.Clear();
+		DataManager.charTrialsEndTime.Clear();
+		DataManager.myTalentTotalCost = 0;
+		typeof(GuideManager).GetField("m_guiding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		RobotGameManager.charId = 0;
 	}
 
 	/// <summary>Runs play's commands and returns what they printed.</summary>
@@ -33,6 +47,7 @@ public abstract class GameTest : IDisposable
 		Play("quit");
 		StubPlayer.Frame();
 		StubPlayer.Reset();
+		NewProcess();
 		Program.Boot();
 	}
 

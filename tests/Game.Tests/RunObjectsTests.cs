@@ -8,6 +8,7 @@ public class RunObjectsTests : GameTest
 	static Player Launch()
 	{
 		Program.Boot();
+		GuideManager.SetAllGuideFinish(); // past the guide, whose steps pause the run (GuideTests)
 		Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_Launch", "wait 200");
 		return Player.GetMyPlayer();
 	}

@@ -6,6 +6,7 @@ public class StageTests : GameTest
 	static string Launch(int stage)
 	{
 		GameUI.unlockedStage[0] = Mathf.Max(GameUI.unlockedStage[0], stage);
+		GuideManager.SetAllGuideFinish(); // past the guide, whose steps pause the run (GuideTests)
 		return Play("tap MenuController_Title.Invoke_StartGame", "tap " + stage + "/StageItem.Invoke_Stage",
 			"tap MenuController_Stage.Invoke_Launch", "show");
 	}
