@@ -121,9 +121,12 @@ public class MultiplayerTests : GameTest
 		Assert.Equal(GameUI.ST_LEAVEGAMEMULTI, GameUI.state);
 	}
 
+	/// <summary>Kills the player away from the bot, which would otherwise take the token at once and revive the player.</summary>
 	static void Kill()
 	{
 		Player me = Player.GetMyPlayer();
+		me.dragVel = new Vector2(0, -400);
+		Play("wait 1");
 		typeof(Player).GetMethod("onHurt", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(me, new object[] { null, me.hp + 1 });
 	}
 }
