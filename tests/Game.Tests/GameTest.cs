@@ -19,7 +19,7 @@ public abstract class GameTest : IDisposable
 		NewProcess();
 	}
 
-	/// <summary>The totals DataManager adds up on each load start empty, as in a new process.</summary>
+	/// <summary>As in a new process: the totals DataManager adds up on each load start empty, no guide step is showing, no bot room's hero (drawn at random) is left.</summary>
 	static void NewProcess()
 	{
 		DataManager.talent_maxLevels.Clear();
@@ -28,6 +28,8 @@ public abstract class GameTest : IDisposable
 		DataManager.pet_Params_display.Clear();
 		DataManager.charTrialsEndTime.Clear();
 		DataManager.myTalentTotalCost = 0;
+		typeof(GuideManager).GetField("m_guiding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		RobotGameManager.charId = 0;
 	}
 
 	/// <summary>Runs play's commands and returns what they printed.</summary>

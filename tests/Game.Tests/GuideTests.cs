@@ -5,23 +5,6 @@ public class GuideTests : GameTest
 {
 	const string Desc = "guideDescTypeRoot/type1: ";
 
-	// A new process starts with no step showing; the tests' process keeps the guide's statics.
-	public GuideTests() { NoStepShowing(); }
-
-	static void NoStepShowing()
-	{
-		typeof(GuideManager).GetField("m_guiding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-	}
-
-	static new void Restart()
-	{
-		Play("quit");
-		StubPlayer.Frame();
-		StubPlayer.Reset();
-		NoStepShowing();
-		Program.Boot();
-	}
-
 	static string Launch()
 	{
 		return Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_Launch", "wait 150", "show");
