@@ -15,10 +15,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 2;
-        public static int GetQualityLevel() { return level; }
-        public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+        // Nothing is drawn here and nothing reads the level back, so setting it changes nothing.
+        public static void SetQualityLevel(int index) { }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     public struct NetworkPlayer

@@ -20,7 +20,6 @@ namespace UnityEngine
             set { Component c = this as Component; if (c != null && c.go != null) c.go.name = value; else objName = value; }
         }
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return id; }

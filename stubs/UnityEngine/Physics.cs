@@ -57,7 +57,6 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
         public bool freezeRotation;
-        public Vector3 velocity;
     }
 
     public class Renderer : Component

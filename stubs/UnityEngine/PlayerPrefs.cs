@@ -64,17 +64,10 @@ namespace UnityEngine
             string v = Get(key, 'i');
             return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
         }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, 'f');
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
 
         public static void SetInt(string key, int value) { Prefs[key] = new KeyValuePair<char, string>('i', value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Prefs[key] = new KeyValuePair<char, string>('f', value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Prefs[key] = new KeyValuePair<char, string>('s', value ?? ""); }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { Prefs.Remove(key); }

@@ -19,7 +19,6 @@ namespace UnityEngine
         static List<Action> posted = new List<Action>();
         static HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
         internal static int tick;
-        static int frameCount;
         static bool quitRequested, quitSent;
 
         internal class Timer
@@ -31,7 +30,6 @@ namespace UnityEngine
         }
 
         public static bool QuitRequested { get { return quitRequested; } internal set { quitRequested = value; } }
-        public static int FrameCount { get { return frameCount; } }
         // Requests still under way in the background (HTTP), which a run may wait for.
         internal static int pendingIO;
         public static int PendingIO { get { return pendingIO; } }
@@ -46,11 +44,9 @@ namespace UnityEngine
             return g;
         }
 
-        public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
-
         public static void Frame()
         {
-            Time.frames = ++frameCount;
+            Time.frames++;
             Time.real += 0.02;
             Time.dt = 0.02 * Time.timeScale;
             Time.t += Time.dt;
@@ -102,18 +98,6 @@ namespace UnityEngine
             }
         }
 
-        // Sends OnApplicationPause(paused) as the device does when the app goes to the background and back.
-        public static void Pause(bool paused)
-        {
-            foreach (Component c in all.ToArray())
-            {
-                MonoBehaviour b = c as MonoBehaviour;
-                if (b == null || b.destroyed || !b.awoken || !b.go.activeInHierarchy) continue;
-                MethodInfo m = FindMethod(b.GetType(), "OnApplicationPause", 1);
-                if (m != null) Call(b, m, new object[] { paused });
-            }
-        }
-
         public static void Reset()
         {
             foreach (GameObject g in roots.ToArray()) DestroyNow(g);
@@ -125,7 +109,7 @@ namespace UnityEngine
             invokes.Clear();
             posted.Clear();
             contacts.Clear();
-            tick = frameCount = 0;
+            tick = 0;
             quitRequested = quitSent = false;
             Time.Clear();
             Resources.cache.Clear();
@@ -145,12 +129,12 @@ namespace UnityEngine
         }
 
         // ---- messages ----
-        static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         // A method by name as Unity finds it: public or private, declared on the type or a base; args -1 = any count.
         internal static MethodInfo FindMethod(Type type, string name, int args)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            var key = (type, name, args);
             MethodInfo found;
             if (methods.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)

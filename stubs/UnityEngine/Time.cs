@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static float unscaledDeltaTime { get { return frames == 0 ? 0f : 0.02f; } }
         public static float realtimeSinceStartup { get { return (float)real; } }
-        public static int frameCount { get { return frames; } }
 
         internal static void Clear()
         {

@@ -55,7 +55,6 @@ namespace UnityEngine
             else if (!go.isAsset) StubPlayer.roots.Insert(i, go);
         }
         int SiblingCount() { return parentT != null ? parentT.children.Count : StubPlayer.roots.Count; }
-        public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : StubPlayer.roots.IndexOf(go); }
         public void SetSiblingIndex(int index)
         {
             Detach();

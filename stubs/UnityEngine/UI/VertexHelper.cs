@@ -1,5 +1,6 @@
 // Stands in for Unity's UnityEngine.UI.VertexHelper and UnityEngine.UIVertex: a Graphic's mesh as
-// vertices and triangle indices (each quad two triangles: 0 1 2 and 2 3 0).
+// vertices and triangle indices (each quad two triangles: 0 1 2 and 2 3 0). Nothing is drawn here,
+// so no mesh is ever built into it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -20,14 +21,6 @@ namespace UnityEngine.UI
 		public int currentVertCount { get { return m_Verts.Count; } }
 
 		public int currentIndexCount { get { return m_Indices.Count; } }
-
-		public void AddUIVertexQuad(UIVertex[] verts)
-		{
-			int start = m_Verts.Count;
-			for (int i = 0; i < 4; i++)
-				m_Verts.Add(verts[i]);
-			m_Indices.AddRange(new[] { start, start + 1, start + 2, start + 2, start + 3, start });
-		}
 
 		public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
 
