@@ -210,7 +210,8 @@ public static class Program
 		Component c = go.AddComponent(type);
 		foreach (string[] kv in args.Skip(2).Select(a => a.Split('=')))
 		{
-			FieldInfo f = type.GetField(kv[0]);
+			// The component's own settings only: a static field (e.g. GameUI.exportProFlag) is no prefab setting.
+			FieldInfo f = type.GetField(kv[0], BindingFlags.Public | BindingFlags.Instance);
 			f.SetValue(c, Convert(kv[1], f.FieldType));
 		}
 		return "";
@@ -231,7 +232,6 @@ public static class Program
 		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Puts the text into the active input field of that name, as typing there does.</summary>
 	/// <summary>Another device's player hosts a game on that floor and stage, locked when a code is given, as the game's host does.</summary>
 	static string Remote(string player, int floor, int map, string lockPass)
 	{
@@ -255,6 +255,7 @@ public static class Program
 		return "";
 	}
 
+	/// <summary>Puts the text into the active input field of that name, as typing there does.</summary>
 	static string TypeText(string name, string text)
 	{
 		GameObject go = FindObject(name);
@@ -303,7 +304,7 @@ public static class Program
 	static IEnumerable<GameObject> AllActive()
 	{
 		List<GameObject> result = new List<GameObject>();
-		// The current screen and the open popups first, then the rest of the scene.
+		// The current screen first, then the rest of the scene.
 		List<GameObject> roots = StubPlayer.Roots();
 		if (GameUI.objUI != null)
 			roots = roots.OrderBy(r => r == GameUI.objUI ? 0 : 1).ToList();
