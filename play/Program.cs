@@ -1,6 +1,6 @@
 // The start: stands in for the Unity player. It lays out the first scene's objects (as blank
 // placeholders carrying their components), runs frames, hands on the player's taps and prints
-// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | remote player floor map [code] | wait N | show | quit
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | pause | remote player floor map [code] | wait N | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -147,6 +147,12 @@ public static class Program
 				return TypeText(parts[1], string.Join(" ", parts.Skip(2)));
 			case "remote":
 				return Remote(parts[1], int.Parse(parts[2]), int.Parse(parts[3]), parts.Length > 4 ? parts[4] : "");
+			case "pause":
+				// The app goes to the background and comes back.
+				StubPlayer.Pause(true);
+				StubPlayer.Pause(false);
+				Settle();
+				return "";
 			case "wait":
 				Settle(int.Parse(parts[1]));
 				return "";
@@ -178,7 +184,8 @@ public static class Program
 		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
 			return "not a button: " + target + "\n";
 		Component comp = FindActive(type, on, index);
-		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+		// A button's OnClick reaches public methods only.
+		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
 				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
 		if (method == null)

@@ -14,7 +14,7 @@ public static class TransExtensions //trans expand
 
     public static Transform SetChildActive(this Transform trans, string childName, bool active = true)
     {
-        // Only direct children are checked, and the first exact name match wins.
+        // A plain name checks the direct children only, and the first exact name match wins.
         Transform child = trans.Find(childName);
         if (child != null)
             child.gameObject.SetActive(active);

@@ -98,6 +98,18 @@ namespace UnityEngine
             }
         }
 
+        // Sends OnApplicationPause(paused) as the device does when the app goes to the background and back.
+        public static void Pause(bool paused)
+        {
+            foreach (Component c in all.ToArray())
+            {
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b == null || b.destroyed || !b.awoken || !b.go.activeInHierarchy) continue;
+                MethodInfo m = FindMethod(b.GetType(), "OnApplicationPause", 1);
+                if (m != null) Call(b, m, new object[] { paused });
+            }
+        }
+
         public static void Reset()
         {
             foreach (GameObject g in roots.ToArray()) DestroyNow(g);

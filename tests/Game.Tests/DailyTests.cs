@@ -15,7 +15,7 @@ public class DailyTests : GameTest
 
 		// The last claim was yesterday: the re-sync on pause makes day 2 claimable.
 		DataManager.lastCollectTime -= 24 * 60 * 60;
-		Play("tap PopupDailyReward.Invoke_Close", "tap TimeServer.OnApplicationPause True");
+		Play("tap PopupDailyReward.Invoke_Close", "pause");
 		Assert.Equal(1, DataManager.dailyRewardState[2]);
 		Play("tap PopupDailyReward.Show", "click btnCollect");
 		Assert.Equal(15, GameUI.myEnergy);
@@ -32,7 +32,7 @@ public class DailyTests : GameTest
 		Assert.Equal(0, GameUI.myCoin);
 		Assert.Equal(TimeManager.localTime / 1000, TimeManager.curTime);
 
-		Play("tap TimeServer.OnApplicationPause True");
+		Play("pause");
 		Assert.True(TimeManager.isSync);
 		Assert.InRange(TimeManager.serverTimestamp, TimeManager.localTime - 10000, TimeManager.localTime);
 	}
@@ -53,7 +53,7 @@ public class DailyTests : GameTest
 
 		// Closed on the daily tab and reopened on the achievements tab, a time sync leaves that tab open.
 		Play("tap PopupAchievement.Invoke_dailyTask", "tap PopupAchievement.Invoke_OK", "tap PopupAchievement.Show", "tap PopupAchievement.Invoke_achievement",
-			"tap TimeServer.OnApplicationPause True");
+			"pause");
 		Assert.Contains("imgAchievement <selBtn>", Play("show"));
 	}
 

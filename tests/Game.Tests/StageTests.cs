@@ -3,6 +3,14 @@ using Xunit;
 
 public class StageTests : GameTest
 {
+	/// <summary>My player falls, as a deadly hit does; then the commands run.</summary>
+	static string Die(params string[] then)
+	{
+		typeof(Player).GetMethod("die", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Player.GetMyPlayer(), null);
+		Program.Settle();
+		return Play(then);
+	}
+
 	static string Launch(int stage)
 	{
 		GameUI.unlockedStage[0] = Mathf.Max(GameUI.unlockedStage[0], stage);
@@ -86,23 +94,23 @@ public class StageTests : GameTest
 		Program.Boot();
 		Launch(1);
 		DataManager.UpdateContinues(1);
-		Assert.Contains("overlay: PopupContinue", Play("tap Player.die", "show"));
+		Assert.Contains("overlay: PopupContinue", Die("show"));
 		Assert.DoesNotContain("overlay", Play("tap PopupContinue.Invoke_continue", "show"));
 		Assert.Equal(0, GameUI.myContinue);
 		Assert.True(Player.GetMyPlayer().hp > 0);
 
 		// The second death costs 200 coins, the third 500.
 		DataManager.UpdateCoins(250);
-		Play("tap Player.die", "tap PopupContinue.Invoke_continue");
+		Die("tap PopupContinue.Invoke_continue");
 		Assert.Equal(50, GameUI.myCoin);
-		Play("tap Player.die", "tap PopupContinue.Invoke_continue");
+		Die("tap PopupContinue.Invoke_continue");
 		Assert.Contains("WHOOPS!", Play("tap PopupConfirm.Invoke_Yes", "show"));
 		Assert.Equal(50, GameUI.myCoin);
 		Play("tap PopupInfo.Invoke_OK", "tap PopupContinue.Invoke_watchAd");
 		Assert.Equal(1, GameUI.continueCount);
 		Assert.Equal(3, GameUI.deathCount);
 		Assert.True(Player.GetMyPlayer().hp > 0);
-		Assert.StartsWith("screen: uiStage", Play("tap Player.die", "tap PopupContinue.Invoke_DontContinue", "show"));
+		Assert.StartsWith("screen: uiStage", Die("tap PopupContinue.Invoke_DontContinue", "show"));
 	}
 
 	[Fact]
