@@ -132,25 +132,14 @@ public class CsvDataManager
         dailyTaskDatas = CsvData.LoadCSV<AchievementData>("AchievementData").FindAll(o => o.dataType == DATATYPE_DAILYTASK);
     }
 
+    // Items are separated by '|'; an empty cell gives an empty list.
     static List<int> ParseInts(string str)
     {
-        List<int> result = new List<int>();
-        foreach (string item in str.Split('|'))
-        {
-            if (item.Length > 0)
-                result.Add(int.Parse(item));
-        }
-        return result;
+        return str.Length > 0 ? Utils.StringToListInt(str, '|') : new List<int>();
     }
 
     static List<float> ParseFloats(string str)
     {
-        List<float> result = new List<float>();
-        foreach (string item in str.Split('|'))
-        {
-            if (item.Length > 0)
-                result.Add(float.Parse(item));
-        }
-        return result;
+        return str.Length > 0 ? Utils.StringToListFloat(str, '|') : new List<float>();
     }
 }
