@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-	public const int SettleFrames = 100;
+	public const int SettleFrames = 60;
 
 	static readonly Type[] Managers = {
 		typeof(AndroidInfo), typeof(DataManager), typeof(TimeServer), typeof(TimeManager), typeof(Common), typeof(MapManager),
