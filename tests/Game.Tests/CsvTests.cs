@@ -5,46 +5,38 @@ using Xunit;
 
 public class CsvTests : GameTest
 {
-	static string Write(string name, string text)
+	/// <summary>Reads the text as a table file of the Resources folder, then removes the file.</summary>
+	static System.Collections.Generic.List<DailyRewardData> Load(string name, string text)
 	{
-		string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
-		File.WriteAllText(Path.Combine(dir, name + ".csv"), text);
-		return name;
+		string path = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".csv");
+		File.WriteAllText(path, text);
+		try
+		{
+			return CsvData.LoadCSV<DailyRewardData>(name);
+		}
+		finally
+		{
+			File.Delete(path);
+		}
 	}
 
 	[Fact]
 	public void TableIsReadByItsHeaderAfterTheTitleLine()
 	{
-		string name = Write("TestTable", "title line\ndayID,rewardCount,rewardTypeId\n3,250,7\n4,10,1\n");
-		try
-		{
-			var rows = CsvData.LoadCSV<DailyRewardData>(name);
-			Assert.Equal(2, rows.Count);
-			Assert.Equal(3, rows[0].dayID);
-			Assert.Equal(250, rows[0].rewardCount);
-			Assert.Equal(1, rows[1].rewardTypeId);
-		}
-		finally
-		{
-			File.Delete(Path.Combine(AppContext.BaseDirectory, "Resources", name + ".csv"));
-		}
+		var rows = Load("TestTable", "title line\ndayID,rewardCount,rewardTypeId\n3,250,7\n4,10,1\n");
+		Assert.Equal(2, rows.Count);
+		Assert.Equal(3, rows[0].dayID);
+		Assert.Equal(250, rows[0].rewardCount);
+		Assert.Equal(1, rows[1].rewardTypeId);
 	}
 
 	[Fact]
 	public void CellThatDoesNotParseKeepsTheRowWithItsDefault()
 	{
-		string name = Write("TestBadRow", "title line\ndayID,rewardCount\n5,abc\n");
-		try
-		{
-			var rows = CsvData.LoadCSV<DailyRewardData>(name);
-			Assert.Single(rows);
-			Assert.Equal(5, rows[0].dayID);
-			Assert.Equal(0, rows[0].rewardCount);
-		}
-		finally
-		{
-			File.Delete(Path.Combine(AppContext.BaseDirectory, "Resources", name + ".csv"));
-		}
+		var rows = Load("TestBadRow", "title line\ndayID,rewardCount\n5,abc\n");
+		Assert.Single(rows);
+		Assert.Equal(5, rows[0].dayID);
+		Assert.Equal(0, rows[0].rewardCount);
 	}
 
 	[Fact]
