@@ -107,6 +107,41 @@ public static class Program
 			foreach (string part in new[] { "imgBlack", "txtDialog1", "txtDialog2", "txtDialog3", "bossshield", "bossskull", "bossheart" })
 				StubPlayer.Placeholder(part).transform.SetParent(room.transform);
 		}
+		// Prefab data: the chest screen's back button returns to the last screen; the store's upgrade-pack button carries its own tile.
+		Resources.Load<GameObject>("uiBox").transform.Find("btnBack").gameObject.AddComponent<ReturnLastMenuButton>();
+		MenuController_Store uiStore = Resources.Load<MenuController_Store>("uiStore");
+		UnityEngine.Object.Destroy(uiStore.btnUpgradePackage.gameObject);
+		GameObject pack = StubPlayer.Placeholder("btnUpgradePackage");
+		pack.transform.SetParent(uiStore.transform);
+		uiStore.btnUpgradePackage = pack.AddComponent<PurchaseItem_UpgradePack>();
+		// The screen clear's blast: the player's clear weapon with its trigger box.
+		GameObject clear = Resources.Load<GameObject>("weaponclear");
+		clear.AddComponent<SphereCollider>().radius = 2;
+		clear.GetComponent<SphereCollider>().isTrigger = true;
+		Weapon blast = clear.AddComponent<Weapon>();
+		blast.weaponType = Weapon.weaponClear;
+		blast.teamID = 1;
+		MapManager.GetInstance().weaponList[Weapon.weaponClear] = clear;
+		// The guide's parts: the title's multiplayer button opens once the hero chapter is done; the stage screen's launch
+		// effect shows until the first chapter is; the first stage's first coin is held by a trigger until the coins step ends.
+		GuideButton multiLock = title.Find("multiLock").gameObject.AddComponent<GuideButton>();
+		multiLock.btn = title.Find("btnMulti").gameObject;
+		multiLock.unLockChapterId = (int)GuideManager.Guide_Chapter.Chapter_UpgradeAndTalent;
+		multiLock.unLockGuideId = 6;
+		BtnLaunchFX launchFX = Resources.Load<GameObject>("uiStage").transform.Find("btnLaunch/fxLaunch").gameObject.AddComponent<BtnLaunchFX>();
+		launchFX.btn = launchFX.gameObject;
+		launchFX.unLockGuideId = 2;
+		Transform coin = Resources.Load<GameObject>("stage1").transform.Find("itemcoin10");
+		coin.position = new Vector3(60, 0, 0);
+		coin.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		coin.gameObject.AddComponent<Pickup>();
+		coin.Find("guideTrigger").gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		coin.Find("guideTrigger").gameObject.AddComponent<GuideTrigger_GameCollider>().guideId = 2;
+		// The hub's redeem popup: its input field shows the typed code in its text, inputText.
+		Transform redeem = title.Find("uiTitle/popupRedeem");
+		InputField input = redeem.Find("InputField").gameObject.AddComponent<InputField>();
+		input.textComponent = input.transform.Find("inputText").gameObject.AddComponent<Text>();
+		redeem.gameObject.SetActive(false);
 		// The pet screen's prefab lists its five skill rows; its curPetItem is not shown; the price sits on the buy button.
 		MenuController_Pet uiPet = Resources.Load<MenuController_Pet>("uiPet");
 		for (int i = 0; i < 5; i++)
@@ -184,19 +219,22 @@ public static class Program
 		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
 			return "not a button: " + target + "\n";
 		Component comp = FindActive(type, on, index);
-		// A button's OnClick reaches public methods only.
-		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+		// A button's OnClick reaches a component's public instance methods only.
+		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
 				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
 		if (method == null)
-			return "no method " + target + "\n";
-		if (comp == null && !method.IsStatic)
+			return "not a button's handler: " + target + "\n";
+		if (comp == null)
 			return "no active " + typeName + "\n";
+		// A popup's buttons sit under its root: they are pressed only while it shows; other screens' buttons open it with Show.
+		if (comp is Popup && !((Popup)comp).popupRoot.activeInHierarchy && methodName != "Show")
+			return "not showing: " + typeName + "\n";
 		ParameterInfo[] ps = method.GetParameters();
 		object[] values = new object[ps.Length];
 		for (int i = 0; i < ps.Length; i++)
 			values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
-		method.Invoke(method.IsStatic ? null : comp, values);
+		method.Invoke(comp, values);
 		Settle();
 		return "";
 	}
@@ -214,6 +252,8 @@ public static class Program
 		go.transform.LookAt(go.transform.position + Vector3.left);
 		go.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
 		go.GetComponent<BoxCollider>().isTrigger = true;
+		// As a prefab's instance: its settings are in place before it wakes.
+		go.SetActive(false);
 		Component c = go.AddComponent(type);
 		foreach (string[] kv in args.Skip(2).Select(a => a.Split('=')))
 		{
@@ -221,6 +261,7 @@ public static class Program
 			FieldInfo f = type.GetField(kv[0], BindingFlags.Public | BindingFlags.Instance);
 			f.SetValue(c, Convert(kv[1], f.FieldType));
 		}
+		go.SetActive(true);
 		return "";
 	}
 
@@ -282,9 +323,6 @@ public static class Program
 				if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)
 					&& (on == null || ("/" + PathOf(go.transform)).EndsWith("/" + on)))
 					found.Add(c);
-		if (found.Count == 0 && on == null && GameUI.objUI != null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
-			// A button of the screen's prefab carries it: the placeholder screen hands one.
-			return GameUI.objUI.GetComponent(type);
 		return found.OrderBy(c => c.GetType() == type ? 0 : 1).ElementAtOrDefault(index);
 	}
 

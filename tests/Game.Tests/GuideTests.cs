@@ -72,27 +72,23 @@ public class GuideTests : GameTest
 	}
 
 	[Fact]
-	public void GuideButtonsAndTriggersReactToTheirStep()
+	public void GuidePartsOnTheScreensAndTheFirstStageReactToTheirStep()
 	{
 		Program.Boot();
-		GameObject root = StubPlayer.Placeholder("guideParts");
-		root.SetActive(false);
-		GuideButton lockBtn = root.AddComponent<GuideButton>();
-		lockBtn.unLockGuideId = 2;
-		BtnLaunchFX fx = root.AddComponent<BtnLaunchFX>();
-		fx.unLockGuideId = 2;
-		GameObject collider = StubPlayer.Placeholder("collider");
-		collider.transform.SetParent(root.transform);
-		collider.AddComponent<GuideTrigger_GameCollider>().guideId = 1;
-		root.SetActive(true);
-		Launch();
-		Assert.False(lockBtn.btn.activeSelf);
-		Assert.False(fx.btn.activeSelf);
-		Play("tap GuideManager.FinishGuide");
-		Assert.False(collider.activeSelf);
-		Play("tap GuideManager.FinishGuide");
-		Assert.True(lockBtn.btn.activeSelf);
-		Assert.False(fx.btn.activeSelf || fx.enabled);
+		Assert.False(GameUI.objUI.transform.Find("btnMulti").gameObject.activeSelf);
+		Play("tap MenuController_Title.Invoke_StartGame");
+		Assert.True(GameUI.objUI.transform.Find("btnLaunch/fxLaunch").gameObject.activeSelf);
+		Play("tap MenuController_Stage.Invoke_Launch", "wait 150");
+		Pickup coin = MapManager.rootRoom.transform.Find("itemcoin10").GetComponent<Pickup>();
+		Assert.False(coin.canTrigger);
+		Play("tap GuideManager.FinishGuide", "tap GuideManager.FinishGuide");
+		Assert.True(coin.canTrigger);
+		Assert.False(coin.transform.Find("guideTrigger").gameObject.activeSelf);
+		Play("tap MenuController_Game.Invoke_pause", "tap PopupPauseGame.Invoke_Quit");
+		Assert.False(GameUI.objUI.transform.Find("btnLaunch/fxLaunch").gameObject.activeSelf);
+		GuideManager.SetAllGuideFinish();
+		Play("tap MenuController_Stage.Invoke_Back");
+		Assert.True(GameUI.objUI.transform.Find("btnMulti").gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -58,7 +58,7 @@ public class HeroTests : GameTest
 		Assert.StartsWith("screen: uiStore", Play("tap UICanvases.btnBuy 0", "tap UICanvases.btnNoMoneyFinish true", "show"));
 		DataManager.CharStasUpgrade(0, 0, 3);
 		DataManager.UpdateCoins(5000);
-		screen = Play("tap ReturnLastMenuButton.Invoke_Click", "tap UICanvases.btnBuy 0", "show");
+		screen = Play("tap MenuController_Store.Invoke_back", "tap UICanvases.btnBuy 0", "show");
 		Assert.Contains("txtHealthPrice: \"MAX\"", screen);
 		Assert.Null(GameUI.objOverlay);
 	}

@@ -77,8 +77,10 @@ public class RunObjectsTests : GameTest
 		Assert.Equal(10 + (int)DataManager.GetParamScale(TypeManager.paramType.Param_ItemExtraCoins, false, true), GameUI.myCoin);
 		Assert.Equal(10 + 20 + player.maxHP * 0.2f, player.hp);
 		Assert.Equal(1, DataManager.pet_Fragments[1]);
-		Play("put itemclear Pickup 4 0", "wait 5");
-		Assert.NotNull(GameObject.Find("weaponList25(Clone)"));
+		Play("put enemyplane2 Enemy 10 8", "wait 1");
+		Enemy plane = Placed("enemyplane2");
+		Play("put itemclear Pickup 4 0", "wait 15");
+		Assert.True(plane.hp <= 0);
 	}
 
 	[Fact]

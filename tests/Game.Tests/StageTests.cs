@@ -37,7 +37,7 @@ public class StageTests : GameTest
 		Assert.StartsWith("screen: uiGame (state 10)", Play("tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Launch", "wait 200", "show"));
 		Assert.Equal(9, PlayerPrefs.GetInt("myEnergy"));
 
-		Play("tap PopupPauseGame.Invoke_Quit", "tap MenuController_Stage.Invoke_Back", "tap MenuController_Title.Invoke_Char");
+		Play("tap MenuController_Game.Invoke_pause", "tap PopupPauseGame.Invoke_Quit", "tap MenuController_Stage.Invoke_Back", "tap MenuController_Title.Invoke_Char");
 		DataManager.UpdateEnergy(-9);
 		Assert.Contains("overlay: PopupPurchase_Energy", Play("tap MenuController_Char.Invoke_Launch", "show"));
 		Assert.Contains("WHOOPS!", Play("tap PopupPurchase_Energy.Invoke_OK", "show"));

@@ -89,8 +89,20 @@ public class StartTests : GameTest
 		Play("tap PopupConfirm.Invoke_No");
 		Assert.Equal(new[] { "yes", "no" }, answers);
 
-		Play("tap MenuController_Title.Invoke_options");
-		Assert.StartsWith("screen: uiTitle", Play("tap ReturnLastMenuButton.Invoke_Click", "show"));
+		Play("tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Box");
+		Assert.StartsWith("screen: uiChar", Play("tap ReturnLastMenuButton.Invoke_Click", "show"));
+	}
+
+	[Fact]
+	public void ATapReachesOnlyAButtonOfTheShowingScreenOrPopup()
+	{
+		Program.Boot();
+		Assert.StartsWith("not a button's handler", Play("tap DataManager.SavePurchaseFlag toonshooters2gift2"));
+		Assert.StartsWith("no active", Play("tap MenuController_Options.Invoke_Debug_AddEnergy"));
+		GameUI.myContinue = 1;
+		Assert.StartsWith("not showing", Play("tap PopupContinue.Invoke_continue"));
+		Assert.False(DataManager.GetPurchaseFlag("toonshooters2gift2"));
+		Assert.Equal(new[] { 10, 1 }, new[] { GameUI.myEnergy, GameUI.myContinue });
 	}
 
 	[Fact]

@@ -31,6 +31,7 @@ public class StoreTests : GameTest
 			new[] { "tap PopupPurchase_OneKeyUpgrade.Show", "tap PopupPurchase_OneKeyUpgrade.Invoke_OK" },
 			new[] { "tap MenuController_Title.Invoke_BtnStore", "tap PurchaseItem.Invoke_Purchase" },
 			new[] { "tap MenuController_Store.Invoke_BuyUpgradePack" },
+			new[] { "tap btnUpgradePackage/PurchaseItem_UpgradePack.Invoke_Purchase" },
 		};
 		foreach (string[] prompt in prompts)
 		{
@@ -40,6 +41,7 @@ public class StoreTests : GameTest
 		Assert.Equal(new[] { 0, 0, 10 }, new[] { GameUI.myCoin, GameUI.myContinue, GameUI.myEnergy });
 		Assert.False(DataManager.GetPurchaseFlag("toonshooters2gift2") || GameUI.unlockedChar[1]);
 		Assert.Contains("sendEvent(46,,,,,,)", Android.MUtils.Events);
+		Assert.False(DataManager.GetPurchaseFlag("toonshooters2upgradepack"));
 	}
 
 	[Fact]

@@ -128,7 +128,8 @@ public class UICanvasesTests : GameTest
 	{
 		Program.Boot();
 		Assert.Contains("overlay: uiTitle/popupRedeem", Play("tap UICanvases.btnOpenRedeem", "show"));
-		Play("tap UICanvases.btnPopupRedeemOK");
+		Assert.Contains("InputField/inputText: \"ABCD1234\"", Play("type InputField ABCD1234", "show"));
+		Assert.DoesNotContain("ABCD1234", Play("tap UICanvases.btnPopupRedeemOK", "show"));
 		Assert.Equal(0, GameUI.myCoin);
 		Assert.Contains("overlay: uiTitle/popupQuit", Play("tap UICanvases.btnOpenQuitGame", "show"));
 		Play("tap UICanvases.btnQuitGame");

@@ -1,12 +1,19 @@
-// Stands in for Unity's UnityEngine.UI.InputField: holds the typed text; ActivateInputField gives
-// it the focus, that is, makes it the EventSystem's selected object.
+// Stands in for Unity's UnityEngine.UI.InputField: holds the typed text and shows it in its textComponent;
+// ActivateInputField gives it the focus, that is, makes it the EventSystem's selected object.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
 	public class InputField : Selectable
 	{
-		public string text { get; set; } = string.Empty;
+		public Text textComponent;
+		string m_Text = string.Empty;
+
+		public string text
+		{
+			get { return m_Text; }
+			set { m_Text = value ?? string.Empty; if (textComponent != null) textComponent.text = m_Text; }
+		}
 
 		public void ActivateInputField()
 		{
