@@ -19,7 +19,7 @@ public abstract class GameTest : IDisposable
 		NewProcess();
 	}
 
-	/// <summary>As in a new process: the totals DataManager adds up on each load start empty, no guide step is showing, no bot room's hero (drawn at random) is left.</summary>
+	/// <summary>As in a new process: the totals DataManager adds up on each load start empty, no guide step is showing, no bot room's hero (drawn at random) is left, the language is the first on offer.</summary>
 	static void NewProcess()
 	{
 		DataManager.talent_maxLevels.Clear();
@@ -30,6 +30,7 @@ public abstract class GameTest : IDisposable
 		DataManager.myTalentTotalCost = 0;
 		typeof(GuideManager).GetField("m_guiding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		RobotGameManager.charId = 0;
+		I2.Loc.LocalizationManager.CurrentLanguage = "English";
 	}
 
 	/// <summary>Runs play's commands and returns what they printed.</summary>

@@ -23,6 +23,15 @@ public class HeroTests : GameTest
 	}
 
 	[Fact]
+	public void TheLevelShowsItsNumberInTheLanguagePicked()
+	{
+		Assert.Contains("txt_charLv: \"Lv.1\"", HeroScreen("show"));
+		Play("tap MenuController_Char.Invoke_Back", "tap MenuController_Title.Invoke_options", "tap UICanvases.btnLanuageRight",
+			"tap MenuController_Options.Invoke_btnBackOptions");
+		Assert.Contains("txt_charLv: \"等级1\"", Play("tap MenuController_Title.Invoke_Char", "show"));
+	}
+
+	[Fact]
 	public void UnlockingAHeroSpendsItsPriceAndIsKeptAfterARestart()
 	{
 		HeroScreen("tap CharItem#1.Invoke_Char");
@@ -37,7 +46,7 @@ public class HeroTests : GameTest
 	[Fact]
 	public void TooFewCoinsForAHeroLeadToTheCoinStorePage()
 	{
-		Assert.Contains("Oops  not enough coins", HeroScreen("tap CharItem#6.Invoke_Char",
+		Assert.Contains("Oops! Not enough coins", HeroScreen("tap CharItem#6.Invoke_Char",
 			"tap MenuController_Char.Invoke_Launch", "tap PopupConfirm.Invoke_Yes", "show"));
 		Assert.StartsWith("screen: uiStore", Play("tap PopupConfirm.Invoke_Yes", "show"));
 		Assert.Equal(3, GameUI.storePage);

@@ -23,7 +23,7 @@ public class MultiplayerTests : GameTest
 		string screen = Lobby();
 		Assert.Contains("txt_status: \"JoinedLobby\"", screen);
 		Assert.Contains("robotRoomItem0/txt_roomName: \"otis0689\"", screen);
-		Assert.Contains("txt_selectFloor: \"allFloor\"", screen);
+		Assert.Contains("txt_selectFloor: \"All floors\"", screen);
 		Assert.Contains("input_playerName [input \"Bob_*****\"]",
 			Play("type input_playerName Bob_idiot", "tap MenuController_Lobby.Invoke_RenameComplete", "show"));
 		Assert.Equal("Bob_*****", PlayerPrefs.GetString("playerName"));
@@ -32,7 +32,7 @@ public class MultiplayerTests : GameTest
 		Assert.Equal("ABCDEFGHIJKLMNOP", PhotonNetwork.playerName);
 		// One floor: only its bot rooms stay listed.
 		screen = Play("tap MenuController_Lobby.Invoke_SelectFloor", "tap PopupFloorSelect_Lobby.Invoke_OK", "show");
-		Assert.Contains("txt_selectFloor: \"floorDesc\"", screen);
+		Assert.Contains("txt_selectFloor: \"Floor 1\"", screen);
 		Assert.DoesNotContain("robotRoomItem3", screen);
 		Assert.StartsWith("screen: uiStage", Play("tap MenuController_Lobby.Invoke_NewGame", "show"));
 		Assert.StartsWith("ABCDEFGHIJKLMNOP_", PhotonNetwork.room.name);

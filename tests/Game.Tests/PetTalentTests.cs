@@ -31,7 +31,7 @@ public class PetTalentTests : GameTest
 	public void PetNeedsCoinsAndFragmentsAndStopsAtItsTopLevel()
 	{
 		Program.Boot();
-		Assert.Contains("Oops  not enough coins", PetScreen("tap PetItem#2.Invoke_Click", "tap MenuController_Pet.Invoke_buyPet", "show"));
+		Assert.Contains("Oops! Not enough coins", PetScreen("tap PetItem#2.Invoke_Click", "tap MenuController_Pet.Invoke_buyPet", "show"));
 		Assert.StartsWith("screen: uiStore", Play("tap PopupConfirm.Invoke_Yes", "show"));
 		DataManager.PetPurchase(2);
 		Play("tap MenuController_Store.Invoke_back", "tap PetItem#2.Invoke_Click");
@@ -89,6 +89,6 @@ public class PetTalentTests : GameTest
 		Play("click 1", "tap MenuController_Talent.Invoke_Upgrade", "tap MenuController_Talent.Invoke_Upgrade");
 		Assert.Contains("itemRoot/1/level: \"2/2\"", Play("tap MenuController_Talent.Invoke_Upgrade", "show"));
 		Assert.Equal(7, DataManager.myTalent);
-		Assert.Contains("Oops  not enough coins", Play("tap MenuController_Talent.Invoke_ResetTalent", "show"));
+		Assert.Contains("Oops! Not enough coins", Play("tap MenuController_Talent.Invoke_ResetTalent", "show"));
 	}
 }

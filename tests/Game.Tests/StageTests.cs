@@ -23,9 +23,9 @@ public class StageTests : GameTest
 	public void StageSelectShowsThePickedStageAndRefusesLockedOnes()
 	{
 		Program.Boot();
-		Assert.Contains("txt_stageName: \"map5\"", Play("tap MenuController_Title.Invoke_StartGame", "tap 5/StageItem.Invoke_Stage", "show"));
-		Assert.Contains("Stage Locked  for now", Play("tap MenuController_Stage.Invoke_Launch", "show"));
-		Assert.Contains("Ending Locked", Play("tap story10/StageItem_Story.Invoke_Story", "show"));
+		Assert.Contains("txt_stageName: \"Desert Dunes\"", Play("tap MenuController_Title.Invoke_StartGame", "tap 5/StageItem.Invoke_Stage", "show"));
+		Assert.Contains("Stage locked for now", Play("tap MenuController_Stage.Invoke_Launch", "show"));
+		Assert.Contains("Ending locked", Play("tap story10/StageItem_Story.Invoke_Story", "show"));
 		Assert.Contains("txtFloorName: \"Floor 1\"", Play("tap 1/FloorItem.Invoke_Floor", "show"));
 		Assert.Equal(0, GameUI.curFloorData.id);
 	}
@@ -69,7 +69,7 @@ public class StageTests : GameTest
 		Launch(1);
 		Play("tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 600");
 		Restart();
-		Assert.Contains("txt_stageName: \"map2\"", Play("tap MenuController_Title.Invoke_StartGame", "show"));
+		Assert.Contains("txt_stageName: \"Sunny Beach\"", Play("tap MenuController_Title.Invoke_StartGame", "show"));
 
 		Play("tap MenuController_Stage.Invoke_Launch", "tap MenuController_Game.Invoke_pause");
 		Assert.StartsWith("screen: uiStage", Play("tap PopupPauseGame.Invoke_Quit", "show"));
@@ -84,7 +84,7 @@ public class StageTests : GameTest
 		Launch(15);
 		Assert.StartsWith("screen: uiEnd", Play("tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 600", "show"));
 		Assert.Equal(1, GameUI.unlockedStage[1]);
-		Assert.Contains("txt_stageName: \"map1\"", Play("tap UICanvases.btnFinish 2", "show"));
+		Assert.Contains("txt_stageName: \"Green Hills\"", Play("tap UICanvases.btnFinish 2", "show"));
 		Assert.Equal(1, GameUI.curFloorData.id);
 	}
 
@@ -121,7 +121,7 @@ public class StageTests : GameTest
 		Play("tap MenuController_Title.Invoke_StartGame", "tap story10/StageItem_Story.Invoke_Story");
 		Assert.Contains("end1(Clone)/txtDialog1: \"憎尸", Play("wait 300", "show"));
 		string screen = Play("tap UICanvases.btnFinish 1", "show");
-		Assert.Contains("txt_stageName: \"map10\"", screen);
+		Assert.Contains("txt_stageName: \"Old Castle\"", screen);
 		Assert.DoesNotContain("txtDialog1", screen);
 	}
 }

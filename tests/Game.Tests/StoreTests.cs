@@ -101,9 +101,9 @@ public class StoreTests : GameTest
 	public void GiftCodesAreRefusedAndAnEmptyOneIsCaught()
 	{
 		Program.Boot();
-		Assert.Contains("Desc_fail_redeem", Play("tap MenuController_Title.Invoke_Redeem", "tap PopupRedeem.Invoke_OK", "show"));
+		Assert.Contains("This code can't be redeemed.", Play("tap MenuController_Title.Invoke_Redeem", "tap PopupRedeem.Invoke_OK", "show"));
 		Play("tap PopupInfo.Invoke_OK");
-		Assert.Contains("Desc_fail_redeem", Play("tap MenuController_Title.Invoke_Redeem", "type inputField GIFT2026", "tap PopupRedeem.Invoke_OK", "show"));
+		Assert.Contains("This code can't be redeemed.", Play("tap MenuController_Title.Invoke_Redeem", "type inputField GIFT2026", "tap PopupRedeem.Invoke_OK", "show"));
 		Assert.Equal(0, GameUI.myCoin);
 	}
 
@@ -113,7 +113,7 @@ public class StoreTests : GameTest
 		Program.Boot();
 		Assert.Contains("btnWatchAd/root [button, off]", Play("show"));
 		DataManager.award_ad_Countdown -= DataManager.curAwardAdCD;
-		Assert.Contains("btnWatchAd/txt_Ad: \"Label_WatchAd\"", Play("wait 2", "show"));
+		Assert.Contains("btnWatchAd/txt_Ad: \"Watch an ad\"", Play("wait 2", "show"));
 		Assert.Equal(1, DataManager.awardAdCount);
 		string screen = Play("tap WatchAd_uiTitle.Invoke_watchAd", "show");
 		Assert.Equal(1, (GameUI.myCoin == 500 ? 1 : 0) + (GameUI.myEnergy == 12 ? 1 : 0) + GameUI.myContinue);

@@ -96,7 +96,7 @@ public class UICanvasesTests : GameTest
 		Assert.NotNull(GameObject.Find("pickupheart"));
 
 		string screen = Play("tap UICanvases.btnGameItemPurchase toonshooters2gameclear", "show");
-		Assert.Contains("popupPurchase/txtTitle: \"supplyClear\"", screen);
+		Assert.Contains("popupPurchase/txtTitle: \"Screen clear\"", screen);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Contains("Something went wrong.", Play("tap UICanvases.btnPurhasePopupYes", "show"));
 		Assert.Contains("popupPurchase/txtTitle", Play("tap PopupInfo.Invoke_OK", "show"));
