@@ -160,7 +160,7 @@ public class GameUI : MonoBehaviour
 	public GameObject objPhotonMenu;
 	public bool paySuccessFlag = false;
 	public bool regularFlag = true;
-	// The native side has no flag for hiding purchases, so the store is always offered.
+	// A scene setting of the channel's build: true hides purchases behind the contact prompt.
 	public bool hidePurchase = false;
 
 	public static GameUI Ins;
@@ -811,7 +811,7 @@ public class GameUI : MonoBehaviour
 
 	public static void incrementAchievement(string achievementId, int steps)
 	{
-		Debug.Log("incrementAchievement " + achievementId + " +" + steps);
+		Prime31.PlayGameServices.incrementAchievement(achievementId, steps);
 	}
 
 	public static void CustomLog(string str)

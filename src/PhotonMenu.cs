@@ -133,7 +133,7 @@ public class PhotonMenu : MonoBehaviour
 
     /// <summary>
     /// Hands the lobby its lists: the rooms announced on the LAN, and the others (of the chosen
-    /// floor unless all floors are shown). Also called from the LAN receiver's thread.
+    /// floor unless all floors are shown). The LAN receiver queues it on the main thread (Loom).
     /// </summary>
     public void OnReceivedRoomListUpdate()
     {

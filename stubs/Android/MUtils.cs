@@ -14,7 +14,7 @@
 //
 // Billing answers unpaid, always ("Fail" to the named callback); only a test's own call to
 // AnswerPaidForTest(true) makes it answer "Success". Redeem codes are always refused ("0").
-// The video ad reports the ad watched. Analytics events and the clipboard are recorded and logged.
+// The video ad reports the ad watched. Analytics events, more-games requests and the clipboard are recorded and logged.
 // Replies reach the game on a later frame, by SendMessage to the named object, as a device's do.
 using System;
 using System.Collections.Generic;
@@ -27,7 +27,7 @@ namespace Android
         static readonly MUtils s_instance = new MUtils();
         static bool s_answerPaid = false;
 
-        /// <summary>Analytics events sent, one line each, e.g. "sendEvent(46,,,,,,)".</summary>
+        /// <summary>Analytics events and more-games requests sent, one line each, e.g. "sendEvent(46,,,,,,)".</summary>
         public static List<string> Events = new List<string>();
         /// <summary>Texts copied to the clipboard.</summary>
         public static List<string> Clipboard = new List<string>();
@@ -79,7 +79,7 @@ namespace Android
 
         public void moreGameMsg()
         {
-            Debug.Log("[MUtils] more games");
+            Record("moreGameMsg()");
         }
 
         // The channel ends the game itself.

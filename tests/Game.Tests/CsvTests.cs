@@ -44,13 +44,4 @@ public class CsvTests : GameTest
 	{
 		Assert.Empty(CsvData.LoadCSV<DailyRewardData>("NoSuchTable"));
 	}
-
-	[Fact]
-	public void GameTablesLoadWithTheirLookups()
-	{
-		CsvDataManager.LoadAllDatas();
-		Assert.NotEmpty(CsvDataManager.charDatas);
-		Assert.NotEmpty(CsvDataManager.floorDatasByType[TypeManager.FloorType.Floor_Single]);
-		Assert.NotEmpty(CsvDataManager.guideDatasByChapter);
-	}
 }

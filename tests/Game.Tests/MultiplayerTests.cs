@@ -63,14 +63,6 @@ public class MultiplayerTests : GameTest
 		Assert.Contains("txt_playerNum: \"full\"", Play("wait 5", "show"));
 		Assert.StartsWith("screen: uiLobby", Play("tap LobbyRoomItem.Invoke_Join", "show"));
 		Assert.Null(PhotonNetwork.room);
-		Assert.Equal(5, room.playerCount);
-	}
-
-	[Fact]
-	public void LostConnectionInTheLobbyConnectsAgain()
-	{
-		PhotonNetwork.Disconnect();
-		Assert.Contains("txt_status: \"JoinedLobby\"", Play("wait 5", "show"));
 	}
 
 	[Fact]

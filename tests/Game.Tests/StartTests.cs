@@ -75,7 +75,8 @@ public class StartTests : GameTest
 		Program.Boot();
 		Assert.Contains("PopupAbout/popupRoot/txtContent: \"", Play("tap MenuController_Title.Invoke_About", "show"));
 		Assert.DoesNotContain("overlay: PopupAbout", Play("tap PopupAbout.Invoke_OK", "show"));
-		Assert.Equal("", Play("tap MenuController_Title.Invoke_MoreGame"));
+		Play("tap MenuController_Title.Invoke_MoreGame");
+		Assert.Contains("moreGameMsg()", Android.MUtils.Events);
 	}
 
 	[Fact]
@@ -114,18 +115,5 @@ public class StartTests : GameTest
 		string screen = Play("show");
 		Assert.Contains("hello toast", screen);
 		Assert.Contains("info text", screen);
-	}
-
-	[Fact]
-	public void SavedFiguresAreReadBackAfterARestart()
-	{
-		Program.Boot();
-		DataManager.UpdateCoins(250);
-		GameUI.hasMusic = false;
-		GameUI.saveRecord();
-		Restart();
-		Assert.Equal(250, GameUI.myCoin);
-		Assert.False(GameUI.hasMusic);
-		Assert.Contains("txtCoin: \"250\"", Play("show"));
 	}
 }

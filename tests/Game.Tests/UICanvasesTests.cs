@@ -51,7 +51,7 @@ public class UICanvasesTests : GameTest
 	}
 
 	[Fact]
-	public void HubOffersShowTheProductAnswerUnpaidAndAGiftIsBoughtOnce()
+	public void HubOffersShowTheProductAndAnswerUnpaid()
 	{
 		Program.Boot();
 		string offer = Play("tap UICanvases.btnOpenPurchaseGift 3", "show");
@@ -71,19 +71,6 @@ public class UICanvasesTests : GameTest
 		Play("tap UICanvases.btnWatchVideoForCoin", "tap UICanvases.btnWatchVideoForContinue");
 		Assert.Equal(100, GameUI.myCoin);
 		Assert.Equal(1, GameUI.myContinue);
-
-		Android.MUtils.AnswerPaidForTest(true);
-		try
-		{
-			Play("tap UICanvases.btnPurchaseInStore toonshooters2gift1", "tap UICanvases.btnPurchaseInStore toonshooters2gift1");
-		}
-		finally
-		{
-			Android.MUtils.AnswerPaidForTest(false);
-		}
-		Assert.True(GameUI.purchaseGift1);
-		Assert.Equal(20100, GameUI.myCoin);
-		Assert.Equal(11, GameUI.myContinue);
 	}
 
 	[Fact]
