@@ -79,6 +79,30 @@ public class DailyTests : GameTest
 	}
 
 	[Fact]
+	public void PaidRerollsOnTheGuidesFixedStageGiveANewQuestEachTime()
+	{
+		Program.Boot();
+		GameUI.myCoin = 900;
+		Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_OpenTask", "tap TaskItem#1.Invoke_Refresh", "tap TaskItem#0.Invoke_Refresh");
+		TypeManager.TaskType before = TaskController.GetTaskData(1).taskType;
+		Play("tap TaskItem#0.Invoke_Refresh");
+		Assert.Equal(0, GameUI.myCoin);
+		Assert.NotEqual(before, TaskController.GetTaskData(1).taskType);
+	}
+
+	[Fact]
+	public void AfterTheFloorsLastStageAFinishedQuestRefillsItsSlot()
+	{
+		Program.Boot();
+		GameUI.unlockedStage[0] = 16;
+		TaskController.SaveTaskRefreshCount(1);
+		GameUI.mapID = TaskController.GetTaskData(1).mapId;
+		GameUI.setState(GameUI.ST_STAGECLEAR);
+		Play("wait 130");
+		Assert.Equal(15, TaskController.GetTaskData(1).mapId);
+	}
+
+	[Fact]
 	public void ChestsCountDownAndOpenWithRewardsFromTheBoxTable()
 	{
 		Program.Boot();
