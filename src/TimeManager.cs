@@ -73,6 +73,8 @@ public class TimeManager : MonoBehaviour
         {
             SetDailyRewardCollectable();
         }
+        // Told after every sync, so a popup opened before it shows the claimable day.
+        Evt.Dispatch("EVT_DAILY_REWARD_UPDATE");
     }
 
     /// <summary>
@@ -87,7 +89,6 @@ public class TimeManager : MonoBehaviour
         DataManager.dailyRewardState[next.dayID] = 1;
         PlayerPrefs.SetInt("DATA_DAILY_REWARD_STATE" + next.dayID, 1);
         PlayerPrefs.Save();
-        Evt.Dispatch("EVT_DAILY_REWARD_UPDATE");
     }
 
     float m_tickTime;

@@ -38,6 +38,15 @@ public class DailyTests : GameTest
 	}
 
 	[Fact]
+	public void AnOpenDailyRewardPopupOffersTheClaimableDayOnceTimeIsSynced()
+	{
+		Program.Boot();
+		TimeManager.isSync = false;
+		Assert.DoesNotContain("btnCollect [button]", Play("tap MenuController_Title.Invoke_DailyReward", "show"));
+		Assert.Contains("btnCollect [button]", Play("pause", "show"));
+	}
+
+	[Fact]
 	public void DailyTaskAndAchievementRewardsAreClaimedOnceAndTheNextTierShows()
 	{
 		Program.Boot();
