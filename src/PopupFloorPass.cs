@@ -24,10 +24,11 @@ public class PopupFloorPass : Popup
     {
         Show();
         // Show runs first, then the callback and code are reset, so each opening starts from
-        // "0000".
+        // "0000"; so does the stored code, so a host who accepts the shown code locks with it.
         m_clickYes = clickYes;
         inputField.text = "0000";
         m_passStr = "0000";
+        GameUI.lockFloorPass = m_passStr;
     }
 
     public override void Show()

@@ -82,9 +82,22 @@ public class MultiplayerTests : GameTest
 		Play("tap StagePanel_Multi.Invoke_UnlockFloor", "tap StagePanel_Multi.Invoke_LockFloor", "tap PopupFloorPass.Invoke_OK",
 			"tap MenuController_Stage.Invoke_Launch");
 		Assert.Equal(1, PhotonNetwork.room.customProperties["lockFlag"]);
-		Assert.Equal("4321", PhotonNetwork.room.customProperties["lockPass"]);
+		Assert.Equal("0000", PhotonNetwork.room.customProperties["lockPass"]); // the code shown at the second lock
 		Assert.Equal("map1", PhotonNetwork.room.customProperties["map"]);
 		Assert.StartsWith("screen: uiGame", Lobby());
+	}
+
+	[Fact]
+	public void ARoomLockedWithTheShownCodeIsJoinedWithItAndRefusedWithAnother()
+	{
+		Play("tap MenuController_Lobby.Invoke_NewGame", "tap StagePanel_Multi.Invoke_LockFloor", "tap PopupFloorPass.Invoke_OK",
+			"tap MenuController_Stage.Invoke_Launch");
+		PhotonCloud.AddRemotePlayer(PhotonNetwork.room.name, "bob", null);
+		Play("tap MenuController_Game.Invoke_pause", "tap PopupPauseGame.Invoke_Quit", "tap UICanvases.btnBackMulti");
+		Assert.Contains("请输入正确的密码！", Play("tap LobbyRoomItem.Invoke_Join", "type inputField 1234",
+			"tap PopupFloorPass.Invoke_InputChange", "tap PopupFloorPass.Invoke_OK", "show"));
+		Play("tap PopupInfo.Invoke_OK", "tap LobbyRoomItem.Invoke_Join", "tap PopupFloorPass.Invoke_OK");
+		Assert.Equal(2, PhotonNetwork.room.playerCount);
 	}
 
 	[Fact]
