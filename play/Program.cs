@@ -239,16 +239,33 @@ public static class Program
 		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Another device's player hosts a game on that floor and stage, locked when a code is given, as the game's host does.</summary>
+	/// <summary>Another device's player on this LAN hosts a game on that floor and stage, locked when a code is given, as the game's host does;
+	/// that device's BroadcastService announces the room from then on.</summary>
 	static string Remote(string player, int floor, int map, string lockPass)
 	{
 		RoomOptions options = new RoomOptions();
 		options.maxPlayers = MenuController_Lobby.PLAYER_MAX_NUM;
 		options.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "gameMode", floor }, { "map", "map" + map },
 			{ "robot", 0 }, { "robotExist", 0 }, { "lockFlag", lockPass.Length > 0 ? 1 : 0 }, { "lockPass", lockPass } };
-		PhotonCloud.AddRemotePlayer(player + "_" + UnityEngine.Random.Range(1000, 10000), player, options);
+		string roomName = player + "_" + UnityEngine.Random.Range(1000, 10000);
+		PhotonCloud.AddRemotePlayer(roomName, player, options);
+		// The room's key is its hash code, which in PUN is its name's.
+		StubPlayer.Placeholder(player + "Device").AddComponent<MonoBehaviour>().StartCoroutine(Announce(roomName.GetHashCode().ToString()));
 		Settle();
 		return "";
+	}
+
+	/// <summary>As the host's BroadcastService does: every 0.2 s the room's key, in UTF-16, to the LAN's broadcast address and port (this scene's, the loopback's).</summary>
+	static System.Collections.IEnumerator Announce(string key)
+	{
+		byte[] bytes = Encoding.Unicode.GetBytes(key);
+		System.Net.IPEndPoint to = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(BroadcastService.Instance.broadcastAddress), int.Parse(BroadcastService.Instance.port));
+		while (true)
+		{
+			using (System.Net.Sockets.UdpClient device = new System.Net.Sockets.UdpClient { EnableBroadcast = true })
+				device.Send(bytes, bytes.Length, to);
+			yield return new WaitForSeconds(0.2f);
+		}
 	}
 
 	static string Click(string name)

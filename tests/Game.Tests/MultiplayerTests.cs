@@ -118,6 +118,12 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
+	public void ARoomHostedByAnotherDeviceOnTheLanIsListedUnderLan()
+	{
+		Assert.Contains("trans_roomContent_local/joinRoomPrefab(Clone)/txt_roomName: \"bob\"", Play("remote bob 1 3", "wait 200", "show"));
+	}
+
+	[Fact]
 	public void BotRoomBringsTheBotAndAFallenPlayerIsRevivedWithAHeartButNotByAnUnpaidPurchase()
 	{
 		Play("tap LobbyRobotRoomItem.Invoke_Join", "wait 200");
