@@ -224,38 +224,38 @@ public class BroadcastService : MonoBehaviour
     {
         try
         {
-        if (objUDPClient != null)
-        {
-            // EndReceive fills this with the real sender address.
-            IPEndPoint objRemoteEndPoint = new IPEndPoint(IPAddress.Any, 0);
-            Byte[] receiveBytes = objUDPClient.EndReceive(objResult, ref objRemoteEndPoint);
-            if (receiveBytes.Length > 0)
+            if (objUDPClient != null)
             {
-                //获得发送者的IP地址
-                string strRemoteIP = objRemoteEndPoint.Address.ToString();
-                // Packets from this machine's own address are skipped.
-                if (!strRemoteIP.Equals(thisMachineIP))
+                // EndReceive fills this with the real sender address.
+                IPEndPoint objRemoteEndPoint = new IPEndPoint(IPAddress.Any, 0);
+                Byte[] receiveBytes = objUDPClient.EndReceive(objResult, ref objRemoteEndPoint);
+                if (receiveBytes.Length > 0)
                 {
-                    string strMessage = System.Text.Encoding.Unicode.GetString(receiveBytes);
-                    string tempRoomProperName = strMessage;
-                    // Duplicate announcements are ignored; only a new room triggers a list
-                    // refresh.
-                    if (!localRoomsHashCode.Contains(tempRoomProperName))
+                    //获得发送者的IP地址
+                    string strRemoteIP = objRemoteEndPoint.Address.ToString();
+                    // Packets from this machine's own address are skipped.
+                    if (!strRemoteIP.Equals(thisMachineIP))
                     {
-                        localRoomsHashCode.Add(tempRoomProperName);
-                        //刷新房间列表(主线程)
-                        Loom.QueueOnMainThread(PhotonMenu.getInstance().OnReceivedRoomListUpdate);
+                        string strMessage = System.Text.Encoding.Unicode.GetString(receiveBytes);
+                        string tempRoomProperName = strMessage;
+                        // Duplicate announcements are ignored; only a new room triggers a list
+                        // refresh.
+                        if (!localRoomsHashCode.Contains(tempRoomProperName))
+                        {
+                            localRoomsHashCode.Add(tempRoomProperName);
+                            //刷新房间列表(主线程)
+                            Loom.QueueOnMainThread(PhotonMenu.getInstance().OnReceivedRoomListUpdate);
+                        }
                     }
                 }
             }
-        }
 
-        // Receiving re-arms itself only while in the lobby; after leaving it, no further receive
-        // is posted.
-        if (GameUI.state == GameUI.ST_LOBBY)
-        {
-            BeginAsyncReceive();
-        }
+            // Receiving re-arms itself only while in the lobby; after leaving it, no further receive
+            // is posted.
+            if (GameUI.state == GameUI.ST_LOBBY)
+            {
+                BeginAsyncReceive();
+            }
         }
         catch (Exception e)
         {
