@@ -1,7 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The scene's main camera, "MyCamera". Menus place it and shots face it.
+/// The scene's main camera, "MyCamera". Menus place it and shots face it. During a run it
+/// follows the camera target at the title's offset; on stage select it slides toward the
+/// tapped stage.
 /// </summary>
 public class MyCamera : MonoBehaviour
 {
@@ -19,5 +21,17 @@ public class MyCamera : MonoBehaviour
     void Awake()
     {
         _instance = this;
+    }
+
+    void LateUpdate()
+    {
+        if (GameUI.state == GameUI.ST_READY || GameUI.state == GameUI.ST_GAME || GameUI.state == GameUI.ST_GAMEOVER || GameUI.state == GameUI.ST_STAGECLEAR)
+        {
+            transform.position = MapManager.targetCamPos + new Vector3(0, 2.5f, -82);
+        }
+        else if (GameUI.state == GameUI.ST_STAGESELECT)
+        {
+            transform.position += (GameUI.targetUICamPos - transform.position.x) * GameUI.uiMorphSpeed * Vector3.right;
+        }
     }
 }

@@ -137,4 +137,18 @@ public class RunObjectsTests : GameTest
 		Play("wait 1", "put itempetfragment Pickup_petFragment 4 0 targetPetId=1", "wait 5");
 		Assert.Equal(1, DataManager.pet_Fragments[1]);
 	}
+
+	[Fact]
+	public void InARunLaunchedFromTheHeroScreenShootersHitTheHeroAndItsShotsKill()
+	{
+		Program.Boot();
+		GuideManager.SetAllGuideFinish();
+		Play("tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Launch", "wait 200");
+		Player player = Player.GetMyPlayer();
+		Play("put enemycruiser1 Enemy 10 6 attackRange=30 attackPercent=1", "put enemyplane1 Enemy 18 0", "wait 1");
+		Enemy plane = Placed("enemyplane1");
+		Play("wait 120");
+		Assert.False(plane);
+		Assert.Equal(player.maxHP - 20f * GameUI.aiDamageRatio, player.hp);
+	}
 }

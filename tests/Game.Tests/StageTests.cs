@@ -124,4 +124,12 @@ public class StageTests : GameTest
 		Assert.Contains("txt_stageName: \"map10\"", screen);
 		Assert.DoesNotContain("txtDialog1", screen);
 	}
+
+	[Fact]
+	public void TheStageSelectCameraMovesToTheTappedStage()
+	{
+		Program.Boot();
+		Play("tap MenuController_Title.Invoke_StartGame", "tap 5/StageItem.Invoke_Stage", "wait 1000");
+		Assert.Equal(4 * 26f, MyCamera.getInstance().transform.position.x, 0);
+	}
 }
