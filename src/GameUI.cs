@@ -249,9 +249,6 @@ public class GameUI : MonoBehaviour
 	#region state
 	public static void setState(int newState)
 	{
-		// The ending's room goes with it.
-		if (state == ST_END)
-			MapManager.removeRooms();
 		lastState = state;
 		state = newState;
 		stateFrame = 0;
@@ -261,6 +258,8 @@ public class GameUI : MonoBehaviour
 
 		if (objUI)
 			Destroy(objUI);
+		// A run's or an ending's room goes with its screen: its objects act only there.
+		MapManager.removeRooms();
 		if (newState == ST_TITLE)
 			ShowScreen<MenuController_Title>("uiTitle", ST_TITLE, true);
 		else if (newState == ST_STAGESELECT)
@@ -288,7 +287,6 @@ public class GameUI : MonoBehaviour
 		else if (newState == ST_READY)
 		{
 			// A new stage: its own room, its difficulty, no bosses yet, nobody waiting for a continue.
-			MapManager.removeRooms();
 			curDifficulty = curFloorData.difficulty;
 			bossList.Clear();
 			midBossList.Clear();
@@ -308,7 +306,6 @@ public class GameUI : MonoBehaviour
 			if (newState == ST_END)
 			{
 				// The ending plays in its own room.
-				MapManager.removeRooms();
 				MapManager.rootRoom = (GameObject)Instantiate(Resources.Load("end" + endId));
 			}
 		}

@@ -132,4 +132,15 @@ public class StageTests : GameTest
 		Play("tap MenuController_Title.Invoke_StartGame", "tap 5/StageItem.Invoke_Stage", "wait 1000");
 		Assert.Equal(4 * 26f, MyCamera.getInstance().transform.position.x, 0);
 	}
+
+	[Fact]
+	public void AfterAClearSittingOnStageSelectFinishesNoQuest()
+	{
+		Program.Boot();
+		Launch(1);
+		Play("tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 600");
+		TaskController.SaveTaskData(1, new TaskData { taskType = TypeManager.TaskType.Task_NoDamage, mapId = GameUI.mapID, rewardType = InfoType.ItemType.Item_coin, rewardCount = 50 });
+		Play("wait 1100");
+		Assert.Equal(TypeManager.TaskType.Task_NoDamage, TaskController.GetTaskData(1).taskType);
+	}
 }
