@@ -360,7 +360,8 @@ public class GameUI : MonoBehaviour
 		float maxHP = 0;
 		foreach (Enemy e in list)
 		{
-			if (e && e.hp > 0)
+			// A boss that walked off, removed alive, still stands between the run and its clear.
+			if (e.hp > 0)
 			{
 				hp += e.hp;
 				maxHP += e.maxHP;

@@ -143,4 +143,21 @@ public class StageTests : GameTest
 		Play("wait 1100");
 		Assert.Equal(TypeManager.TaskType.Task_NoDamage, TaskController.GetTaskData(1).taskType);
 	}
+
+	[Fact]
+	public void ABossThatWalksOffDoesNotClearTheStageAndOneShotDownDoes()
+	{
+		Program.Boot();
+		Launch(1);
+		Play("wait 200", "put bossfortress Enemy 10 0", "wait 1");
+		Enemy boss = GameObject.Find("bossfortress").GetComponent<Enemy>();
+		Play("wait 150");
+		Assert.False(boss);
+		Assert.Equal(GameUI.ST_GAME, GameUI.state);
+
+		Play("tap MenuController_Game.Invoke_pause", "tap PopupPauseGame.Invoke_Quit", "tap MenuController_Stage.Invoke_Launch", "wait 200", "put bossfortress Enemy 10 0", "wait 1");
+		GameObject.Find("bossfortress").GetComponent<Enemy>().hp = 1;
+		Play("wait 30");
+		Assert.Equal(GameUI.ST_STAGECLEAR, GameUI.state);
+	}
 }
