@@ -56,12 +56,13 @@ public static class Program
 			hero.AddComponent<BoxCollider>().isTrigger = true;
 		foreach (string item in new[] { "itemcoin1", "itemrespawn", "pickupheart", "pickupclear", "pickuppowup" })
 			((GameObject)Resources.Load(item)).AddComponent<SphereCollider>().isTrigger = true;
-		// The bot's AI (its player set when the bot comes in), whose sensing area is a trigger box around the bot.
+		// The bot's AI (its player set when the bot comes in), whose sensing area is a trigger box around the bot, and its steering.
 		GameObject area = new GameObject("robotAI_detect");
 		area.transform.SetParent(new GameObject("RobotAI").transform);
 		area.AddComponent<BoxCollider>().size = new Vector3(20, 20, 20);
 		area.GetComponent<BoxCollider>().isTrigger = true;
 		area.transform.parent.gameObject.AddComponent<RobotAI>().robotAI_detect = area.AddComponent<RobotAI_Detect>();
+		area.transform.parent.GetComponent<RobotAI>().robotAI_trigger = area.transform.parent.gameObject.AddComponent<RobotAI_Trigger>();
 		GameObject uiRoot = StubPlayer.Placeholder("UIRoot");
 		foreach (Type t in UiParts)
 		{

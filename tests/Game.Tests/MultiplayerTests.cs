@@ -121,6 +121,16 @@ public class MultiplayerTests : GameTest
 		Assert.Equal(GameUI.ST_LEAVEGAMEMULTI, GameUI.state);
 	}
 
+	[Fact]
+	public void InABotRoomTheBotMovesAwayFromAnEnemyComingTowardIt()
+	{
+		Play("tap LobbyRobotRoomItem.Invoke_Join", "wait 200");
+		float y = RobotGameManager.robotPlayer.pos.y;
+		Play("put enemyplane1 Enemy 15 0", "wait 10");
+		// Away from an enemy coming from its right: up and to the left.
+		Assert.True(RobotGameManager.robotPlayer.pos.y > y);
+	}
+
 	/// <summary>Kills the player away from the bot, which would otherwise take the token at once and revive the player.</summary>
 	static void Kill()
 	{
