@@ -37,10 +37,11 @@ public class Pickup_petFragment : Pickup {
         Player player = col.gameObject.GetComponentInParent<Player>();
         if (player)
         {
-            // The fragment is credited before base decides to remove the item.
+            // The fragment is credited before base decides to remove the item; one the guide
+            // holds (canTrigger off) is credited only once it is let go and taken.
             if (player == Player.GetMyPlayer() || RobotGameManager.robotPlayer == player)
             {
-                if (Common.FrameCount() > invFrame)
+                if (canTrigger && Common.FrameCount() > invFrame)
                 {
                     DataManager.PetUpdateFragments(targetPetId, 1);
                 }

@@ -151,4 +151,14 @@ public class RunObjectsTests : GameTest
 		Assert.False(plane);
 		Assert.Equal(player.maxHP - 20f * GameUI.aiDamageRatio, player.hp);
 	}
+
+	[Fact]
+	public void AFragmentHeldByTheGuideIsCreditedOnce()
+	{
+		Launch();
+		Play("put itempetfragment Pickup_petFragment 4 0 targetPetId=1 canTrigger=False", "wait 20");
+		GameObject.Find("itempetfragment").GetComponent<Pickup>().canTrigger = true; // the guide lets it go
+		Play("wait 5");
+		Assert.Equal(1, DataManager.pet_Fragments[1]);
+	}
 }
