@@ -124,4 +124,40 @@ public class StageTests : GameTest
 		Assert.Contains("txt_stageName: \"Old Castle\"", screen);
 		Assert.DoesNotContain("txtDialog1", screen);
 	}
+
+	[Fact]
+	public void TheStageSelectCameraMovesToTheTappedStage()
+	{
+		Program.Boot();
+		Play("tap MenuController_Title.Invoke_StartGame", "tap 5/StageItem.Invoke_Stage", "wait 1000");
+		Assert.Equal(4 * 26f, MyCamera.getInstance().transform.position.x, 0);
+	}
+
+	[Fact]
+	public void AfterAClearSittingOnStageSelectFinishesNoQuest()
+	{
+		Program.Boot();
+		Launch(1);
+		Play("tap MenuController_Game.Invoke_Debug_stageUnlock", "wait 600");
+		TaskController.SaveTaskData(1, new TaskData { taskType = TypeManager.TaskType.Task_NoDamage, mapId = GameUI.mapID, rewardType = InfoType.ItemType.Item_coin, rewardCount = 50 });
+		Play("wait 1100");
+		Assert.Equal(TypeManager.TaskType.Task_NoDamage, TaskController.GetTaskData(1).taskType);
+	}
+
+	[Fact]
+	public void ABossThatWalksOffDoesNotClearTheStageAndOneShotDownDoes()
+	{
+		Program.Boot();
+		Launch(1);
+		Play("wait 200", "put bossfortress Enemy 10 0", "wait 1");
+		Enemy boss = GameObject.Find("bossfortress").GetComponent<Enemy>();
+		Play("wait 150");
+		Assert.False(boss);
+		Assert.Equal(GameUI.ST_GAME, GameUI.state);
+
+		Play("tap MenuController_Game.Invoke_pause", "tap PopupPauseGame.Invoke_Quit", "tap MenuController_Stage.Invoke_Launch", "wait 200", "put bossfortress Enemy 10 0", "wait 1");
+		GameObject.Find("bossfortress").GetComponent<Enemy>().hp = 1;
+		Play("wait 30");
+		Assert.Equal(GameUI.ST_STAGECLEAR, GameUI.state);
+	}
 }
