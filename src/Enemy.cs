@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public partial class Enemy : GameObj {
     /// <summary>
     /// Enemy's combat and behaviour settings; ranges are world distances.
@@ -128,11 +130,11 @@ public partial class Enemy : GameObj {
     public static int TURRETVERTICAL = 1010;
 
     // Where the coins appear, relative to the enemy.
-    public UnityEngine.Vector3 coinPos;
+    public Vector3 coinPos;
     public float defaultWalkSpeed;
     public string dieSound;
     public int dieState;
-    public UnityEngine.GameObject fxDie;
+    public GameObject fxDie;
     public string hitSound;
     public int introState;
     // Frames of invulnerability after each hit.
@@ -146,16 +148,16 @@ public partial class Enemy : GameObj {
     // Share of a special weapon's damage that is shrugged off.
     public float weaponResistance;
 
-    private UnityEngine.SpriteRenderer[] flashSprites;
-    private UnityEngine.Color[] flashColors;
+    private SpriteRenderer[] flashSprites;
+    private Color[] flashColors;
     private int flashFrame;
 
     /// <summary>
     /// Finds the sprites that flash red when the enemy is hit.
     /// </summary>
     void initFlash() {
-        flashSprites = GetComponentsInChildren<UnityEngine.SpriteRenderer>();
-        flashColors = new UnityEngine.Color[flashSprites.Length];
+        flashSprites = GetComponentsInChildren<SpriteRenderer>();
+        flashColors = new Color[flashSprites.Length];
     }
 
     void FixedUpdate() {
@@ -176,7 +178,7 @@ public partial class Enemy : GameObj {
 
         // Fires at the closest player in attack range, with attackPercent as the chance per second.
         GameObj target = MapManager.getClosestEnemy(this);
-        if (target && stateFrame % 50 == 0 && Common.getDist3(target.pos, pos) < attackRange && UnityEngine.Random.Range(0f, 1f) < attackPercent) {
+        if (target && stateFrame % 50 == 0 && Common.getDist3(target.pos, pos) < attackRange && Random.Range(0f, 1f) < attackPercent) {
             GameObj w = MapManager.spawnWeapon(this, pos, Weapon.weaponBullet);
             w.transform.LookAt(target.pos);
         }
@@ -199,7 +201,7 @@ public partial class Enemy : GameObj {
         if (flashFrame < Common.FrameCount()) {
             for (int i = 0; i < flashSprites.Length; i++) {
                 flashColors[i] = flashSprites[i].color;
-                flashSprites[i].color = UnityEngine.Color.red;
+                flashSprites[i].color = Color.red;
             }
         }
         flashFrame = Common.FrameCount() + 3;
@@ -217,15 +219,15 @@ public partial class Enemy : GameObj {
         hp = 0;
         setState(dieState);
         Common.PlayDieSound(dieSound);
-        MapManager.Inst(fxDie, pos, UnityEngine.Quaternion.identity);
-        int coins = UnityEngine.Mathf.RoundToInt(coinCount * rewardRatio);
+        MapManager.Inst(fxDie, pos, Quaternion.identity);
+        int coins = Mathf.RoundToInt(coinCount * rewardRatio);
         for (int i = 0; i < coins; i++) {
-            UnityEngine.GameObject g = MapManager.Inst((UnityEngine.GameObject)UnityEngine.Resources.Load("itemcoin1"), pos + coinPos, UnityEngine.Quaternion.identity);
+            GameObject g = MapManager.Inst((GameObject)Resources.Load("itemcoin1"), pos + coinPos, Quaternion.identity);
             g.name = "itemcoin1";
             g.GetComponent<Pickup>().isSpawn = true;
         }
         if (killer.teamID == 1) {
-            MenuController_Game.Instance.AddExp(UnityEngine.Mathf.RoundToInt(xp * rewardRatio));
+            MenuController_Game.Instance.AddExp(Mathf.RoundToInt(xp * rewardRatio));
             Evt<TypeManager.TaskType>.Dispatch(Utils.EVT_TASK_CHECK_FINISH, TypeManager.TaskType.Task_KillEnermy);
         }
         MapManager.removeObject(this);

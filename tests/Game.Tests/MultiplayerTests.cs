@@ -112,7 +112,15 @@ public class MultiplayerTests : GameTest
 	[Fact]
 	public void ARoomHostedByAnotherDeviceOnTheLanIsListedUnderLan()
 	{
-		Assert.Contains("trans_roomContent_local/joinRoomPrefab(Clone)/txt_roomName: \"bob\"", Play("remote bob 1 3", "wait 200", "show"));
+		const string Listed = "trans_roomContent_local/joinRoomPrefab(Clone)/txt_roomName: \"bob\"";
+		string lobby = Play("remote bob 1 3", "wait 200", "show");
+		// The announcement crosses a real socket: give it real time, as a player between two commands does.
+		for (int i = 0; i < 40 && !lobby.Contains(Listed); i++)
+		{
+			System.Threading.Thread.Sleep(50);
+			lobby = Play("wait 10", "show");
+		}
+		Assert.Contains(Listed, lobby);
 	}
 
 	[Fact]
