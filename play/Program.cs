@@ -1,6 +1,6 @@
 // The start: stands in for the Unity player. It lays out the first scene's objects (as blank
 // placeholders carrying their components), runs frames, hands on the player's taps and prints
-// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | pause | remote player floor map [code] | wait N | show | quit
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | pause | remote player floor map [code] [lan] | wait N | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,6 +87,13 @@ public static class Program
 				foreach (Component part in new Component[] { tc.taskItem1, tc.taskItem2, tc.taskRefresh, tc.closeBtn, tc.continueBtn })
 					part.transform.SetParent(tc.taskRoot.transform);
 				tc.yesBtn_info.transform.SetParent(tc.noMoneyInfoRoot.transform);
+				// A slot shows its quest's parts under objTask, its countdown under objCountDown.
+				foreach (TaskItem slot in new[] { tc.taskItem1, tc.taskItem2, tc.taskRefresh })
+				{
+					foreach (Component part in new Component[] { slot.txtTaskDesc, slot.rewardRoot, slot.txtRewardCount, slot.btnRefresh, slot.txtRefreshCost })
+						part.transform.SetParent(slot.objTask.transform);
+					slot.txtCountDown.transform.SetParent(slot.objCountDown.transform);
+				}
 			}
 		}
 		// Prefab data: the guide's triggers sit on the title and chest screens.
@@ -129,8 +136,8 @@ public static class Program
 		multiLock.btn = title.Find("btnMulti").gameObject;
 		multiLock.unLockChapterId = (int)GuideManager.Guide_Chapter.Chapter_UpgradeAndTalent;
 		multiLock.unLockGuideId = 6;
-		BtnLaunchFX launchFX = Resources.Load<GameObject>("uiStage").transform.Find("btnLaunch/fxLaunch").gameObject.AddComponent<BtnLaunchFX>();
-		launchFX.btn = launchFX.gameObject;
+		BtnLaunchFX launchFX = Resources.Load<GameObject>("uiStage").transform.Find("btnLaunch").gameObject.AddComponent<BtnLaunchFX>();
+		launchFX.btn = launchFX.transform.Find("fxLaunch").gameObject;
 		launchFX.unLockGuideId = 2;
 		Transform coin = Resources.Load<GameObject>("stage1").transform.Find("itemcoin10");
 		coin.position = new Vector3(60, 0, 0);
@@ -152,6 +159,20 @@ public static class Program
 		// The hero screen's trial time sits in the lock panel's trial box.
 		CharPanel_Lock charLock = Resources.Load<MenuController_Char>("uiChar").charPanel_Lock;
 		charLock.txtTrialTime.transform.SetParent(charLock.objTrial.transform);
+		// The hero screen's backgrounds: each stage's parent sits in the background root, away from the run's play area.
+		Transform charSelect = StubPlayer.Placeholder("tscharselect").transform;
+		charSelect.position = new Vector3(0, -1000, 0);
+		for (int i = 1; i <= CsvDataManager.stageDatas.Count; i++)
+			StubPlayer.Placeholder("stage" + i + "parent").transform.SetParent(charSelect, false);
+		// The options screen holds the language name and the debug buttons' texts that its handlers find by name.
+		MenuController_Options uiOptions = Resources.Load<MenuController_Options>("uiOptions");
+		uiOptions.transform.Find("txtLanguage").gameObject.AddComponent<Text>();
+		uiOptions.btnPurchase.transform.Find("txtBtnPurchase").gameObject.AddComponent<Text>();
+		uiOptions.btnHeibai.transform.Find("txtBtnHeibai").gameObject.AddComponent<Text>();
+		// The store's pages are pageRoot's children named by their purchase type.
+		uiStore.pageGiftParent.SetParent(uiStore.pageRoot.Find("1"));
+		uiStore.pageItemParent.SetParent(uiStore.pageRoot.Find("2"));
+		uiStore.pagCoinParent.SetParent(uiStore.pageRoot.Find("3"));
 		Settle();
 	}
 
@@ -182,7 +203,7 @@ public static class Program
 			case "type":
 				return TypeText(parts[1], string.Join(" ", parts.Skip(2)));
 			case "remote":
-				return Remote(parts[1], int.Parse(parts[2]), int.Parse(parts[3]), parts.Length > 4 ? parts[4] : "");
+				return Remote(parts[1], int.Parse(parts[2]), int.Parse(parts[3]), parts.Length > 4 && parts[4] != "lan" ? parts[4] : "", parts.Last() == "lan");
 			case "pause":
 				// The app goes to the background and comes back.
 				StubPlayer.Pause(true);
@@ -203,6 +224,9 @@ public static class Program
 		return "unknown command: " + parts[0] + "\n";
 	}
 
+	static readonly System.Text.RegularExpressions.Regex Handler = new System.Text.RegularExpressions.Regex(
+		"^((Invoke_|btn|Btn|OnClick_|OnDrag|press|release|connect|Show|Hide)(?!.*Callback$).*|GetReward|FinishGuide)$");
+
 	static string Tap(string target, string[] args)
 	{
 		// "name/Type.Method": the component on the object of that name (or path end), e.g. a list item.
@@ -220,11 +244,12 @@ public static class Program
 		if (type == typeof(AndroidInfo) || type == typeof(PurchaseManager))
 			return "not a button: " + target + "\n";
 		Component comp = FindActive(type, on, index);
-		// A button's OnClick reaches a component's public instance methods only.
+		// A button's OnClick (or a drag zone's, a popup's opener) reaches a component's public instance methods, and only those this
+		// code names as handlers; native replies, confirm callbacks, task checks and network messages are called by the code alone.
 		MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= args.Length
 				&& m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
-		if (method == null)
+		if (method == null || !Handler.IsMatch(methodName))
 			return "not a button's handler: " + target + "\n";
 		if (comp == null)
 			return "no active " + typeName + "\n";
@@ -281,9 +306,9 @@ public static class Program
 		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Another device's player on this LAN hosts a game on that floor and stage, locked when a code is given, as the game's host does;
-	/// that device's BroadcastService announces the room from then on.</summary>
-	static string Remote(string player, int floor, int map, string lockPass)
+	/// <summary>Another player hosts a game on that floor and stage, locked when a code is given, as the game's host does;
+	/// one on this LAN has that device's BroadcastService announce the room from then on.</summary>
+	static string Remote(string player, int floor, int map, string lockPass, bool lan)
 	{
 		RoomOptions options = new RoomOptions();
 		options.maxPlayers = MenuController_Lobby.PLAYER_MAX_NUM;
@@ -292,7 +317,8 @@ public static class Program
 		string roomName = player + "_" + UnityEngine.Random.Range(1000, 10000);
 		PhotonCloud.AddRemotePlayer(roomName, player, options);
 		// The room's key is its hash code, which in PUN is its name's.
-		StubPlayer.Placeholder(player + "Device").AddComponent<MonoBehaviour>().StartCoroutine(Announce(roomName.GetHashCode().ToString()));
+		if (lan)
+			StubPlayer.Placeholder(player + "Device").AddComponent<MonoBehaviour>().StartCoroutine(Announce(roomName.GetHashCode().ToString()));
 		Settle();
 		return "";
 	}

@@ -76,6 +76,12 @@ public class DailyTests : GameTest
 		Assert.Equal(200, GameUI.myCoin);
 		Assert.Equal(1, DataManager.dailyTaskProgress[TypeManager.AchievementType.Achieve_FinishTaskCount]);
 		Assert.True(TaskController.GetTaskData(1).IsDataNull());
+		// The emptied slot shows only its countdown; the free-refresh slot has no reroll button.
+		GameUI.setState(GameUI.ST_STAGESELECT);
+		string board = Play("tap MenuController_Stage.Invoke_OpenTask", "show");
+		Assert.Contains("taskItem1/objCountDown/txtCountDown", board);
+		Assert.DoesNotContain("taskItem1/objTask", board);
+		Assert.DoesNotContain("taskRefresh/objTask", board);
 
 		TaskController.SaveTaskDataRefreshTime(1, TimeManager.curTime - 15 * 60);
 		Play("wait 2");

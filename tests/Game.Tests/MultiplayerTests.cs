@@ -110,10 +110,11 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void ARoomHostedByAnotherDeviceOnTheLanIsListedUnderLan()
+	public void AnInternetRoomAboveMyFloorIsOffAndARoomHostedOnTheLanIsListedUnderLan()
 	{
+		Assert.Contains("trans_roomContent_all/joinRoomPrefab(Clone) [button, off]", Play("remote carol 3 2", "show"));
 		const string Listed = "trans_roomContent_local/joinRoomPrefab(Clone)/txt_roomName: \"bob\"";
-		string lobby = Play("remote bob 1 3", "wait 200", "show");
+		string lobby = Play("remote bob 1 3 lan", "wait 200", "show");
 		// The announcement crosses a real socket: give it real time, as a player between two commands does.
 		for (int i = 0; i < 40 && !lobby.Contains(Listed); i++)
 		{

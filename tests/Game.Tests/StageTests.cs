@@ -31,6 +31,17 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void AStageOneRunGetsTheSameCoinsAfterHeroScreenVisits()
+	{
+		Program.Boot();
+		GameUI.mapID = 1; // the hero screen shows the last picked stage's background
+		Play("tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Back", "tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Back");
+		Launch(1);
+		Play("wait 1500");
+		Assert.Equal(10, GameUI.coinsInStage);
+	}
+
+	[Fact]
 	public void HeroLaunchSpendsOneEnergyAndWithNoneLeftOffersEnergyUnpaid()
 	{
 		Program.Boot();
@@ -52,7 +63,8 @@ public class StageTests : GameTest
 		Assert.Contains("uiGame/txt_taskDesc_", Launch(3));
 		Assert.Contains("txt_weaponCount: \"1\"", Play("wait 1200", "show"));
 		Assert.Contains("txt_weaponCount: \"0\"", Play("tap MenuController_Game.Invoke_pressA", "show"));
-		Assert.Contains("txt_playerLv: \"Lv.2\"", Play("tap MenuController_Game.AddExp 150", "show"));
+		GameUI.objUI.GetComponent<MenuController_Game>().AddExp(150);
+		Assert.Contains("txt_playerLv: \"Lv.2\"", Play("wait 60", "show"));
 		Assert.Equal(50f, GameUI.playerXP);
 
 		Assert.Contains("overlay: PopupPauseGame", Play("tap MenuController_Game.Invoke_pause", "show"));

@@ -99,11 +99,15 @@ public class StartTests : GameTest
 	{
 		Program.Boot();
 		Assert.StartsWith("not a button's handler", Play("tap DataManager.SavePurchaseFlag toonshooters2gift2"));
+		// A public method that no button calls, e.g. the quest check a cleared stage runs.
+		GameUI.mapID = TaskController.GetTaskData(1).mapId;
+		Assert.StartsWith("not a button's handler", Play("tap TaskController.CheckTaskFinish Task_PassLevel"));
+		Assert.False(TaskController.GetTaskData(1).IsDataNull());
 		Assert.StartsWith("no active", Play("tap MenuController_Options.Invoke_Debug_AddEnergy"));
 		GameUI.myContinue = 1;
 		Assert.StartsWith("not showing", Play("tap PopupContinue.Invoke_continue"));
 		Assert.False(DataManager.GetPurchaseFlag("toonshooters2gift2"));
-		Assert.Equal(new[] { 10, 1 }, new[] { GameUI.myEnergy, GameUI.myContinue });
+		Assert.Equal(new[] { 10, 1, 0 }, new[] { GameUI.myEnergy, GameUI.myContinue, GameUI.myCoin });
 	}
 
 	[Fact]

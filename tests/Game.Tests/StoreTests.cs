@@ -16,6 +16,7 @@ public class StoreTests : GameTest
 		string coins = Play("tap MenuController_Store.Invoke_storePage 3", "show");
 		Assert.Contains("imgBtnPageCoins <selPageBtn>", coins);
 		Assert.Contains("pagCoinParent/coinPref(Clone)/txt_Head: \"420000 Coins\"", coins);
+		Assert.DoesNotContain("pageGiftParent/", coins);
 	}
 
 	[Fact]

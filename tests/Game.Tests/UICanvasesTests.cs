@@ -25,7 +25,7 @@ public class UICanvasesTests : GameTest
 		Assert.Contains("btnQuality0 <btnyellowsquare>", screen);
 		Assert.NotEqual(language, I2.Loc.LocalizationManager.CurrentLanguage);
 		Assert.Contains("txtLanguage: \"" + I2.Loc.LocalizationManager.CurrentLanguage + "\"", screen);
-		Play("tap UICanvases.btnBackOptions");
+		Assert.DoesNotContain("txtLanguage", Play("tap UICanvases.btnBackOptions", "show"));
 		Restart();
 		Assert.Equal(new object[] { -1f, 2f, 0, false, false }, new object[] { GameUI.controlDirX, GameUI.sensitivity, GameUI.qualityLevel, GameUI.hasSound, GameUI.hasMusic });
 	}
