@@ -129,10 +129,10 @@ public class PopupPurchase_ContinueInGame : Popup
 			GameUI.msgBoxStatus = "continue";
 			List<string> list = new List<string>();
 			Pickup pickup = null;
-			// The first object map key containing "respawn" is used as the respawn pickup.
+			// The player's own respawn token is used, not the bot's or a teammate's.
 			foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
 			{
-				if (dictionaryEntry.Key.ToString().Contains("respawn"))
+				if (dictionaryEntry.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry.Value).targetID == Common.getMyPlayerID())
 				{
 					pickup = (Pickup)MapManager.objectMap[dictionaryEntry.Key.ToString()];
 					break;
@@ -156,7 +156,7 @@ public class PopupPurchase_ContinueInGame : Popup
 			Pickup pickup2 = null;
 			foreach (DictionaryEntry dictionaryEntry2 in MapManager.objectMap)
 			{
-				if (dictionaryEntry2.Key.ToString().Contains("respawn"))
+				if (dictionaryEntry2.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry2.Value).targetID == Common.getMyPlayerID())
 				{
 					pickup2 = (Pickup)MapManager.objectMap[dictionaryEntry2.Key.ToString()];
 					break;
@@ -202,10 +202,10 @@ public class PopupPurchase_ContinueInGame : Popup
 		Evt<string>.Dispatch("EVT_GAME_INFO_UPDATE", string.Empty);
 		List<string> list = new List<string>();
 		Pickup pickup = null;
-		// There is no break here, so the last matching respawn key is used, unlike in Invoke_No.
+		// The player's own respawn token is the one taken.
 		foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
 		{
-			if (dictionaryEntry.Key.ToString().Contains("respawn"))
+			if (dictionaryEntry.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry.Value).targetID == Common.getMyPlayerID())
 			{
 				pickup = (Pickup)MapManager.objectMap[dictionaryEntry.Key.ToString()];
 			}

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Collections.Specialized;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -150,12 +153,55 @@ public class MultiplayerTests : GameTest
 		Assert.True(RobotGameManager.robotPlayer.pos.y > y);
 	}
 
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void WithBothHeroesDownTheCoinReviveBringsThePlayerBackWhicheverTokenTheMapListsFirst(bool botFirst)
+	{
+		Play("tap LobbyRobotRoomItem.Invoke_Join", "wait 200");
+		MapManager.objectMap = new Listed(MapManager.objectMap, botFirst);
+		DataManager.UpdateCoins(100);
+		int coins = GameUI.myCoin;
+		Kill();
+		// The revive is offered while the bot is up; then the bot falls too.
+		Play("wait 3");
+		Down(RobotGameManager.robotPlayer);
+		Play("tap PopupPurchase_ContinueInGame.Invoke_No", "wait 10");
+		MapManager.objectMap = new Hashtable(MapManager.objectMap);
+		Assert.Equal(coins - 100, GameUI.myCoin);
+		Assert.True(Player.GetMyPlayer().hp > 0);
+	}
+
 	/// <summary>Kills the player away from the bot, which would otherwise take the token at once and revive the player.</summary>
 	static void Kill()
 	{
 		Player me = Player.GetMyPlayer();
 		me.dragVel = new Vector2(0, -400);
 		Play("wait 1");
-		typeof(Player).GetMethod("onHurt", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(me, new object[] { null, me.hp + 1 });
+		Down(me);
+	}
+
+	static void Down(GameObj hero)
+	{
+		typeof(Player).GetMethod("onHurt", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hero, new object[] { null, hero.hp + 1 });
+	}
+
+	/// <summary>The object map, listing the bot's respawn token first or last, as the order of its keys differs from one process to the next.</summary>
+	class Listed : Hashtable
+	{
+		readonly bool botFirst;
+
+		public Listed(IDictionary map, bool botFirst) : base(map)
+		{
+			this.botFirst = botFirst;
+		}
+
+		public override IDictionaryEnumerator GetEnumerator()
+		{
+			OrderedDictionary listed = new OrderedDictionary();
+			foreach (object key in Keys.Cast<object>().OrderBy(k => k.Equals("respawn" + RobotGameManager.RobotID) != botFirst))
+				listed.Add(key, this[key]);
+			return listed.GetEnumerator();
+		}
 	}
 }
