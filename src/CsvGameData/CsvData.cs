@@ -41,10 +41,10 @@ namespace CsvGameData
             // header. Data therefore starts on the third non-empty line.
             for (int i = 1; i < lines.Length; i++)
             {
-                string line = lines[i];
+                string line = lines[i].Trim('\r');
                 if (line.Length > 0)
                 {
-                    effectiveLines.Add(line.Trim('\r'));
+                    effectiveLines.Add(line);
                 }
 
             }
@@ -91,11 +91,11 @@ namespace CsvGameData
                                 info.SetValue(targetCls, iValue);
                                 break;
                             case "System.Single":
-                                float fvalue = float.Parse(contents[j]);
+                                float fvalue = float.Parse(contents[j], System.Globalization.CultureInfo.InvariantCulture);
                                 info.SetValue(targetCls, fvalue);
                                 break;
                             case "System.Double":
-                                double dvalue = double.Parse(contents[j]);
+                                double dvalue = double.Parse(contents[j], System.Globalization.CultureInfo.InvariantCulture);
                                 info.SetValue(targetCls, dvalue);
                                 break;
                             case "System.String":
@@ -169,8 +169,8 @@ namespace CsvGameData
         //取csv中值加上引号的字符串，使里面的逗号能正常显示
         private static bool IfStartWithQuota(string dataLine)
         {
-            // Requires a non-empty string. Callers only pass pieces with an odd quote count, which
-            // always contain a character.
+            // Requires a non-empty string. Callers pass pieces with an odd quote count or of two
+            // characters or more.
             bool flag = (dataLine[0] == '"');
             return flag;
         }
@@ -178,8 +178,8 @@ namespace CsvGameData
         //判断字符串是不是以引号结束
         private static bool IfEndWithQuota(string dataLine)
         {
-            // Requires a non-empty string.
-            bool flag = dataLine[dataLine.Length - 1] == '"';
+            // An empty piece, as between two commas, does not end with a quote.
+            bool flag = dataLine.Length > 0 && dataLine[dataLine.Length - 1] == '"';
             return flag;
         }
 
@@ -206,11 +206,16 @@ namespace CsvGameData
                 return null;
             }
 
-            // When the plain split already matches the header count, pieces are returned as they
-            // are. A quoted field keeps its quotes: "x",1 gives "x" with the quotes.
+            // When the plain split already matches the header count, pieces are returned with the
+            // quotes around a quoted field removed: "x",1 gives x | 1.
             string[] contents = lineStr.Split(',');
             if (contents.Length == maxCol)
             {
+                for (int i = 0; i < contents.Length; i++)
+                {
+                    if (contents[i].Length > 1 && IfStartWithQuota(contents[i]) && IfEndWithQuota(contents[i]))
+                        contents[i] = contents[i].Substring(1, contents[i].Length - 2);
+                }
                 return contents;
             }
             else
@@ -232,6 +237,8 @@ namespace CsvGameData
                         string one_data = contents[i];
                         if (IfOddQuota(one_data) == false)
                         {                            
+                            if (one_data.Length > 1 && IfStartWithQuota(one_data) && IfEndWithQuota(one_data))
+                                one_data = one_data.Substring(1, one_data.Length - 2);
                             temp.Add(one_data);
                         }
                         else

@@ -6,13 +6,13 @@ using Xunit;
 public class CsvTests : GameTest
 {
 	/// <summary>Reads the text as a table file of the Resources folder, then removes the file.</summary>
-	static System.Collections.Generic.List<DailyRewardData> Load(string name, string text)
+	static System.Collections.Generic.List<T> Load<T>(string name, string text) where T : CsvBase, new()
 	{
 		string path = Path.Combine(AppContext.BaseDirectory, "Resources", name + ".csv");
 		File.WriteAllText(path, text);
 		try
 		{
-			return CsvData.LoadCSV<DailyRewardData>(name);
+			return CsvData.LoadCSV<T>(name);
 		}
 		finally
 		{
@@ -23,7 +23,7 @@ public class CsvTests : GameTest
 	[Fact]
 	public void TableIsReadByItsHeaderAfterTheTitleLine()
 	{
-		var rows = Load("TestTable", "title line\ndayID,rewardCount,rewardTypeId\n3,250,7\n4,10,1\n");
+		var rows = Load<DailyRewardData>("TestTable", "title line\ndayID,rewardCount,rewardTypeId\n3,250,7\n4,10,1\n");
 		Assert.Equal(2, rows.Count);
 		Assert.Equal(3, rows[0].dayID);
 		Assert.Equal(250, rows[0].rewardCount);
@@ -33,7 +33,7 @@ public class CsvTests : GameTest
 	[Fact]
 	public void CellThatDoesNotParseKeepsTheRowWithItsDefault()
 	{
-		var rows = Load("TestBadRow", "title line\ndayID,rewardCount\n5,abc\n");
+		var rows = Load<DailyRewardData>("TestBadRow", "title line\ndayID,rewardCount\n5,abc\n");
 		Assert.Single(rows);
 		Assert.Equal(5, rows[0].dayID);
 		Assert.Equal(0, rows[0].rewardCount);
@@ -43,5 +43,28 @@ public class CsvTests : GameTest
 	public void MissingTableGivesNoRows()
 	{
 		Assert.Empty(CsvData.LoadCSV<DailyRewardData>("NoSuchTable"));
+	}
+
+	[Fact]
+	public void QuotedCellMayHoldEmptyPiecesBetweenItsCommas()
+	{
+		var rows = Load<TypeData>("TestQuoted", "title line\ndataType,typeId,nameLanguageKey\n1,2,\"a,,b\"\n1,3,Life\n");
+		Assert.Equal(2, rows.Count);
+		Assert.Equal("a,,b", rows[0].nameLanguageKey);
+	}
+
+	[Fact]
+	public void DecimalsAreReadTheSameUnderACommaDecimalCulture()
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(1.3f, CsvData.LoadCSV<FloorData>("FloorData")[1].coinScale);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
