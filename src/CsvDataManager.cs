@@ -57,7 +57,7 @@ public class CsvDataManager
                 string[] typeAndValue = pair.Split(':');
                 TalentParamData talentParamData = new TalentParamData();
                 talentParamData.paramType = (TypeManager.paramType)int.Parse(typeAndValue[0]);
-                talentParamData.paramValue = float.Parse(typeAndValue[1]);
+                talentParamData.paramValue = float.Parse(typeAndValue[1], System.Globalization.CultureInfo.InvariantCulture);
                 talentData.talenParams.Add(talentParamData);
             }
         }

@@ -229,14 +229,12 @@ public class Utils : MonoBehaviour
 
     public static List<float> StringToListFloat(string str, char splitChar = ';')
     {
-        // float.Parse uses the current culture's decimal separator, so a "1.5" item can fail or
-        // misread on some device locales.
         List<string> tempL = new List<string>(str.Split(splitChar));
         List<float> resultL = new List<float>();
 
         foreach (string item in tempL)
         {
-            float num = float.Parse(item);
+            float num = float.Parse(item, System.Globalization.CultureInfo.InvariantCulture);
             resultL.Add(num);
         }
         return resultL;

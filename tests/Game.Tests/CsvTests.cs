@@ -61,6 +61,9 @@ public class CsvTests : GameTest
 		try
 		{
 			Assert.Equal(1.3f, CsvData.LoadCSV<FloorData>("FloorData")[1].coinScale);
+			CsvDataManager.LoadAllDatas();
+			Assert.Equal(0.002f, CsvDataManager.petDatas[0].skillParamList[0]);
+			Assert.Equal(0.3f, CsvDataManager.talentDatas[3].talenParams[0].paramValue);
 		}
 		finally
 		{
