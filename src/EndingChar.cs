@@ -63,6 +63,7 @@ public class EndingChar: GameObj
 			vel.y += 0.001f;
 			vel.x -= 0.001f;
 			this.transform.LookAt(this.transform.position + vel * 3f + MapManager.scrollVel);
+			euler = this.transform.eulerAngles;
 			pos += vel + MapManager.scrollVel;
 		}
 		if(state == END_DIE){

@@ -59,10 +59,7 @@ public class Pickup : GameObj {
         if(name.EndsWith("powup")) spin.x = -3;
         if(name.StartsWith("itemcoin")) {
             isRecyclable = true;
-            // Coin scale is multiplied by the camera bound's y scale before the null check below,
-            // and then a second time inside it. This means a missing camBound throws here, and a
-            // present one applies the scale twice, for example 0.5 * 0.5 = 0.25.
-            transform.localScale *= GameUI.camBound.transform.localScale.y;
+            // Coin scale is multiplied once by the camera bound's y scale, when one is present.
             objectID = "coin";
             if(GameUI.camBound) {
                 transform.localScale *= GameUI.camBound.transform.localScale.y;

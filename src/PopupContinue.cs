@@ -153,8 +153,8 @@ public class PopupContinue : Popup
     {
         Common.PlayForcedSound("click");
         EventCollection.EventSend_Count_Advert(58);
-        // On success the popup stays open and timeScale is restored without Hide; the continue is
-        // granted by raising continueCount instead of spending coins or a saved continue.
+        // On success the popup hides and timeScale is restored; the continue is granted by raising
+        // continueCount instead of spending coins or a saved continue.
         PurchaseManager.Instance.WatchAd("0", WatchAdSuccess, WatchAdFail);
     }
 
@@ -163,6 +163,7 @@ public class PopupContinue : Popup
         GameUI.continueCount += 1;
         GameUI.msgBoxStatus = "continue";
         Time.timeScale = 1;
+        Hide();
     }
 
     void WatchAdFail()

@@ -1988,7 +1988,7 @@ public class Weapon : GameObj
 				// index below always exist.
 				if (trailList.Count < 1) {
 					for (int i = 0; i < 20; i++) {
-						trailList.Add ((targetObj.pos - MapManager.targetCamPos) * -4);
+						trailList.Add (targetObj.pos - MapManager.targetCamPos);
 					}
 				}
 				

@@ -84,6 +84,15 @@ public class RunObjectsTests : GameTest
 	}
 
 	[Fact]
+	public void ACoinTakesTheCameraBoundsScaleOnce()
+	{
+		Launch();
+		GameUI.camBound.transform.localScale = Vector3.one * 0.5f; // a stage room whose camera bound is scaled
+		Play("put itemcoin25 Pickup 15 8", "wait 1");
+		Assert.Equal(0.5f, GameObject.Find("itemcoin25").GetComponent<Pickup>().startScale.y);
+	}
+
+	[Fact]
 	public void BotSensesEnemiesAndFiresItsSuper()
 	{
 		RobotGameManager.isInRobotRoom = RobotGameManager.ControlFlag = true;

@@ -119,6 +119,7 @@ public class StageTests : GameTest
 		Assert.Contains("WHOOPS!", Play("tap PopupConfirm.Invoke_Yes", "show"));
 		Assert.Equal(50, GameUI.myCoin);
 		Play("tap PopupInfo.Invoke_OK", "tap PopupContinue.Invoke_watchAd");
+		Assert.StartsWith("not showing", Play("tap PopupContinue.Invoke_continue")); // the ad's continue closes the popup
 		Assert.Equal(1, GameUI.continueCount);
 		Assert.Equal(3, GameUI.deathCount);
 		Assert.True(Player.GetMyPlayer().hp > 0);
