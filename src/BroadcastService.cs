@@ -239,13 +239,17 @@ public class BroadcastService : MonoBehaviour
                         string strMessage = System.Text.Encoding.Unicode.GetString(receiveBytes);
                         string tempRoomProperName = strMessage;
                         // Duplicate announcements are ignored; only a new room triggers a list
-                        // refresh.
-                        if (!localRoomsHashCode.Contains(tempRoomProperName))
+                        // refresh. The list is only touched on the main thread (Loom), as the clear
+                        // coroutine and the menu do.
+                        Loom.QueueOnMainThread(() =>
                         {
-                            localRoomsHashCode.Add(tempRoomProperName);
-                            //刷新房间列表(主线程)
-                            Loom.QueueOnMainThread(PhotonMenu.getInstance().OnReceivedRoomListUpdate);
-                        }
+                            if (!localRoomsHashCode.Contains(tempRoomProperName))
+                            {
+                                localRoomsHashCode.Add(tempRoomProperName);
+                                //刷新房间列表(主线程)
+                                PhotonMenu.getInstance().OnReceivedRoomListUpdate();
+                            }
+                        });
                     }
                 }
             }

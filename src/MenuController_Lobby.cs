@@ -196,7 +196,7 @@ public class MenuController_Lobby : MenuAbstract {
     /// 刷新房间列表显示
     /// </summary>
     public void SetRoom(RoomInfo[] localRooms, RoomInfo[] allRooms) {
-        if (!m_needRefesh) {
+        lock (this) {
             m_localRooms = localRooms;
             m_allRooms = allRooms;
             m_needRefesh = true;
@@ -241,11 +241,13 @@ public class MenuController_Lobby : MenuAbstract {
                 GuideManager.Instance.StartGuideFromGuideID(GuideManager.Guide_Chapter.Chapter_Multi, 3); 
             }
         }
-        if (m_needRefesh) {
-            m_needRefesh = false;
-            SetRoomInMainThread(m_localRooms, m_allRooms);
-            m_localRooms = null;
-            m_allRooms = null;
+        lock (this) {
+            if (m_needRefesh) {
+                m_needRefesh = false;
+                SetRoomInMainThread(m_localRooms, m_allRooms);
+                m_localRooms = null;
+                m_allRooms = null;
+            }
         }
     }
 

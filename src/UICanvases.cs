@@ -1409,6 +1409,7 @@ public class UICanvases : MonoBehaviour
             if (respawn != null && Common.getMyPlayerID() == respawn.targetID)
             {
                 respawn.OnTriggerEnter(Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true).GetComponent<Collider>());
+                break;
             }
         }
         GameUI.removeOverlay();

@@ -155,21 +155,25 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void WithBothHeroesDownTheCoinReviveBringsThePlayerBackWhicheverTokenTheMapListsFirst(bool botFirst)
+	[InlineData(true, false)]
+	[InlineData(false, false)]
+	[InlineData(true, true)]
+	public void WithBothHeroesDownTheCoinOrHeartReviveBringsThePlayerBackWhicheverTokenTheMapListsFirst(bool botFirst, bool heart)
 	{
 		Play("tap LobbyRobotRoomItem.Invoke_Join", "wait 200");
 		MapManager.objectMap = new Listed(MapManager.objectMap, botFirst);
 		DataManager.UpdateCoins(100);
-		int coins = GameUI.myCoin;
+		if (heart)
+			DataManager.UpdateContinues(1);
+		int coins = GameUI.myCoin, hearts = GameUI.myContinue;
 		Kill();
 		// The revive is offered while the bot is up; then the bot falls too.
 		Play("wait 3");
 		Down(RobotGameManager.robotPlayer);
 		Play("tap PopupPurchase_ContinueInGame.Invoke_No", "wait 10");
 		MapManager.objectMap = new Hashtable(MapManager.objectMap);
-		Assert.Equal(coins - 100, GameUI.myCoin);
+		Assert.Equal(heart ? coins : coins - 100, GameUI.myCoin);
+		Assert.Equal(heart ? hearts - 1 : hearts, GameUI.myContinue);
 		Assert.True(Player.GetMyPlayer().hp > 0);
 	}
 
