@@ -39,6 +39,9 @@ public class CoinsAddAnimController : MonoBehaviour
     void OnEnable()
     {
         EvtBase<EvtDelegate>.Register("EVT_COINS_UPDATE", UpdateCoin);
+        // Deactivating stops the countdown; a delta still pending is counted down again.
+        if (countNum_coinsDelta > 0)
+            StartCoroutine("CoinDelta_Anim");
     }
 
     void OnDisable()

@@ -26,10 +26,12 @@ public class GuideButton : MonoBehaviour {
     void OnEnable()
     {
         // Already unlocked if all guides are done or this chapter's progress has reached
-        // unLockGuideId. Turning the component off stops Update from hiding btn.
+        // unLockGuideId. Turning the component off stops Update from hiding btn, and btn is shown
+        // again in case Update hid it before.
         if (GuideManager.GetAllGuideFinish() || GuideManager.GetGuide(unLockChapterId) >= unLockGuideId)
         {//引导已完成
             enabled = false;
+            btn.SetActive(true);
             m_unLock = true;
         }
         else

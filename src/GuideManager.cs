@@ -494,7 +494,10 @@ public class GuideManager : MonoBehaviour
         {
             return;
         }
-        if (m_curData.pauseGame)
+        // A step still in its delay has not paused the game yet: its coroutine is stopped, and a
+        // running game keeps its scale.
+        StopAllCoroutines();
+        if (m_curData.pauseGame && Time.timeScale == 0)
         {
             Time.timeScale = lastTimeScale;
         }

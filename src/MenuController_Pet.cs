@@ -109,13 +109,8 @@ public class MenuController_Pet : MenuAbstract {
 		m_showLastPetdata = true;
 	}
 	public void SetCurPetData(PetData petData){
-		// m_lastPetdata keeps the previously shown pet. On the very first call there is none, so
-		// it becomes the new pet itself.
-		if (m_curPetData == null) {
-			m_lastPetdata = petData;
-		} else {
-			m_lastPetdata = m_curPetData;
-		}
+		// m_lastPetdata keeps the pet shown last, for ShowLastPet to bring back.
+		m_lastPetdata = petData;
 		m_curPetData = petData;
 		ShowCurPetInfo (m_curPetData);
 	}

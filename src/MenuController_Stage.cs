@@ -282,7 +282,6 @@ public class MenuController_Stage : MenuAbstract {
 
 			}
 		} else {
-			Common.PlayForcedSound("click");
 			string promptContent = Utils.GetStringFromLanguage("Stage Locked  for now");
 			string message = Utils.GetStringFromLanguage("You must beat the earlier stages to unlock this one   Good luck");
 			PopupInfo.Instance.Show(promptContent, message, string.Empty, 1f,null,"确定",true);

@@ -137,6 +137,7 @@ public class MenuController_Talent : MenuAbstract
 
 		txtCurTalentCount.text = DataManager.myTalent.ToString();
 		btnReset.SetActive(DataManager.myTalentTotalCost > 0);
+		txtReset.text = Utils.TALENT_RESET_COST.ToString();
 
 		string path = talentData.uiImgFilePath;
 		// The icon gets "_black" while the talent is unavailable and "_gray" while available at
@@ -148,10 +149,6 @@ public class MenuController_Talent : MenuAbstract
 		else if (talentData.talentLevel <= 0)
 		{
 			path += "_gray";
-		}
-		else
-		{
-			txtReset.text = Utils.TALENT_RESET_COST.ToString();
 		}
 		imgCurTalentIcon.sprite = Resources.Load<Sprite>(path);
 
@@ -251,9 +248,7 @@ public class MenuController_Talent : MenuAbstract
 			PopupToast.Instance.Show(string.Format("需要已在其他天赋上分配{0}/{1}点数", DataManager.myTalentTotalCost, curTalentData.requireTalentAssigned), true, 100);
 		}
 		else if (nextTalentData != null && nextTalentData.costTalent <= DataManager.myTalent)
-		{			
-			Common.PlayForcedSound("click");
-
+		{
 			DataManager.UpdateMyTalent(-nextTalentData.costTalent);
 			// The running total feeds both requireTalentAssigned checks and the reset refund.
 			DataManager.myTalentTotalCost += nextTalentData.costTalent;

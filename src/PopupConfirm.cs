@@ -27,8 +27,7 @@ public class PopupConfirm : Popup
         this.Show();
         m_clickNo = clickNo;
         m_clickYes = clickYes;
-        // Only this overload sets closeByBackFlag; the other overloads keep whatever the previous
-        // call left.
+        // Only this overload takes closeByBackFlag; the cost overloads always close by back.
         closeByBackFlag = closeByBack;
 
         txt_btnYes.text = txtBtnYes;
@@ -63,6 +62,7 @@ public class PopupConfirm : Popup
         this.Show();
         m_clickNo = clickNo;
         m_clickYes = clickYes;
+        closeByBackFlag = true;
 
         txt_btnYes.text = txtBtnYes;
         txt_btnNo.text = txtBtnNo;
@@ -90,6 +90,7 @@ public class PopupConfirm : Popup
         this.Show();
         m_clickNo = clickNo;
         m_clickYes = clickYes;
+        closeByBackFlag = true;
 
         txt_btnYes.text = txtBtnYes;
         txt_btnNo.text = txtBtnNo;
@@ -121,6 +122,7 @@ public class PopupConfirm : Popup
         this.Show();
         m_clickNo = clickNo;
         m_clickYes = clickYes;
+        closeByBackFlag = true;
 
         txt_btnYes.text = txtBtnYes;
         txt_btnNo.text = txtBtnNo;

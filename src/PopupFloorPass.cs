@@ -61,6 +61,7 @@ public class PopupFloorPass : Popup
         else
         {
             inputField.text = GameUI.lockFloorPass;
+            m_passStr = GameUI.lockFloorPass;
         }
         // Focus returns to the default button after editing so navigation keeps working.
         GameUI.selectedButton = defaultSelBtn;

@@ -110,10 +110,11 @@ public class PopupToast : Popup
     {
         if (toastSchedule.Count > 0)
         {
-            // Entries run oldest first. An empty queue hides the popup and clears showFlag, so the
-            // next Show restarts the queue.
-            toastSchedule[0]();
+            // Entries run oldest first, each taken off the queue before it runs. An empty queue
+            // hides the popup and clears showFlag, so the next Show restarts the queue.
+            Action toast = toastSchedule[0];
             toastSchedule.RemoveAt(0);
+            toast();
             return;
         }
         Hide();

@@ -232,7 +232,7 @@ public class TaskController : MonoBehaviour
         if (TaskRefreshTimeOut(2))
         {
             autoShowTaskInStage = true;
-            if (GetTaskData(1).IsDataNull())
+            if (_StartSaveTime > 0 || GetTaskData(1).IsDataNull())
             {
                 if (_StartSaveTime > 0)
                 {

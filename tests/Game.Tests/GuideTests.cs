@@ -92,6 +92,30 @@ public class GuideTests : GameTest
 	}
 
 	[Fact]
+	public void TheMultiplayerButtonHiddenWhileLockedShowsWhenItsLockWakesAfterTheGuide()
+	{
+		Program.Boot();
+		GameObject multiLock = GameUI.objUI.transform.Find("multiLock").gameObject;
+		multiLock.SetActive(false);
+		GuideManager.SetAllGuideFinish();
+		multiLock.SetActive(true);
+		Play("wait 1");
+		Assert.True(GameUI.objUI.transform.Find("btnMulti").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void LeavingTheRunDuringAPausingStepsDelayLeavesTheGameRunning()
+	{
+		Program.Boot();
+		CsvDataManager.guideDatas[0].delayTime = 5;
+		Play("tap MenuController_Title.Invoke_StartGame", "tap MenuController_Stage.Invoke_Launch", "wait 150");
+		Assert.True(GuideManager.guiding);
+		Play("tap MenuController_Game.Invoke_pause", "tap PopupPauseGame.Invoke_Quit", "wait 300");
+		Assert.False(GuideManager.guiding);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
 	public void SixTapsSkipEveryChapterAndQuit()
 	{
 		Program.Boot();

@@ -108,6 +108,18 @@ public class HeroTests : GameTest
 	}
 
 	[Fact]
+	public void AToastThatFailsForAllHeroesLetsTheNextToastsShow()
+	{
+		Program.Boot();
+		// All heroes at once (typeId -1) have no hero row for the toast; the message's handler ends there, as Unity's does.
+		StubPlayer.Post(() => DataManager.UpdateItems(TypeManager.ItemType.Item_char, 1, -1));
+		Play("wait 100");
+		Assert.True(GameUI.unlockedChar[7]);
+		DataManager.UpdateItems(TypeManager.ItemType.Item_Coin, 5);
+		Assert.Contains("txtCount: \"x 5\"", Play("show"));
+	}
+
+	[Fact]
 	public void TrialRewardShowsItsHoursAndAPermanentHeroGivenAsATrialOneToast()
 	{
 		Program.Boot();

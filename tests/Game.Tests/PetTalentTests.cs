@@ -57,6 +57,16 @@ public class PetTalentTests : GameTest
 		Assert.Contains("txtStageNum: \"2\"", popup);
 	}
 
+	[Fact]
+	public void ShowLastPetBringsBackThePetViewedLast()
+	{
+		Program.Boot();
+		PetScreen("tap PetItem#1.Invoke_Click", "tap PetItem#2.Invoke_Click", "tap MenuController_Pet.Invoke_Back");
+		MenuController_Pet.ShowLastPet();
+		string name = CsvDataManager.petDatas[2].nameDisplay;
+		Assert.Contains("txtCurPetName: \"" + name + "\"", Play("tap MenuController_Char.Invoke_Pet 0", "show"));
+	}
+
 	static string TalentScreen(params string[] lines)
 	{
 		Play("tap MenuController_Title.Invoke_Char", "tap MenuController_Char.Invoke_Talent");

@@ -138,6 +138,21 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void ACoinPanelHiddenDuringItsCountdownCountsOnWhenShownAgain()
+	{
+		Program.Boot();
+		GameObject panel = StubPlayer.Placeholder("coinPanel");
+		CoinsAddAnimController coins = panel.AddComponent<CoinsAddAnimController>();
+		DataManager.UpdateCoins(50);
+		Play("wait 10");
+		panel.SetActive(false);
+		panel.SetActive(true);
+		Play("wait 100");
+		Assert.Equal("+50", coins.txt_coinsDelta.text);
+		Assert.Equal(Utils.ShowIntFormat(50, 3), coins.txt_coins.text);
+	}
+
+	[Fact]
 	public void TheStageSelectCameraMovesToTheTappedStage()
 	{
 		Program.Boot();
