@@ -74,7 +74,8 @@ public class PopupToast : Popup
             // Children under "Type" are named by the integer value of the ItemType.
             Transform child = style.FindChild("Type").transform.SetChildActive(((int)itemType).ToString(), true);
             // typeId must match a row in petDatas or charDatas; otherwise the Find result is null
-            // and the next line throws inside the closure.
+            // and the next line throws inside the closure. A grant of every hero (typeId -1) keeps
+            // the type's own icon.
             if (itemType == TypeManager.ItemType.Item_Fragment || itemType == TypeManager.ItemType.Item_pet)
             {
                 PetData petData = CsvDataManager.petDatas.Find((o)=> { return o.id == typeId; });
@@ -84,7 +85,7 @@ public class PopupToast : Popup
                     child.FindChild("name").gameObject.GetComponent<Text>().text = petData.nameDisplay;
                 }
             }
-			if (itemType == TypeManager.ItemType.Item_char || itemType == TypeManager.ItemType.Item_charTrial)
+			if ((itemType == TypeManager.ItemType.Item_char || itemType == TypeManager.ItemType.Item_charTrial) && typeId != -1)
 			{
 				CharData charData = CsvDataManager.charDatas.Find((o) => { return o.charId == typeId; });
 				child.GetComponent<Image>().sprite = Resources.Load<Sprite>(charData.uiName);

@@ -108,15 +108,21 @@ public class HeroTests : GameTest
 	}
 
 	[Fact]
-	public void AToastThatFailsForAllHeroesLetsTheNextToastsShow()
+	public void APaidUpgradePackGrantsEveryHeroTheContinuesAndTheCoins()
 	{
 		Program.Boot();
-		// All heroes at once (typeId -1) have no hero row for the toast; the message's handler ends there, as Unity's does.
-		StubPlayer.Post(() => DataManager.UpdateItems(TypeManager.ItemType.Item_char, 1, -1));
-		Play("wait 100");
+		Android.MUtils.AnswerPaidForTest(true);
+		try
+		{
+			Play("tap MenuController_Title.Invoke_BtnStore", "tap MenuController_Store.Invoke_BuyUpgradePack");
+		}
+		finally
+		{
+			Android.MUtils.AnswerPaidForTest(false);
+		}
 		Assert.True(GameUI.unlockedChar[7]);
-		DataManager.UpdateItems(TypeManager.ItemType.Item_Coin, 5);
-		Assert.Contains("txtCount: \"x 5\"", Play("show"));
+		Assert.Equal(new[] { 20000, 20 }, new[] { GameUI.myCoin, GameUI.myContinue });
+		Assert.True(DataManager.GetPurchaseFlag("toonshooters2upgradepack"));
 	}
 
 	[Fact]
