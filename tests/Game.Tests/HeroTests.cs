@@ -108,6 +108,24 @@ public class HeroTests : GameTest
 	}
 
 	[Fact]
+	public void APaidUpgradePackGrantsEveryHeroTheContinuesAndTheCoins()
+	{
+		Program.Boot();
+		Android.MUtils.AnswerPaidForTest(true);
+		try
+		{
+			Play("tap MenuController_Title.Invoke_BtnStore", "tap MenuController_Store.Invoke_BuyUpgradePack");
+		}
+		finally
+		{
+			Android.MUtils.AnswerPaidForTest(false);
+		}
+		Assert.True(GameUI.unlockedChar[7]);
+		Assert.Equal(new[] { 20000, 20 }, new[] { GameUI.myCoin, GameUI.myContinue });
+		Assert.True(DataManager.GetPurchaseFlag("toonshooters2upgradepack"));
+	}
+
+	[Fact]
 	public void TrialRewardShowsItsHoursAndAPermanentHeroGivenAsATrialOneToast()
 	{
 		Program.Boot();
