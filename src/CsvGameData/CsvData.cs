@@ -183,6 +183,14 @@ namespace CsvGameData
             return flag;
         }
 
+        // A piece quoted on both sides, as "x", loses its quotes; any other piece is kept.
+        private static string TrimQuota(string dataLine)
+        {
+            if (dataLine.Length > 1 && IfStartWithQuota(dataLine) && IfEndWithQuota(dataLine))
+                return dataLine.Substring(1, dataLine.Length - 2);
+            return dataLine;
+        }
+
         //得到字符串中的引号数量
         private static int GetQuotaNum(string dataLine)
         {
@@ -213,8 +221,7 @@ namespace CsvGameData
             {
                 for (int i = 0; i < contents.Length; i++)
                 {
-                    if (contents[i].Length > 1 && IfStartWithQuota(contents[i]) && IfEndWithQuota(contents[i]))
-                        contents[i] = contents[i].Substring(1, contents[i].Length - 2);
+                    contents[i] = TrimQuota(contents[i]);
                 }
                 return contents;
             }
@@ -237,9 +244,7 @@ namespace CsvGameData
                         string one_data = contents[i];
                         if (IfOddQuota(one_data) == false)
                         {                            
-                            if (one_data.Length > 1 && IfStartWithQuota(one_data) && IfEndWithQuota(one_data))
-                                one_data = one_data.Substring(1, one_data.Length - 2);
-                            temp.Add(one_data);
+                            temp.Add(TrimQuota(one_data));
                         }
                         else
                         {
