@@ -82,31 +82,31 @@ public class PopupFloorSelect : Popup
 	/// </summary>
 	private void UpdateFloorSelect()
 	{
-		int num = this.m_maxFloorNum / 10;
-		int num2 = this.m_maxFloorNum % 10;
-		bool interactable = this.m_decadeNum > 0;
-		bool interactable2 = this.m_decadeNum < num;
-		bool interactable3 = this.m_unitNum > 0;
-		bool interactable4 = this.m_unitNum < 9;
+		int maxDecade = this.m_maxFloorNum / 10;
+		int maxUnit = this.m_maxFloorNum % 10;
+		bool canDecadeDown = this.m_decadeNum > 0;
+		bool canDecadeUp = this.m_decadeNum < maxDecade;
+		bool canUnitDown = this.m_unitNum > 0;
+		bool canUnitUp = this.m_unitNum < 9;
 		// Floor 0 is not selectable, so decade 0 with unit 0 or 1 becomes floor 1 and unit-down is
 		// disabled.
 		if (this.m_decadeNum <= 0 && (this.m_unitNum <= 0 || this.m_unitNum == 1))
 		{
 			this.m_unitNum = 1;
-			interactable3 = false;
-			interactable4 = true;
+			canUnitDown = false;
+			canUnitUp = true;
 		}
-		else if (this.m_decadeNum > num || (this.m_decadeNum == num && this.m_unitNum >= num2))
+		else if (this.m_decadeNum > maxDecade || (this.m_decadeNum == maxDecade && this.m_unitNum >= maxUnit))
 		{
-			this.m_decadeNum = num;
-			this.m_unitNum = num2;
-			interactable4 = false;
-			interactable3 = (this.m_unitNum > 0);
+			this.m_decadeNum = maxDecade;
+			this.m_unitNum = maxUnit;
+			canUnitUp = false;
+			canUnitDown = (this.m_unitNum > 0);
 		}
-		this.btnDecadeDown.interactable = interactable;
-		this.btnDecadeUp.interactable = interactable2;
-		this.btnUnitDown.interactable = interactable3;
-		this.btnUnitUp.interactable = interactable4;
+		this.btnDecadeDown.interactable = canDecadeDown;
+		this.btnDecadeUp.interactable = canDecadeUp;
+		this.btnUnitDown.interactable = canUnitDown;
+		this.btnUnitUp.interactable = canUnitUp;
 		this.inputDecade.text = string.Empty + this.m_decadeNum;
 		this.inputUnit.text = string.Empty + this.m_unitNum;
 		// The selection is only recomputed here, after clamping, so floorNumSel never holds an
