@@ -74,10 +74,10 @@ public class PopupPurchase_ContinueInGame : Popup
 		{
 			// The coin cost grows with deaths: the first death uses CONTINUE_COINS[0], and deaths
 			// past the end of the table keep its last price.
-			int num = GameUI.deathCount - 1;
-			num = Mathf.Max(0, num);
-			num = Mathf.Min(num, Utils.CONTINUE_COINS.Length - 1);
-			this.m_curContinueCoins = Utils.CONTINUE_COINS[num];
+			int priceIndex = GameUI.deathCount - 1;
+			priceIndex = Mathf.Max(0, priceIndex);
+			priceIndex = Mathf.Min(priceIndex, Utils.CONTINUE_COINS.Length - 1);
+			this.m_curContinueCoins = Utils.CONTINUE_COINS[priceIndex];
 			this.imgCostIcon.gameObject.SetActive(true);
 			this.imgCostIcon.sprite = Resources.Load<Sprite>("coin");
 			this.txtBtnNo.text = "-" + this.m_curContinueCoins;
@@ -142,8 +142,8 @@ public class PopupPurchase_ContinueInGame : Popup
 			// onto their own respawn pickup.
 			if (pickup != null && Common.getMyPlayerID() == pickup.targetID)
 			{
-				BoxCollider componentInChildren = Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true);
-				pickup.OnTriggerEnter(componentInChildren.GetComponent<Collider>());
+				BoxCollider playerBox = Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true);
+				pickup.OnTriggerEnter(playerBox.GetComponent<Collider>());
 			}
 			GameUI.removeOverlay();
 		}
@@ -153,19 +153,19 @@ public class PopupPurchase_ContinueInGame : Popup
 			Time.timeScale = 1f;
 			GameUI.msgBoxStatus = "continue";
 			List<string> list2 = new List<string>();
-			Pickup pickup2 = null;
-			foreach (DictionaryEntry dictionaryEntry2 in MapManager.objectMap)
+			Pickup pickup = null;
+			foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
 			{
-				if (dictionaryEntry2.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry2.Value).targetID == Common.getMyPlayerID())
+				if (dictionaryEntry.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry.Value).targetID == Common.getMyPlayerID())
 				{
-					pickup2 = (Pickup)MapManager.objectMap[dictionaryEntry2.Key.ToString()];
+					pickup = (Pickup)MapManager.objectMap[dictionaryEntry.Key.ToString()];
 					break;
 				}
 			}
-			if (pickup2 != null && Common.getMyPlayerID() == pickup2.targetID)
+			if (pickup != null && Common.getMyPlayerID() == pickup.targetID)
 			{
-				BoxCollider componentInChildren2 = Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true);
-				pickup2.OnTriggerEnter(componentInChildren2.GetComponent<Collider>());
+				BoxCollider playerBox = Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true);
+				pickup.OnTriggerEnter(playerBox.GetComponent<Collider>());
 			}
 			GameUI.removeOverlay();
 		}
