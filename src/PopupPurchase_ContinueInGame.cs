@@ -127,7 +127,6 @@ public class PopupPurchase_ContinueInGame : Popup
 			DataManager.UpdateContinues(-1);
 			Time.timeScale = 1f;
 			GameUI.msgBoxStatus = "continue";
-			List<string> list = new List<string>();
 			Pickup pickup = null;
 			// The player's own respawn token is used, not the bot's or a teammate's.
 			foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
@@ -152,7 +151,6 @@ public class PopupPurchase_ContinueInGame : Popup
 			DataManager.UpdateCoins(-this.m_curContinueCoins);
 			Time.timeScale = 1f;
 			GameUI.msgBoxStatus = "continue";
-			List<string> list2 = new List<string>();
 			Pickup pickup = null;
 			foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
 			{
