@@ -124,11 +124,11 @@ public class MenuController_Lobby : MenuAbstract {
             SetStatus(I2.Loc.ScriptLocalization.Get(""+PhotonNetwork.connectionStateDetailed));
 
 			if (GameUI.isControllerControl) {
-				int ss = GetScrollButtonID (buttonList_all);
-				if (ss >= 0) {
+				int selectIndex_all = GetScrollButtonID (buttonList_all);
+				if (selectIndex_all >= 0) {
 					ScrollRect scroll = rect_roomRoot_all.gameObject.GetComponent<ScrollRect> ();
 					scroll.verticalNormalizedPosition = 
-						1 - (ss * 1.0f / (buttonList_all.Length * 0.9f));
+						1 - (selectIndex_all * 1.0f / (buttonList_all.Length * 0.9f));
 					if (scroll.verticalNormalizedPosition < 0)
 						scroll.verticalNormalizedPosition = 0;
 				}
@@ -136,11 +136,11 @@ public class MenuController_Lobby : MenuAbstract {
 				if (!obj_roomRoot_local.activeSelf)
 					return;
 
-				int ls = GetScrollButtonID (buttonList_local);
-				if (ls >= 0) {
+				int selectIndex_local = GetScrollButtonID (buttonList_local);
+				if (selectIndex_local >= 0) {
 					ScrollRect scroll = obj_roomRoot_local.GetComponent<ScrollRect> ();
 					scroll.verticalNormalizedPosition = 
-						1 - (ls * 1.0f / (buttonList_local.Length * 0.9f));
+						1 - (selectIndex_local * 1.0f / (buttonList_local.Length * 0.9f));
 					if (scroll.verticalNormalizedPosition < 0)
 						scroll.verticalNormalizedPosition = 0;
 				}
@@ -253,7 +253,7 @@ public class MenuController_Lobby : MenuAbstract {
 
     public void SetRoomInMainThread(RoomInfo[] localRooms, RoomInfo[] allRooms) {
 
-        List<RobotRoom> rr = LobbyRobot.GetRobotRoomSelected(LobbyRobot.CheckRobotRoomNeedCreate(PhotonNetwork.GetRoomList()));
+        List<RobotRoom> robotRooms = LobbyRobot.GetRobotRoomSelected(LobbyRobot.CheckRobotRoomNeedCreate(PhotonNetwork.GetRoomList()));
 
         rect_roomRoot_all.gameObject.SetActive(true);
         rect_btnFloor.gameObject.SetActive(true);
@@ -290,7 +290,7 @@ public class MenuController_Lobby : MenuAbstract {
 
         RemoveAllRoomButton();
 
-        buttonList_all = new GameObject[allRooms.Length + rr.Count];
+        buttonList_all = new GameObject[allRooms.Length + robotRooms.Count];
 
 		buttonList_local = new GameObject[localRooms.Length];
 
@@ -300,7 +300,7 @@ public class MenuController_Lobby : MenuAbstract {
 
 
         int count = 0;
-        foreach (RobotRoom r in rr) {
+        foreach (RobotRoom r in robotRooms) {
             GameObject go = AddRobotRoomButton(r);
             go.name = "robotRoomItem" + count;
             if (buttonIndex_all == selectIndex_all) {
@@ -330,7 +330,7 @@ public class MenuController_Lobby : MenuAbstract {
 		}
 
         // for guide multi
-        if (rr.Count > 0 && m_guideFlag == 0) {
+        if (robotRooms.Count > 0 && m_guideFlag == 0) {
             m_guideFlag++;
         }
 	}
@@ -364,11 +364,11 @@ public class MenuController_Lobby : MenuAbstract {
 
 		Transform trans_content = localFlag ? trans_roomContent_local : trans_roomContent_all;
 
-		GameObject joinRoomTest = GameObject.Instantiate(joinRoomPrefab, trans_content) as GameObject;
-        joinRoomTest.transform.localScale = new Vector3(1, 1, 1);
-        LobbyRoomItem item = joinRoomTest.GetComponent<LobbyRoomItem>();
+		GameObject roomButton = GameObject.Instantiate(joinRoomPrefab, trans_content) as GameObject;
+        roomButton.transform.localScale = new Vector3(1, 1, 1);
+        LobbyRoomItem item = roomButton.GetComponent<LobbyRoomItem>();
         item.Show(roomInfo, localFlag);
-		return joinRoomTest;
+		return roomButton;
 	}
 
     /// <summary>
@@ -376,19 +376,19 @@ public class MenuController_Lobby : MenuAbstract {
     /// </summary>
     GameObject AddRobotRoomButton(RobotRoom robotRoomInfo) {
         Transform trans_content = trans_roomContent_all;
-        GameObject joinRoomTest = GameObject.Instantiate(joinRobotRoomPrefab, trans_content) as GameObject;
-        joinRoomTest.transform.localScale = new Vector3(1, 1, 1);
-        LobbyRobotRoomItem item = joinRoomTest.GetComponent<LobbyRobotRoomItem>();
+        GameObject roomButton = GameObject.Instantiate(joinRobotRoomPrefab, trans_content) as GameObject;
+        roomButton.transform.localScale = new Vector3(1, 1, 1);
+        LobbyRobotRoomItem item = roomButton.GetComponent<LobbyRobotRoomItem>();
         item.Show(robotRoomInfo);
-        return joinRoomTest;
+        return roomButton;
     }
 
     public static string GetRoomName(string roomName)
     {
         string roomStr = roomName;
         string[] strs = roomStr.Split('_');
-        int num = strs[strs.Length - 1].Length;
-        roomStr = roomStr.Remove(roomStr.Length - num - 1, num + 1);
+        int idLen = strs[strs.Length - 1].Length;
+        roomStr = roomStr.Remove(roomStr.Length - idLen - 1, idLen + 1);
         if (roomStr.Length > PLAYER_NAME_MAX_CHAR_NUM)
         {
             roomStr = roomStr.Substring(0, PLAYER_NAME_MAX_CHAR_NUM);
@@ -509,7 +509,7 @@ public class MenuController_Lobby : MenuAbstract {
 				Debug.Log ("包含敏感词汇:" + word + ",需要进行替换");
 				int charNum = word.ToCharArray ().Length;
 				string replaceStr = string.Empty;
-				for(int num = 0;num < charNum;num++){
+				for(int i = 0;i < charNum;i++){
 					replaceStr = replaceStr + "*";
 				}
 				newPlayerName = newPlayerName.Replace (word, replaceStr);
