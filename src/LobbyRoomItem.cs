@@ -28,15 +28,15 @@ public class LobbyRoomItem : MonoBehaviour
             roomName = roomName.Remove(roomName.Length - idlen - 1, idlen + 1);
         }
 
-        if (roomName.Length > 16)
+        if (roomName.Length > MenuController_Lobby.PLAYER_NAME_MAX_CHAR_NUM)
         {
-            roomName = roomName.Substring(0, 16);
+            roomName = roomName.Substring(0, MenuController_Lobby.PLAYER_NAME_MAX_CHAR_NUM);
         }
 
         bool roomRobotExist = (int)roomInfo.customProperties["robotExist"] == 1;
         int refPlayerNum = roomInfo.playerCount + (roomRobotExist ? 1 : 0);
         string playerNumStr = refPlayerNum + "p";
-        if (refPlayerNum >= 5)
+        if (refPlayerNum >= MenuController_Lobby.PLAYER_MAX_NUM)
         {
             playerNumStr = "full";
         }

@@ -53,9 +53,9 @@ public class LobbyRobot : MonoBehaviour
                     roomName = roomName.Remove(roomName.Length - idlen - 1, idlen + 1);                    
                 }
 
-                if (roomName.Length > 16)
+                if (roomName.Length > MenuController_Lobby.PLAYER_NAME_MAX_CHAR_NUM)
                 {
-                    roomName = roomName.Substring(0, 16);
+                    roomName = roomName.Substring(0, MenuController_Lobby.PLAYER_NAME_MAX_CHAR_NUM);
                 }
 
                 robotRooms[roomName] = room;
