@@ -237,15 +237,14 @@ public class BroadcastService : MonoBehaviour
                     if (!strRemoteIP.Equals(thisMachineIP))
                     {
                         string strMessage = System.Text.Encoding.Unicode.GetString(receiveBytes);
-                        string tempRoomProperName = strMessage;
                         // Duplicate announcements are ignored; only a new room triggers a list
                         // refresh. The list is only touched on the main thread (Loom), as the clear
                         // coroutine and the menu do.
                         Loom.QueueOnMainThread(() =>
                         {
-                            if (!localRoomsHashCode.Contains(tempRoomProperName))
+                            if (!localRoomsHashCode.Contains(strMessage))
                             {
-                                localRoomsHashCode.Add(tempRoomProperName);
+                                localRoomsHashCode.Add(strMessage);
                                 //刷新房间列表(主线程)
                                 PhotonMenu.getInstance().OnReceivedRoomListUpdate();
                             }
