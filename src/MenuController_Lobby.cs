@@ -573,6 +573,4 @@ public class MenuController_Lobby : MenuAbstract {
 		GameUI.setState (GameUI.ST_HELPLobby);
 		EventCollection.EventSend_Count(76);
 	}
-
-	static callFun fn = null, fo = null, fp = null;
 }

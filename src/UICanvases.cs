@@ -47,7 +47,6 @@ public class UICanvases : MonoBehaviour
         }
     }
 
-    static callFun hf ;
     public static Transform getTransform()
     {
         return UICanvases.instance.transform;
