@@ -26,8 +26,8 @@ public class StagePanel_Multi : MonoBehaviour
 	public void UpdatePanel(){
 		// The lock and unlock buttons are mutually exclusive, and both are hidden when TVFlag is
 		// set.
-		objLock.gameObject.SetActive(!GameUI.lockFloorFlag&&!AndroidInfo.instance.TVFlag);
-		objUnlock.gameObject.SetActive(GameUI.lockFloorFlag&&!AndroidInfo.instance.TVFlag);
+		objLock.SetActive(!GameUI.lockFloorFlag&&!AndroidInfo.instance.TVFlag);
+		objUnlock.SetActive(GameUI.lockFloorFlag&&!AndroidInfo.instance.TVFlag);
 		float scale = GameUI.curFloorData.coinScale;
 		txt_coinScale.text = string.Format (Utils.GetStringFromLanguage("FloorCoinScale"),scale);
 		txt_floorSel.text = GameUI.curFloorData.FloorName; 
