@@ -364,7 +364,7 @@ public class MenuController_Lobby : MenuAbstract {
 
 		Transform trans_content = localFlag ? trans_roomContent_local : trans_roomContent_all;
 
-		GameObject roomButton = GameObject.Instantiate(joinRoomPrefab, trans_content) as GameObject;
+		GameObject roomButton = GameObject.Instantiate(joinRoomPrefab, trans_content);
         roomButton.transform.localScale = new Vector3(1, 1, 1);
         LobbyRoomItem item = roomButton.GetComponent<LobbyRoomItem>();
         item.Show(roomInfo, localFlag);
@@ -376,7 +376,7 @@ public class MenuController_Lobby : MenuAbstract {
     /// </summary>
     GameObject AddRobotRoomButton(RobotRoom robotRoomInfo) {
         Transform trans_content = trans_roomContent_all;
-        GameObject roomButton = GameObject.Instantiate(joinRobotRoomPrefab, trans_content) as GameObject;
+        GameObject roomButton = GameObject.Instantiate(joinRobotRoomPrefab, trans_content);
         roomButton.transform.localScale = new Vector3(1, 1, 1);
         LobbyRobotRoomItem item = roomButton.GetComponent<LobbyRobotRoomItem>();
         item.Show(robotRoomInfo);
