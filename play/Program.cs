@@ -1,6 +1,6 @@
 // The start: stands in for the Unity player. It lays out the first scene's objects (as blank
 // placeholders carrying their components), runs frames, hands on the player's taps and prints
-// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | pause | remote player floor map [code] [lan] | wait N | show | quit
+// the screen as text. Commands, one a line: tap Type.Method [args] | click name | type name text | pause | remote player floor map [code] [lan] | wait N | put name Type x y [field=value…] | show | quit
 using System;
 using System.Collections.Generic;
 using System.Linq;
