@@ -39,11 +39,11 @@ public partial class Enemy : GameObj {
         hp = 1.5f * GameUI.aiHPRatio;
         dieState = S_DIE;
         dieSound = name + "death";
-        // flag marks a mid-boss and flag2 a full boss. Both are read at the end: flag picks
-        // setMidBoss and multiplies the coin drop by five, flag2 picks setBoss. If both were set,
-        // flag wins.
-        bool flag = false;
-        bool flag2 = false;
+        // isMidBoss marks a mid-boss and isMainBoss a full boss. Both are read at the end:
+        // isMidBoss picks setMidBoss and multiplies the coin drop by five, isMainBoss picks
+        // setBoss. If both were set, isMidBoss wins.
+        bool isMidBoss = false;
+        bool isMainBoss = false;
         string bossName = string.Empty;
         if (name == "bossschlurgle") {
             defaultWalkSpeed = walkSpeed = 0.4f;
@@ -53,7 +53,7 @@ public partial class Enemy : GameObj {
             // Boss HP is a fixed part plus a part scaled by bossHPRatio. With a ratio of 1 this
             // gives 230 + 230 = 460, before the floor and difficulty multiplier at the end.
             maxHP = hp = 230f + 230f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("SCHLURGLE THE WISE");
         }
         // These parts set hp but not maxHP. maxHP is overwritten from the final hp at the end
@@ -140,7 +140,7 @@ public partial class Enemy : GameObj {
             defaultState = BOSSINVIDIOUS;
             introState = BOSSINVIDIOUS + AI_INTRO;
             maxHP = hp = 300f + 350f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("PRINCE INVIDIOUS");
             weaponResistance = 0.4f;
         }
@@ -206,7 +206,7 @@ public partial class Enemy : GameObj {
         if (name == "bossfortress") {
             defaultState = BOSSFORTRESS;
             maxHP = hp = 100f + 100f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE FORTRESS");
         }
         if (name == "enemyturretvertical") {
@@ -342,11 +342,11 @@ public partial class Enemy : GameObj {
             // reward. On other maps it is a full boss.
             if (GameUI.mapID == 8) {
                 maxHP = hp = 40f + 60f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("THE CRUSHINATOR");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("THE CRUSHINATOR");
             }
         }
@@ -393,14 +393,14 @@ public partial class Enemy : GameObj {
             maxHP = hp = 240f * GameUI.bossHPRatio;
             if (GameUI.mapID == 8) {
                 maxHP = hp = 120f + 120f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 // On map 8 there is no intro state, so the terrivore starts straight in its
                 // default state.
                 bossName = I2.Loc.ScriptLocalization.Get("THE TUNNELING TERRIVOR");
                 rewardRatio = 2f;
             } else {
                 introState = BOSSTERRIVORE + AI_INTRO;
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("THE TUNNELING TERRIVOR");
             }
         }
@@ -458,11 +458,11 @@ public partial class Enemy : GameObj {
             maxHP = hp = 30f + 280f * GameUI.bossHPRatio;
             if (GameUI.mapID == 8) {
                 maxHP = hp = 90f + 160f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("BLACK BIRD");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("BLACK BIRD");
             }
             // The "real" child is hidden, but three of its children are switched on. They only
@@ -488,7 +488,7 @@ public partial class Enemy : GameObj {
             }
             // The brain is always a mid-boss, on every map, so its coin drop is multiplied by
             // five.
-            flag = true;
+            isMidBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("BRAIN");
             rewardRatio = 2f;
         }
@@ -504,11 +504,11 @@ public partial class Enemy : GameObj {
             maxHP = hp = 150f * GameUI.bossHPRatio;
             if (GameUI.mapID == 8) {
                 maxHP = hp = 60f + 60f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("HALCYON");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("HALCYON");
             }
             objPet = GetComponentsInChildren<Enemy>();
@@ -601,11 +601,11 @@ public partial class Enemy : GameObj {
             maxHP = hp = 4f * (50f * GameUI.bossHPRatio);
             if (GameUI.mapID == 8) {
                 maxHP = hp = 4f * (25f * GameUI.bossHPRatio);
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("CYCLONIUS");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("CYCLONIUS");
             }
         }
@@ -655,7 +655,7 @@ public partial class Enemy : GameObj {
             introState = BOSSPROTOHYDRA + AI_INTRO;
             weaponResistance = 0.5f;
             maxHP = hp = 300f + 300f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("PROTOHYDRA");
             // The three heads start at phases 0, 0.33 and 0.66 so they do not move in sync.
             // objLink needs at least three entries.
@@ -705,7 +705,7 @@ public partial class Enemy : GameObj {
             introState = BOSSMALICE + AI_INTRO;
             dieState = BOSSMALICE + AI_DIE;
             maxHP = hp = 280f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("MALICE");
             walkSpeed = 0.08f;
             weaponResistance = 0.6f;
@@ -790,14 +790,14 @@ public partial class Enemy : GameObj {
             walkSpeed = 0.2f;
             defaultState = ENEMYSWARMBIG;
             maxHP = hp = 50f + 40f * GameUI.aiHPRatio;
-            flag = true;
+            isMidBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE SWARM");
         }
         if (name == "enemyswarmsmall") {
             walkSpeed = 0.2f;
             defaultState = ENEMYSWARMSMALL;
             maxHP = hp = 40f + 20f * GameUI.aiHPRatio;
-            flag = true;
+            isMidBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE SWARM");
         }
         if (name == "enemygouki") {
@@ -815,7 +815,7 @@ public partial class Enemy : GameObj {
             introState = BOSSGREATONE + AI_INTRO;
             maxHP = hp = 190f * GameUI.aiHPRatio;
             weaponResistance = 0.4f;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE GREAT ONE");
         }
         if (name == "bossbehemoth") {
@@ -845,7 +845,7 @@ public partial class Enemy : GameObj {
             if (UnityEngine.Random.Range(0f, 1f) < num - (float)coinCount) {
                 coinCount++;
             }
-            if (flag) {
+            if (isMidBoss) {
                 // Mid-bosses drop five times the coins. rewardRatio is not applied here.
                 coinCount *= 5;
             }
@@ -878,9 +878,9 @@ public partial class Enemy : GameObj {
         // coin check above allows for null.
         hp *= GameUI.secondDifficulty * GameUI.curFloorData.paramScale;
         maxHP = hp;
-        if (flag) {
+        if (isMidBoss) {
             GameUI.setMidBoss(this, bossName);
-        } else if (flag2) {
+        } else if (isMainBoss) {
             GameUI.setBoss(this, bossName);
         }
     }
