@@ -493,10 +493,8 @@ public partial class Enemy : GameObj {
             rewardRatio = 2f;
         }
         if (name == "bosskojorius") {
-            Transform transform = base.transform;
             // The boss starts 40 units above spawnPos, and pos and the transform are kept in step.
-            Vector3 vector = this.pos = spawnPos + Vector3.up * 40f;
-            transform.position = vector;
+            transform.position = pos = spawnPos + Vector3.up * 40f;
             defaultState = BOSSKOJORIUS;
             dieState = BOSSKOJORIUS + AI_DIE;
             introState = BOSSKOJORIUS + AI_INTRO;
@@ -681,13 +679,9 @@ public partial class Enemy : GameObj {
             // Spawning above the camera's target height moves the watcher 20 up from spawnPos,
             // otherwise 20 down.
             if (transform.position.y > MapManager.targetCamPos.y) {
-                Transform transform2 = base.transform;
-                Vector3 vector2 = this.pos = spawnPos + Vector3.up * 20f;
-                transform2.position = vector2;
+                transform.position = pos = spawnPos + Vector3.up * 20f;
             } else {
-                Transform transform3 = base.transform;
-                Vector3 vector3 = this.pos = spawnPos + Vector3.down * 20f;
-                transform3.position = vector3;
+                transform.position = pos = spawnPos + Vector3.down * 20f;
             }
         }
         if (name == "enemyboulder1") {
