@@ -830,13 +830,13 @@ public partial class Enemy : GameObj {
         // returns null otherwise.
         if (!isBoss && CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount > 0 && !isSpawnByEnermy && GameUI.curFloorData != null) {
             int floorId = GameUI.curFloorData.floorId;
-            float num = DataManager.GetStageCoins(GameUI.isMulti, floorId, GameUI.mapID);
+            float coinsPerEnemy = DataManager.GetStageCoins(GameUI.isMulti, floorId, GameUI.mapID);
             // The stage's coin budget is split evenly across its enemy count.
-            num /= (float)CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount;
-            coinCount = Mathf.FloorToInt(num);
+            coinsPerEnemy /= CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount;
+            coinCount = Mathf.FloorToInt(coinsPerEnemy);
             // The fractional part becomes the chance of one extra coin. For example, 2.3 coins per
             // enemy gives 2 coins, plus a third coin 30% of the time.
-            if (UnityEngine.Random.Range(0f, 1f) < num - (float)coinCount) {
+            if (UnityEngine.Random.Range(0f, 1f) < coinsPerEnemy - coinCount) {
                 coinCount++;
             }
             if (isMidBoss) {
