@@ -859,9 +859,9 @@ public partial class Enemy : GameObj {
         // 0.1. For example, (12.34, 5.06, 0) gives "e12.3_5.1_0". Two placed enemies that round to
         // the same spot share an ID.
         if (!isSpawn && objectID == string.Empty) {
-            float x = (float)Mathf.RoundToInt(base.transform.position.x * 10f) / 10f;
-            float y = (float)Mathf.RoundToInt(base.transform.position.y * 10f) / 10f;
-            float z = (float)Mathf.RoundToInt(base.transform.position.z * 10f) / 10f;
+            float x = Mathf.RoundToInt(base.transform.position.x * 10f) / 10f;
+            float y = Mathf.RoundToInt(base.transform.position.y * 10f) / 10f;
+            float z = Mathf.RoundToInt(base.transform.position.z * 10f) / 10f;
             rndID = Mathf.RoundToInt(x + y + z);
             objectID = "e" + x + "_" + y + "_" + z;
             MapManager.addObjectID(objectID, this);
