@@ -828,11 +828,11 @@ public partial class Enemy : GameObj {
         // by other enemies, and stages whose enemyCount is zero get none, which also avoids
         // dividing by zero below. The stage lookup assumes an entry for mapID exists, since Find
         // returns null otherwise.
-        if (!isBoss && CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount > 0 && !isSpawnByEnermy && GameUI.curFloorData != null) {
+        if (!isBoss && CsvDataManager.stageDatas.Find(o => o.stageId == GameUI.mapID).enemyCount > 0 && !isSpawnByEnermy && GameUI.curFloorData != null) {
             int floorId = GameUI.curFloorData.floorId;
             float coinsPerEnemy = DataManager.GetStageCoins(GameUI.isMulti, floorId, GameUI.mapID);
             // The stage's coin budget is split evenly across its enemy count.
-            coinsPerEnemy /= CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount;
+            coinsPerEnemy /= CsvDataManager.stageDatas.Find(o => o.stageId == GameUI.mapID).enemyCount;
             coinCount = Mathf.FloorToInt(coinsPerEnemy);
             // The fractional part becomes the chance of one extra coin. For example, 2.3 coins per
             // enemy gives 2 coins, plus a third coin 30% of the time.
