@@ -132,14 +132,14 @@ public class Pickup : GameObj {
                 if(targetID == Common.getMyPlayerID()) {
                     Evt<string>.Dispatch("EVT_GAME_INFO_UPDATE", I2.Loc.ScriptLocalization.Get("AWAITING REVIVAL"));
                     if(GameUI.isMulti) {
-                        int num = 0;
+                        int aliveTeammates = 0;
                         foreach(DictionaryEntry de in MapManager.objectMap) {
                             GameObj po = (GameObj)de.Value;
                             if(po && po.GetComponent<Player>() && po.hp > 0 && po.teamID == 1 && po.state > 0) {
-                                num ++;
+                                aliveTeammates ++;
                             }
                         }
-                        if(num > 0) {
+                        if(aliveTeammates > 0) {
                             GameManager.Instance.ShowContinueInGame_multi();
                         }
                     }
