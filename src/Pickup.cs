@@ -346,9 +346,9 @@ public class Pickup : GameObj {
                         foreach(DictionaryEntry de in MapManager.objectMap) {
                             GameObj po = (GameObj)de.Value;
                             if(po && po.teamID == 1 && po.GetComponent<Player>() && po.GetComponent<Player>() != player) {
-                                GameObj manaObj = MapManager.spawnWeapon(po, po.pos, Weapon.weaponHealClone);
-                                manaObj.hp = extraHealHP*DataManager.GetParamScale(TypeManager.paramType.Param_HealEffect, true, true)*DataManager.talent_Params[TypeManager.paramType.Param_HealEffectToOthers];
-                                Debug.Log("==================objHealClone.hp=" + manaObj.hp);
+                                GameObj healClone = MapManager.spawnWeapon(po, po.pos, Weapon.weaponHealClone);
+                                healClone.hp = extraHealHP*DataManager.GetParamScale(TypeManager.paramType.Param_HealEffect, true, true)*DataManager.talent_Params[TypeManager.paramType.Param_HealEffectToOthers];
+                                Debug.Log("==================objHealClone.hp=" + healClone.hp);
                             }
                         }
                     }
