@@ -119,7 +119,7 @@ public class Pickup : GameObj {
         pos = transform.position;
         if(state == ST_CLEAR) {
             Common.PlayForcedSound("pickupexplosion");
-            GameObject g = (GameObject)Instantiate(MapManager.GetInstance().weaponList[25], transform.position, Quaternion.identity);
+            GameObject g = (GameObject)Instantiate(MapManager.GetInstance().weaponList[Weapon.weaponClear], transform.position, Quaternion.identity);
             g.transform.parent = MapManager.rootRoom.transform;
             MapManager.removeObject(this);
             DataManager.UpdateCoins((int)DataManager.GetParamScale(TypeManager.paramType.Param_ItemExtraCoins, false, true));
