@@ -275,7 +275,6 @@ public class Pickup : GameObj {
                 // Coin suffixes are not exclusive. A name ending in "coin1" also matches only
                 // "coin1", but "coin10" does not end with "coin1", so each value fires once. Each
                 // coin is worth 5 experience.
-                int rate = GameUI.myCoin;
                 int orgScore = 5;
                 if (this.name.EndsWith("coin10")) {
                     DataManager.UpdateCoins(10);
