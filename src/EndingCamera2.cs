@@ -49,9 +49,9 @@ public class EndingCamera2: MonoBehaviour
 				dxPos.x += -9 + Common.Rnd(18);
 				dxPos.y += -3 + Common.Rnd(6);
 				dxPos.z += -2f + Common.Rnd(4f);
-				GameObject obj = GameObject.Instantiate(MapManager.GetInstance().fxList[0], dxPos, Quaternion.identity) as GameObject;
-				obj.transform.parent = MapManager.rootRoom.transform;
-				obj.transform.localScale = Vector3.one * (1f+Common.Rnd(2f));
+				GameObject fx = GameObject.Instantiate(MapManager.GetInstance().fxList[0], dxPos, Quaternion.identity) as GameObject;
+				fx.transform.parent = MapManager.rootRoom.transform;
+				fx.transform.localScale = Vector3.one * (1f+Common.Rnd(2f));
 			}
 		}
 
