@@ -215,7 +215,7 @@ public class MenuController_Game : MenuAbstract
             return;
         }
         playerExp_pre = GameUI.playerXP;
-        palyerLevel_pre = GameUI.playerLevel;
+        playerLevel_pre = GameUI.playerLevel;
 
         // 经验显示动画
         if (countNum_expbar <= 0)
@@ -258,7 +258,7 @@ public class MenuController_Game : MenuAbstract
             playerExpTxt_delta = 0;
 
             playerExpTxt_delta += Mathf.RoundToInt(GameUI.playerXP +
-                                                   GetDeltaXPBetweenLevels(GameUI.playerLevel, palyerLevel_pre) -
+                                                   GetDeltaXPBetweenLevels(GameUI.playerLevel, playerLevel_pre) -
                                                    playerExp_pre);
             txt_exptxt.text = "Exp+" + playerExpTxt_delta;
 
@@ -270,7 +270,7 @@ public class MenuController_Game : MenuAbstract
             countNum_exptxt = 60;
 
             playerExpTxt_delta += Mathf.RoundToInt(GameUI.playerXP +
-                                                   GetDeltaXPBetweenLevels(GameUI.playerLevel, palyerLevel_pre) -
+                                                   GetDeltaXPBetweenLevels(GameUI.playerLevel, playerLevel_pre) -
                                                    playerExp_pre);
         }
     }
@@ -346,7 +346,7 @@ public class MenuController_Game : MenuAbstract
     private int countNum_exptxt;
     private int playerExpTxt_delta;
     private float playerExp_pre;
-    private int palyerLevel_pre;
+    private int playerLevel_pre;
     IEnumerator Anim_exptxt()
     {
         while (countNum_exptxt > 0 && Instance != null && txt_exptxt != null)
