@@ -147,7 +147,7 @@ public class RobotAI : MonoBehaviour//控制Robot行为
     /// </summary>
     public void SetTargetPos(Vector3 targetPos)
     {
-        Vector3 orgPos = targetPos;
+        Vector3 replacementPos = targetPos;
 
         Ray ray = new Ray(this.transform.position, targetPos * 10);
         RaycastHit hit;
@@ -158,23 +158,23 @@ public class RobotAI : MonoBehaviour//控制Robot行为
             // (2,0) gives (-1.4,0).
             if (hit.collider.gameObject.name.StartsWith("wall"))
             {
-                orgPos = (this.transform.position - hit.point) * 0.7f;
+                replacementPos = (this.transform.position - hit.point) * 0.7f;
             }
             else if (hit.collider.gameObject != null)
             {
                 GameObj colObj = hit.collider.gameObject.GetComponentInParent<GameObj>();
                 if (colObj != null && colObj.teamID != 1)
                 {
-                    orgPos = (this.transform.position - hit.point) * 0.7f;
+                    replacementPos = (this.transform.position - hit.point) * 0.7f;
                 }
             }
         }
 
         // The replacement is used only if it is shorter than the requested move; otherwise the
         // original move stands.
-        if (Vector3.Distance(Vector3.zero, orgPos) < Vector3.Distance(Vector3.zero, targetPos))
+        if (Vector3.Distance(Vector3.zero, replacementPos) < Vector3.Distance(Vector3.zero, targetPos))
         {
-            targetPlayer_targetPos = orgPos;
+            targetPlayer_targetPos = replacementPos;
         }
         else
         {
