@@ -22,9 +22,6 @@ public class Pickup : GameObj {
     public static int ST_REMOVE = 2004;
     public static int ST_CLEAR = 2005;
     public bool canTrigger = true;
-    public Pickup()
-    {
-    }
 
     public void Start() {
 		isTrigger = false;

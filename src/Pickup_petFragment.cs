@@ -9,10 +9,6 @@ public class Pickup_petFragment : Pickup {
 
     public int targetPetId = 0;
 
-    public Pickup_petFragment()
-    {
-    }
-
     public void Start() {
         base.Start();
     }
