@@ -853,15 +853,15 @@ public partial class Enemy : GameObj {
             state = introState;
         }
         // Angle is measured from the forward vector's x and y, with Atan2 taking x first.
-        angle = Mathf.Atan2(base.transform.forward.x, base.transform.forward.y);
+        angle = Mathf.Atan2(transform.forward.x, transform.forward.y);
         spawnFrame = Common.FrameCount();
         // Enemies placed in the level, not spawned, get an ID built from their position rounded to
         // 0.1. For example, (12.34, 5.06, 0) gives "e12.3_5.1_0". Two placed enemies that round to
         // the same spot share an ID.
         if (!isSpawn && objectID == string.Empty) {
-            float x = Mathf.RoundToInt(base.transform.position.x * 10f) / 10f;
-            float y = Mathf.RoundToInt(base.transform.position.y * 10f) / 10f;
-            float z = Mathf.RoundToInt(base.transform.position.z * 10f) / 10f;
+            float x = Mathf.RoundToInt(transform.position.x * 10f) / 10f;
+            float y = Mathf.RoundToInt(transform.position.y * 10f) / 10f;
+            float z = Mathf.RoundToInt(transform.position.z * 10f) / 10f;
             rndID = Mathf.RoundToInt(x + y + z);
             objectID = "e" + x + "_" + y + "_" + z;
             MapManager.addObjectID(objectID, this);
