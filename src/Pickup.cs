@@ -22,9 +22,6 @@ public class Pickup : GameObj {
     public static int ST_REMOVE = 2004;
     public static int ST_CLEAR = 2005;
     public bool canTrigger = true;
-    public Pickup()
-    {
-    }
 
     public void Start() {
 		isTrigger = false;
@@ -119,7 +116,7 @@ public class Pickup : GameObj {
         pos = transform.position;
         if(state == ST_CLEAR) {
             Common.PlayForcedSound("pickupexplosion");
-            GameObject g = (GameObject)Instantiate(MapManager.GetInstance().weaponList[25], transform.position, Quaternion.identity);
+            GameObject g = (GameObject)Instantiate(MapManager.GetInstance().weaponList[Weapon.weaponClear], transform.position, Quaternion.identity);
             g.transform.parent = MapManager.rootRoom.transform;
             MapManager.removeObject(this);
             DataManager.UpdateCoins((int)DataManager.GetParamScale(TypeManager.paramType.Param_ItemExtraCoins, false, true));
@@ -132,14 +129,14 @@ public class Pickup : GameObj {
                 if(targetID == Common.getMyPlayerID()) {
                     Evt<string>.Dispatch("EVT_GAME_INFO_UPDATE", I2.Loc.ScriptLocalization.Get("AWAITING REVIVAL"));
                     if(GameUI.isMulti) {
-                        int num = 0;
+                        int aliveTeammates = 0;
                         foreach(DictionaryEntry de in MapManager.objectMap) {
                             GameObj po = (GameObj)de.Value;
                             if(po && po.GetComponent<Player>() && po.hp > 0 && po.teamID == 1 && po.state > 0) {
-                                num ++;
+                                aliveTeammates ++;
                             }
                         }
-                        if(num > 0) {
+                        if(aliveTeammates > 0) {
                             GameManager.Instance.ShowContinueInGame_multi();
                         }
                     }
@@ -275,7 +272,6 @@ public class Pickup : GameObj {
                 // Coin suffixes are not exclusive. A name ending in "coin1" also matches only
                 // "coin1", but "coin10" does not end with "coin1", so each value fires once. Each
                 // coin is worth 5 experience.
-                int rate = GameUI.myCoin;
                 int orgScore = 5;
                 if (this.name.EndsWith("coin10")) {
                     DataManager.UpdateCoins(10);
@@ -346,9 +342,9 @@ public class Pickup : GameObj {
                         foreach(DictionaryEntry de in MapManager.objectMap) {
                             GameObj po = (GameObj)de.Value;
                             if(po && po.teamID == 1 && po.GetComponent<Player>() && po.GetComponent<Player>() != player) {
-                                GameObj manaObj = MapManager.spawnWeapon(po, po.pos, Weapon.weaponHealClone);
-                                manaObj.hp = extraHealHP*DataManager.GetParamScale(TypeManager.paramType.Param_HealEffect, true, true)*DataManager.talent_Params[TypeManager.paramType.Param_HealEffectToOthers];
-                                Debug.Log("==================objHealClone.hp=" + manaObj.hp);
+                                GameObj healClone = MapManager.spawnWeapon(po, po.pos, Weapon.weaponHealClone);
+                                healClone.hp = extraHealHP*DataManager.GetParamScale(TypeManager.paramType.Param_HealEffect, true, true)*DataManager.talent_Params[TypeManager.paramType.Param_HealEffectToOthers];
+                                Debug.Log("==================objHealClone.hp=" + healClone.hp);
                             }
                         }
                     }

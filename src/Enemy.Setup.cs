@@ -39,11 +39,11 @@ public partial class Enemy : GameObj {
         hp = 1.5f * GameUI.aiHPRatio;
         dieState = S_DIE;
         dieSound = name + "death";
-        // flag marks a mid-boss and flag2 a full boss. Both are read at the end: flag picks
-        // setMidBoss and multiplies the coin drop by five, flag2 picks setBoss. If both were set,
-        // flag wins.
-        bool flag = false;
-        bool flag2 = false;
+        // isMidBoss marks a mid-boss and isMainBoss a full boss. Both are read at the end:
+        // isMidBoss picks setMidBoss and multiplies the coin drop by five, isMainBoss picks
+        // setBoss. If both were set, isMidBoss wins.
+        bool isMidBoss = false;
+        bool isMainBoss = false;
         string bossName = string.Empty;
         if (name == "bossschlurgle") {
             defaultWalkSpeed = walkSpeed = 0.4f;
@@ -53,7 +53,7 @@ public partial class Enemy : GameObj {
             // Boss HP is a fixed part plus a part scaled by bossHPRatio. With a ratio of 1 this
             // gives 230 + 230 = 460, before the floor and difficulty multiplier at the end.
             maxHP = hp = 230f + 230f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("SCHLURGLE THE WISE");
         }
         // These parts set hp but not maxHP. maxHP is overwritten from the final hp at the end
@@ -140,7 +140,7 @@ public partial class Enemy : GameObj {
             defaultState = BOSSINVIDIOUS;
             introState = BOSSINVIDIOUS + AI_INTRO;
             maxHP = hp = 300f + 350f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("PRINCE INVIDIOUS");
             weaponResistance = 0.4f;
         }
@@ -206,7 +206,7 @@ public partial class Enemy : GameObj {
         if (name == "bossfortress") {
             defaultState = BOSSFORTRESS;
             maxHP = hp = 100f + 100f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE FORTRESS");
         }
         if (name == "enemyturretvertical") {
@@ -342,11 +342,11 @@ public partial class Enemy : GameObj {
             // reward. On other maps it is a full boss.
             if (GameUI.mapID == 8) {
                 maxHP = hp = 40f + 60f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("THE CRUSHINATOR");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("THE CRUSHINATOR");
             }
         }
@@ -393,14 +393,14 @@ public partial class Enemy : GameObj {
             maxHP = hp = 240f * GameUI.bossHPRatio;
             if (GameUI.mapID == 8) {
                 maxHP = hp = 120f + 120f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 // On map 8 there is no intro state, so the terrivore starts straight in its
                 // default state.
                 bossName = I2.Loc.ScriptLocalization.Get("THE TUNNELING TERRIVOR");
                 rewardRatio = 2f;
             } else {
                 introState = BOSSTERRIVORE + AI_INTRO;
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("THE TUNNELING TERRIVOR");
             }
         }
@@ -458,11 +458,11 @@ public partial class Enemy : GameObj {
             maxHP = hp = 30f + 280f * GameUI.bossHPRatio;
             if (GameUI.mapID == 8) {
                 maxHP = hp = 90f + 160f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("BLACK BIRD");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("BLACK BIRD");
             }
             // The "real" child is hidden, but three of its children are switched on. They only
@@ -488,15 +488,13 @@ public partial class Enemy : GameObj {
             }
             // The brain is always a mid-boss, on every map, so its coin drop is multiplied by
             // five.
-            flag = true;
+            isMidBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("BRAIN");
             rewardRatio = 2f;
         }
         if (name == "bosskojorius") {
-            Transform transform = base.transform;
             // The boss starts 40 units above spawnPos, and pos and the transform are kept in step.
-            Vector3 vector = this.pos = spawnPos + Vector3.up * 40f;
-            transform.position = vector;
+            transform.position = pos = spawnPos + Vector3.up * 40f;
             defaultState = BOSSKOJORIUS;
             dieState = BOSSKOJORIUS + AI_DIE;
             introState = BOSSKOJORIUS + AI_INTRO;
@@ -504,11 +502,11 @@ public partial class Enemy : GameObj {
             maxHP = hp = 150f * GameUI.bossHPRatio;
             if (GameUI.mapID == 8) {
                 maxHP = hp = 60f + 60f * GameUI.bossHPRatio;
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("HALCYON");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("HALCYON");
             }
             objPet = GetComponentsInChildren<Enemy>();
@@ -601,11 +599,11 @@ public partial class Enemy : GameObj {
             maxHP = hp = 4f * (50f * GameUI.bossHPRatio);
             if (GameUI.mapID == 8) {
                 maxHP = hp = 4f * (25f * GameUI.bossHPRatio);
-                flag = true;
+                isMidBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("CYCLONIUS");
                 rewardRatio = 2f;
             } else {
-                flag2 = true;
+                isMainBoss = true;
                 bossName = I2.Loc.ScriptLocalization.Get("CYCLONIUS");
             }
         }
@@ -655,7 +653,7 @@ public partial class Enemy : GameObj {
             introState = BOSSPROTOHYDRA + AI_INTRO;
             weaponResistance = 0.5f;
             maxHP = hp = 300f + 300f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("PROTOHYDRA");
             // The three heads start at phases 0, 0.33 and 0.66 so they do not move in sync.
             // objLink needs at least three entries.
@@ -681,13 +679,9 @@ public partial class Enemy : GameObj {
             // Spawning above the camera's target height moves the watcher 20 up from spawnPos,
             // otherwise 20 down.
             if (transform.position.y > MapManager.targetCamPos.y) {
-                Transform transform2 = base.transform;
-                Vector3 vector2 = this.pos = spawnPos + Vector3.up * 20f;
-                transform2.position = vector2;
+                transform.position = pos = spawnPos + Vector3.up * 20f;
             } else {
-                Transform transform3 = base.transform;
-                Vector3 vector3 = this.pos = spawnPos + Vector3.down * 20f;
-                transform3.position = vector3;
+                transform.position = pos = spawnPos + Vector3.down * 20f;
             }
         }
         if (name == "enemyboulder1") {
@@ -705,7 +699,7 @@ public partial class Enemy : GameObj {
             introState = BOSSMALICE + AI_INTRO;
             dieState = BOSSMALICE + AI_DIE;
             maxHP = hp = 280f * GameUI.bossHPRatio;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("MALICE");
             walkSpeed = 0.08f;
             weaponResistance = 0.6f;
@@ -790,14 +784,14 @@ public partial class Enemy : GameObj {
             walkSpeed = 0.2f;
             defaultState = ENEMYSWARMBIG;
             maxHP = hp = 50f + 40f * GameUI.aiHPRatio;
-            flag = true;
+            isMidBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE SWARM");
         }
         if (name == "enemyswarmsmall") {
             walkSpeed = 0.2f;
             defaultState = ENEMYSWARMSMALL;
             maxHP = hp = 40f + 20f * GameUI.aiHPRatio;
-            flag = true;
+            isMidBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE SWARM");
         }
         if (name == "enemygouki") {
@@ -815,7 +809,7 @@ public partial class Enemy : GameObj {
             introState = BOSSGREATONE + AI_INTRO;
             maxHP = hp = 190f * GameUI.aiHPRatio;
             weaponResistance = 0.4f;
-            flag2 = true;
+            isMainBoss = true;
             bossName = I2.Loc.ScriptLocalization.Get("THE GREAT ONE");
         }
         if (name == "bossbehemoth") {
@@ -834,18 +828,18 @@ public partial class Enemy : GameObj {
         // by other enemies, and stages whose enemyCount is zero get none, which also avoids
         // dividing by zero below. The stage lookup assumes an entry for mapID exists, since Find
         // returns null otherwise.
-        if (!isBoss && CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount > 0 && !isSpawnByEnermy && GameUI.curFloorData != null) {
+        if (!isBoss && CsvDataManager.stageDatas.Find(o => o.stageId == GameUI.mapID).enemyCount > 0 && !isSpawnByEnermy && GameUI.curFloorData != null) {
             int floorId = GameUI.curFloorData.floorId;
-            float num = DataManager.GetStageCoins(GameUI.isMulti, floorId, GameUI.mapID);
+            float coinsPerEnemy = DataManager.GetStageCoins(GameUI.isMulti, floorId, GameUI.mapID);
             // The stage's coin budget is split evenly across its enemy count.
-            num /= (float)CsvDataManager.stageDatas.Find((StageData o) => o.stageId == GameUI.mapID).enemyCount;
-            coinCount = Mathf.FloorToInt(num);
+            coinsPerEnemy /= CsvDataManager.stageDatas.Find(o => o.stageId == GameUI.mapID).enemyCount;
+            coinCount = Mathf.FloorToInt(coinsPerEnemy);
             // The fractional part becomes the chance of one extra coin. For example, 2.3 coins per
             // enemy gives 2 coins, plus a third coin 30% of the time.
-            if (UnityEngine.Random.Range(0f, 1f) < num - (float)coinCount) {
+            if (UnityEngine.Random.Range(0f, 1f) < coinsPerEnemy - coinCount) {
                 coinCount++;
             }
-            if (flag) {
+            if (isMidBoss) {
                 // Mid-bosses drop five times the coins. rewardRatio is not applied here.
                 coinCount *= 5;
             }
@@ -859,15 +853,15 @@ public partial class Enemy : GameObj {
             state = introState;
         }
         // Angle is measured from the forward vector's x and y, with Atan2 taking x first.
-        angle = Mathf.Atan2(base.transform.forward.x, base.transform.forward.y);
+        angle = Mathf.Atan2(transform.forward.x, transform.forward.y);
         spawnFrame = Common.FrameCount();
         // Enemies placed in the level, not spawned, get an ID built from their position rounded to
         // 0.1. For example, (12.34, 5.06, 0) gives "e12.3_5.1_0". Two placed enemies that round to
         // the same spot share an ID.
         if (!isSpawn && objectID == string.Empty) {
-            float x = (float)Mathf.RoundToInt(base.transform.position.x * 10f) / 10f;
-            float y = (float)Mathf.RoundToInt(base.transform.position.y * 10f) / 10f;
-            float z = (float)Mathf.RoundToInt(base.transform.position.z * 10f) / 10f;
+            float x = Mathf.RoundToInt(transform.position.x * 10f) / 10f;
+            float y = Mathf.RoundToInt(transform.position.y * 10f) / 10f;
+            float z = Mathf.RoundToInt(transform.position.z * 10f) / 10f;
             rndID = Mathf.RoundToInt(x + y + z);
             objectID = "e" + x + "_" + y + "_" + z;
             MapManager.addObjectID(objectID, this);
@@ -878,9 +872,9 @@ public partial class Enemy : GameObj {
         // coin check above allows for null.
         hp *= GameUI.secondDifficulty * GameUI.curFloorData.paramScale;
         maxHP = hp;
-        if (flag) {
+        if (isMidBoss) {
             GameUI.setMidBoss(this, bossName);
-        } else if (flag2) {
+        } else if (isMainBoss) {
             GameUI.setBoss(this, bossName);
         }
     }
