@@ -110,7 +110,7 @@ public class MenuController_Char : MenuAbstract
         InitCharList();
         ShowChar(GameUI.myCharID);
 
-        Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", 1, GameUI.myCharID);
+        Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_CHAR_SELECT, GameUI.myCharID);
     }
     public void UpdateBgScene()
     {

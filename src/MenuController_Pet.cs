@@ -94,7 +94,7 @@ public class MenuController_Pet : MenuAbstract {
 		} else {
 			SetCurPetData (CsvDataManager.petDatas [0]);
 		}
-		Evt<int, int>.Dispatch( "EVT_GROUP_BUTTONS", 4, m_curPetData.id );
+		Evt<int, int>.Dispatch( "EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_PET_SELECT, m_curPetData.id );
 		m_showLastPetdata = false;
 	}
 	public void ShowUI(){
@@ -153,7 +153,7 @@ public class MenuController_Pet : MenuAbstract {
 			btn_upgradePet.SetActive(true);
 			// Level 60 is the cap, and the upgrade button disappears there, matching
 			// AllPetMaxLevel and HavePetCanUpgrade.
-			btn_upgradePet.SetActive(DataManager.pet_Levels[petData.id] < 60);
+			btn_upgradePet.SetActive(DataManager.pet_Levels[petData.id] < Utils.pet_Max_Level);
 		}else{
 			activeColor = paramInactiveColor;
 			txtCurPetUnlock.SetActive(true);
@@ -174,7 +174,7 @@ public class MenuController_Pet : MenuAbstract {
 		imgCurPetFragmentBar.color = activeColor;
 		sliderCurPetFragment.value = (float)fragmentNum / (float)upgradeFragmentsNum;
 		// Always five skill rows, so curPetParamTrans must hold at least five entries.
-		for(int iP = 0; iP < 5; iP++){
+		for(int iP = 0; iP < Utils.pet_Max_SkillNum; iP++){
 			string skillDescLanguageKey = CsvDataManager.typeDatas_petParam.Find(o => o.typeId == petData.GetSkillType(iP)).nameLanguageKey;
 			string skillDesc = Utils.GetStringFromLanguage(skillDescLanguageKey);
 			string skillParam = string.Empty;
@@ -334,7 +334,7 @@ public class MenuController_Pet : MenuAbstract {
 		Evt<List<int>>.Dispatch ("EVT_PET_PARAM_INVOKE", paramsSelected);
 		// When the filter empties, the group buttons are pointed back at the current pet.
 		if (paramsSelected.Count <= 0) {
-			Evt<int, int>.Dispatch( "EVT_GROUP_BUTTONS", 4, m_curPetData.id );
+			Evt<int, int>.Dispatch( "EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_PET_SELECT, m_curPetData.id );
 		}
 	}
 	public void Invoke_AddFragment(){
@@ -353,7 +353,7 @@ public class MenuController_Pet : MenuAbstract {
 		foreach(PetData petData in CsvDataManager.petDatas){
 			if(GameUI.unlockedPet[petData.id] == false)
 				return false;
-			if(DataManager.pet_Levels[petData.id] < 60)
+			if(DataManager.pet_Levels[petData.id] < Utils.pet_Max_Level)
 				return false;
 		}
 		return true;
@@ -366,7 +366,7 @@ public class MenuController_Pet : MenuAbstract {
 		foreach(PetData petData in CsvDataManager.petDatas){
 			if(GameUI.unlockedPet[petData.id] == false)
 				continue;
-			if(DataManager.pet_Levels[petData.id] >= 60)
+			if(DataManager.pet_Levels[petData.id] >= Utils.pet_Max_Level)
 				continue;
 			if(DataManager.pet_Fragments[petData.id] >= Utils.GetPetUpgradeFragmentsNum(petData.id)){
 				return true;

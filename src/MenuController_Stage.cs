@@ -156,7 +156,7 @@ public class MenuController_Stage : MenuAbstract {
 		if (newMapID != GameUI.mapID && Mathf.Abs(dragVelX) > 0.01f) {
 			GameUI.mapID = newMapID;
 
-			Evt<int, int>.Dispatch ( "EVT_GROUP_BUTTONS", 2, GameUI.mapID );
+			Evt<int, int>.Dispatch ( "EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_STAGE_SELECT, GameUI.mapID );
 		}
 	}
 	public void Init(){
@@ -229,7 +229,7 @@ public class MenuController_Stage : MenuAbstract {
 			thumbGo.transform.localPosition = new Vector3(STAGE_OFFSET * iStageData, 0, 0);
 		}
 		ShowStageInfo (mapId);
-		Evt<int, int>.Dispatch ( "EVT_GROUP_BUTTONS", 2, mapId );
+		Evt<int, int>.Dispatch ( "EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_STAGE_SELECT, mapId );
 
 		camTargetPosX = (mapId-1) * STAGE_OFFSET;
 	}

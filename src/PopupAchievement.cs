@@ -284,7 +284,7 @@ public class PopupAchievement : Popup
             }
         }
         DataManager.dailyTaskProgress[TypeManager.AchievementType.Achieve_FinishALLDailyTask] = completeCount_allTasks;
-        PlayerPrefs.SetInt("DATA_DAILY_TASK_EACH_PROGRESS" + 11, completeCount_allTasks);
+        PlayerPrefs.SetInt("DATA_DAILY_TASK_EACH_PROGRESS" + (int)TypeManager.AchievementType.Achieve_FinishALLDailyTask, completeCount_allTasks);
         PlayerPrefs.Save();
 
         // If the daily tab is open, this rebuilds it through ShowDailyTask.
