@@ -261,18 +261,18 @@ public class MenuController_Char : MenuAbstract
     /// </summary>
     public void UpdateBoxPoint()
     {
-        int res = 0;
+        int boxCount = 0;
         for (int i = 0; i < 4; ++i)
         {
             if (DataManager.boxTimesStatus[i] == 2)
             {
-                ++res;
+                ++boxCount;
             }
         }
-        res += DataManager.boxFreeCount;
+        boxCount += DataManager.boxFreeCount;
 
-        boxPoint.SetActive(res > 0);
-        boxPoint.transform.FindChild("txt").GetComponent<Text>().text = res.ToString();
+        boxPoint.SetActive(boxCount > 0);
+        boxPoint.transform.FindChild("txt").GetComponent<Text>().text = boxCount.ToString();
     }
     /**
      * 宠物点击回调

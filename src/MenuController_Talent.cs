@@ -133,7 +133,7 @@ public class MenuController_Talent : MenuAbstract
 
 		// True when the player has reached the unlock level, e.g. unlock 5 and player 5 gives
 		// true.
-		bool isLock = curTalentData.unLockPlayerLevel <= GameUI.playerLevel;
+		bool isUnlocked = curTalentData.unLockPlayerLevel <= GameUI.playerLevel;
 
 		txtCurTalentCount.text = DataManager.myTalent.ToString();
 		btnReset.SetActive(DataManager.myTalentTotalCost > 0);
@@ -142,7 +142,7 @@ public class MenuController_Talent : MenuAbstract
 		string path = talentData.uiImgFilePath;
 		// The icon gets "_black" while the talent is unavailable and "_gray" while available at
 		// level 0; otherwise the plain path is used.
-		if (!isLock)
+		if (!isUnlocked)
 		{
 			path += "_black";
 		}
@@ -195,7 +195,7 @@ public class MenuController_Talent : MenuAbstract
 		
 		txtTalentDesc.text = Utils.GetStringFromLanguage(talentData.descLanguageKey);
 
-		if (!isLock)
+		if (!isUnlocked)
 		{
 			upgradeRoot.SetAllChildInactive();
 			upgradeRoot.SetChildActive("Lock", true);
@@ -213,15 +213,15 @@ public class MenuController_Talent : MenuAbstract
 		}
 	}	
 
-	static string ShowTalentParamVal(float num, bool PercentFormat)
+	static string ShowTalentParamVal(float paramValue, bool percentFormat)
 	{
-		if (PercentFormat)
+		if (percentFormat)
 		{
-			return Utils.PercentFormat(num);
+			return Utils.PercentFormat(paramValue);
 		}
 		else
 		{
-			return num.ToString();
+			return paramValue.ToString();
 		}
 	}
 	
@@ -270,9 +270,9 @@ public class MenuController_Talent : MenuAbstract
 		// returns here, or shows PopupQQ when purchases are hidden.
 		if (GameUI.myCoin < Utils.TALENT_RESET_COST)
 		{
-			string l1 = Utils.GetStringFromLanguage("Oops  not enough coins");
-			string l2 = Utils.GetStringFromLanguage("Please Sir  consider looking through the coin store to help support Lanrazo Games");
-			PopupConfirm.Instance.Show(l1, l2, "coin", 1f, () =>
+			string titleStr = Utils.GetStringFromLanguage("Oops  not enough coins");
+			string contentStr = Utils.GetStringFromLanguage("Please Sir  consider looking through the coin store to help support Lanrazo Games");
+			PopupConfirm.Instance.Show(titleStr, contentStr, "coin", 1f, () =>
 			                           {
 										   if (GameUI.Ins.hidePurchase)
 											   PopupQQ.Instance.Show();

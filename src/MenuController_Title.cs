@@ -199,9 +199,9 @@ public class MenuController_Title : MenuAbstract
 		if (m_dailyRewardFlag)
 			return;
 
-		foreach (var num in DataManager.dailyRewardState.Values)
+		foreach (var state in DataManager.dailyRewardState.Values)
 		{
-			if (num == 1)
+			if (state == 1)
 			{
 				m_dailyRewardFlag = true;
 			}
@@ -212,9 +212,9 @@ public class MenuController_Title : MenuAbstract
 	public void ShowBtnDailyReward()
 	{
 		btnDailyReward.SetActive(false);
-		foreach (var num in DataManager.dailyRewardState.Values)
+		foreach (var state in DataManager.dailyRewardState.Values)
 		{
-			if (num <= 1)
+			if (state <= 1)
 			{
 				btnDailyReward.SetActive(true);
 			}

@@ -204,8 +204,8 @@ public class PopupAchievement : Popup
         if (DataManager.achievementProgress.TryGetValue(type, out achievementProgress))
         {
             //若最终等级已经完成，不进行累加
-            int cout = CsvDataManager.achievementDatasByType[type][CsvDataManager.achievementDatasByType[type].Count - 1].achievementcount;
-            if (DataManager.achievementProgress[type] >= cout)
+            int finalCount = CsvDataManager.achievementDatasByType[type][CsvDataManager.achievementDatasByType[type].Count - 1].achievementcount;
+            if (DataManager.achievementProgress[type] >= finalCount)
             {
                 return;
             }
@@ -236,15 +236,15 @@ public class PopupAchievement : Popup
         // achievementStatus holds the id of the next tier to claim. Tier ids must match
         // 0..Count-1, or the Find below returns null. With 3 tiers, a status of 3 means all are
         // done.
-        int achievementProgress = DataManager.achievementStatus[type];
+        int nextAchievementId = DataManager.achievementStatus[type];
         int curProgressValue = DataManager.achievementProgress[type];
 
-        if (achievementProgress >= CsvDataManager.achievementDatasByType[type].Count)
+        if (nextAchievementId >= CsvDataManager.achievementDatasByType[type].Count)
         {
             //已全部完成
             return 2;
         }
-        AchievementData data = CsvDataManager.achievementDatasByType[type].Find(o => o.achievementId == achievementProgress);
+        AchievementData data = CsvDataManager.achievementDatasByType[type].Find(o => o.achievementId == nextAchievementId);
         int reqProgressValue = data.achievementcount;
         if (curProgressValue < reqProgressValue)
         {
@@ -260,8 +260,8 @@ public class PopupAchievement : Popup
     /** 更新每日任务值 每次+count; count = 0时 不加值，只Check是否达标*/
     public static void UpdateDailyTask(TypeManager.AchievementType type, int count = 1)
     {
-        int achievementProgress = 0;
-        if (DataManager.dailyTaskProgress.TryGetValue(type, out achievementProgress))
+        int taskProgress = 0;
+        if (DataManager.dailyTaskProgress.TryGetValue(type, out taskProgress))
         {
             //若最终等级已经完成，不进行累加
             int completeCount = CsvDataManager.dailyTaskDatas.Find(o => o.AchievementType == type).achievementcount;

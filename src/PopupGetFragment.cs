@@ -35,11 +35,11 @@ public class PopupGetFragment : Popup
 		for (int i = 0; i < stageDatas.Count; i++)
 		{
 			StageData stageData = stageDatas[i];
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.itemPrefab, this.itemRoot) as GameObject;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			FragmentGetWayItem component = gameObject.GetComponent<FragmentGetWayItem>();
-			component.Init(stageDatas[i]);
+			GameObject item = UnityEngine.Object.Instantiate(this.itemPrefab, this.itemRoot) as GameObject;
+			item.transform.localPosition = Vector3.zero;
+			item.transform.localScale = Vector3.one;
+			FragmentGetWayItem getWayItem = item.GetComponent<FragmentGetWayItem>();
+			getWayItem.Init(stageData);
 		}
 	}
 

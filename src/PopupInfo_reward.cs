@@ -39,31 +39,31 @@ public class PopupInfo_reward : Popup
 		// The box graphic is the child whose name is the numeric value of the box type.
 		this.boxTypeTrans.SetOneChildActive(((int)boxType).ToString(), true);
 		int count = itemDatas.Count;
-		int num = 0;
+		int index = 0;
 		using (List<ItemData>.Enumerator enumerator = itemDatas.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				ItemData data = enumerator.Current;
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.prefRewardInfoItem, this.itemRoot) as GameObject;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.transform.FindChild("root/Type").transform.SetAllChildInactive();
+				GameObject item = UnityEngine.Object.Instantiate(this.prefRewardInfoItem, this.itemRoot) as GameObject;
+				item.transform.localScale = Vector3.one;
+				item.transform.FindChild("root/Type").transform.SetAllChildInactive();
 				// The child of root/Type named after the numeric item type is shown. All others
 				// were turned off on the line above.
-				Transform transform = gameObject.transform.FindChild("root/Type").transform.SetChildActive(((int)data.itemType).ToString(), true);
+				Transform typeIcon = item.transform.FindChild("root/Type").transform.SetChildActive(((int)data.itemType).ToString(), true);
 				if (data.itemType == TypeManager.ItemType.Item_Fragment)
 				{
 					// Fragment icons use the matching pet's image, so every fragment typeId must
 					// exist in petDatas.
 					PetData petData = CsvDataManager.petDatas.Find((PetData o) => o.id == data.typeId);
-					transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(petData.uiImageFilePath);
+					typeIcon.GetComponent<Image>().sprite = Resources.Load<Sprite>(petData.uiImageFilePath);
 				}
-				gameObject.transform.FindChild("root/txtCount").GetComponent<Text>().text = "x" + data.itemAmount.ToString();
-				// Evenly spaced angle 2π·num/count, starting at the top. With 4 items they sit at
+				item.transform.FindChild("root/txtCount").GetComponent<Text>().text = "x" + data.itemAmount.ToString();
+				// Evenly spaced angle 2π·index/count, starting at the top. With 4 items they sit at
 				// 0°, 90°, 180° and 270°.
-				gameObject.transform.localPosition = new Vector3(200f * Mathf.Sin(6.28318548f / (float)count * (float)num), 200f * Mathf.Cos(6.28318548f / (float)count * (float)num), 0f);
-				gameObject.name = num.ToString();
-				num++;
+				item.transform.localPosition = new Vector3(200f * Mathf.Sin(6.28318548f / (float)count * (float)index), 200f * Mathf.Cos(6.28318548f / (float)count * (float)index), 0f);
+				item.name = index.ToString();
+				index++;
 			}
 		}
 		this.Show();
