@@ -88,7 +88,7 @@ public class MenuController_Store : MenuAbstract
 			UpdatePageCoin();
 			break;
 		}
-		UpagePageBtnStatus();
+		UpdatePageBtnStatus();
 
 		// If several upgrade-pack products exist, the last one initialises the button. With none,
 		// the button keeps its earlier state.
@@ -113,7 +113,7 @@ public class MenuController_Store : MenuAbstract
 		}
 	}
 
-	void UpagePageBtnStatus()
+	void UpdatePageBtnStatus()
 	{
 		imgBtnPageGifts.sprite = purchaseType == TypeManager.PurchaseType.Purchase_Gift ? selPageBtn : defaultPageBtn;
 		imgBtnPageItems.sprite = purchaseType == TypeManager.PurchaseType.Purchase_Item ? selPageBtn : defaultPageBtn;

@@ -179,12 +179,12 @@ public class MenuController_Talent : MenuAbstract
 		{
 			paramValNumRoot.SetActive(true);
 			txtParamValDesc.gameObject.SetActive(false);
-			txtParamValCur.text = ShowTalentParamVal(talentData.talenParams[0].paramValue, talentData.paramValuePercentFormat);
+			txtParamValCur.text = FormatTalentParamVal(talentData.talenParams[0].paramValue, talentData.paramValuePercentFormat);
 			if (nextTalentData != null)
 			{
 				txtParamValNext.gameObject.SetActive(true);
 				txtParamValMax.gameObject.SetActive(false);
-				txtParamValNext.text = ShowTalentParamVal(nextTalentData.talenParams[0].paramValue, talentData.paramValuePercentFormat);
+				txtParamValNext.text = FormatTalentParamVal(nextTalentData.talenParams[0].paramValue, talentData.paramValuePercentFormat);
 			}
 			else
 			{
@@ -213,7 +213,7 @@ public class MenuController_Talent : MenuAbstract
 		}
 	}	
 
-	static string ShowTalentParamVal(float paramValue, bool percentFormat)
+	static string FormatTalentParamVal(float paramValue, bool percentFormat)
 	{
 		if (percentFormat)
 		{

@@ -21,7 +21,7 @@ public class PopupToast : Popup
 
     private bool showFlag;
 
-    private int waitFramesTemp=0;
+    private int waitFramesLeft=0;
 
     private static PopupToast _instance;
 
@@ -37,7 +37,7 @@ public class PopupToast : Popup
     void Start()
     {
         _instance = this;
-        waitFramesTemp = 0;
+        waitFramesLeft = 0;
     }
 
     public void Show(string desc,bool showNow=false,int waitFrames= 80)
@@ -127,10 +127,10 @@ public class PopupToast : Popup
     /// </summary>
     IEnumerator DelayHide()
     {
-        waitFramesTemp = waitFrames;
-        while (waitFramesTemp > 0)
+        waitFramesLeft = waitFrames;
+        while (waitFramesLeft > 0)
         {
-            waitFramesTemp--;
+            waitFramesLeft--;
             yield return new WaitForFixedUpdate();
         }
         StartSchedule();
@@ -147,12 +147,12 @@ public class PopupToast : Popup
         popupRoot.SetActive(true);
         anim.SetTrigger("show");
         // Only one DelayHide runs at a time. A new toast during a countdown just resets
-        // waitFramesTemp, which lengthens the running coroutine.
-        if (waitFramesTemp <= 0)
+        // waitFramesLeft, which lengthens the running coroutine.
+        if (waitFramesLeft <= 0)
         {
             StartCoroutine(DelayHide());
         }
-        waitFramesTemp = waitFrames;
+        waitFramesLeft = waitFrames;
 
     }
 
