@@ -31,7 +31,7 @@ public class PopupGetFragment : Popup
 	{
 		base.Show();
 		// Rows from the previous Show are removed first so they do not pile up.
-		TransExtensions.DeleteAllChild(this.itemRoot);
+		this.itemRoot.DeleteAllChild();
 		for (int i = 0; i < stageDatas.Count; i++)
 		{
 			StageData stageData = stageDatas[i];

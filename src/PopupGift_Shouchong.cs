@@ -35,9 +35,8 @@ public class PopupGift_Shouchong : Popup
 		}
 		base.Show();
 		this.m_productInfo = PurchaseManager.Instance.GeTProduct("toonshooters2gift2");
-		string childName = "Android";
 		// Turns on the background child named "Android" under bgRoot.
-		this.bgRoot.SetOneChildActive(childName, true);
+		this.bgRoot.SetOneChildActive("Android", true);
 	}
 
 	public override void Hide()

@@ -35,8 +35,7 @@ public class PopupGift_UpgradePack : Popup
 		}
 		base.Show();
 		this.m_productInfo = PurchaseManager.Instance.GeTProduct("toonshooters2upgradepack");
-		string childName = "Android";
-		this.bgRoot.SetOneChildActive(childName, true);
+		this.bgRoot.SetOneChildActive("Android", true);
 	}
 
 	public override void Hide()

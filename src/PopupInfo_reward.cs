@@ -35,36 +35,32 @@ public class PopupInfo_reward : Popup
 	public void Show(TypeManager.BoxType boxType, List<ItemData> itemDatas, callFun clickYes = null)
 	{
 		this.m_clickYes = clickYes;
-		TransExtensions.DeleteAllChild(this.itemRoot);
+		this.itemRoot.DeleteAllChild();
 		// The box graphic is the child whose name is the numeric value of the box type.
 		this.boxTypeTrans.SetOneChildActive(((int)boxType).ToString(), true);
 		int count = itemDatas.Count;
 		int index = 0;
-		using (List<ItemData>.Enumerator enumerator = itemDatas.GetEnumerator())
+		foreach (ItemData data in itemDatas)
 		{
-			while (enumerator.MoveNext())
+			GameObject item = UnityEngine.Object.Instantiate(this.prefRewardInfoItem, this.itemRoot) as GameObject;
+			item.transform.localScale = Vector3.one;
+			item.transform.FindChild("root/Type").transform.SetAllChildInactive();
+			// The child of root/Type named after the numeric item type is shown. All others
+			// were turned off on the line above.
+			Transform typeIcon = item.transform.FindChild("root/Type").transform.SetChildActive(((int)data.itemType).ToString(), true);
+			if (data.itemType == TypeManager.ItemType.Item_Fragment)
 			{
-				ItemData data = enumerator.Current;
-				GameObject item = UnityEngine.Object.Instantiate(this.prefRewardInfoItem, this.itemRoot) as GameObject;
-				item.transform.localScale = Vector3.one;
-				item.transform.FindChild("root/Type").transform.SetAllChildInactive();
-				// The child of root/Type named after the numeric item type is shown. All others
-				// were turned off on the line above.
-				Transform typeIcon = item.transform.FindChild("root/Type").transform.SetChildActive(((int)data.itemType).ToString(), true);
-				if (data.itemType == TypeManager.ItemType.Item_Fragment)
-				{
-					// Fragment icons use the matching pet's image, so every fragment typeId must
-					// exist in petDatas.
-					PetData petData = CsvDataManager.petDatas.Find((PetData o) => o.id == data.typeId);
-					typeIcon.GetComponent<Image>().sprite = Resources.Load<Sprite>(petData.uiImageFilePath);
-				}
-				item.transform.FindChild("root/txtCount").GetComponent<Text>().text = "x" + data.itemAmount.ToString();
-				// Evenly spaced angle 2π·index/count, starting at the top. With 4 items they sit at
-				// 0°, 90°, 180° and 270°.
-				item.transform.localPosition = new Vector3(200f * Mathf.Sin(6.28318548f / (float)count * (float)index), 200f * Mathf.Cos(6.28318548f / (float)count * (float)index), 0f);
-				item.name = index.ToString();
-				index++;
+				// Fragment icons use the matching pet's image, so every fragment typeId must
+				// exist in petDatas.
+				PetData petData = CsvDataManager.petDatas.Find((PetData o) => o.id == data.typeId);
+				typeIcon.GetComponent<Image>().sprite = Resources.Load<Sprite>(petData.uiImageFilePath);
 			}
+			item.transform.FindChild("root/txtCount").GetComponent<Text>().text = "x" + data.itemAmount.ToString();
+			// Evenly spaced angle 2π·index/count, starting at the top. With 4 items they sit at
+			// 0°, 90°, 180° and 270°.
+			item.transform.localPosition = new Vector3(200f * Mathf.Sin(Mathf.PI * 2f / count * index), 200f * Mathf.Cos(Mathf.PI * 2f / count * index), 0f);
+			item.name = index.ToString();
+			index++;
 		}
 		this.Show();
 	}
@@ -78,7 +74,7 @@ public class PopupInfo_reward : Popup
 	{
 		base.Hide();
 		// The spawned reward items are destroyed when the popup closes.
-		TransExtensions.DeleteAllChild(this.itemRoot);
+		this.itemRoot.DeleteAllChild();
 	}
 
 	public void Invoke_OK()
