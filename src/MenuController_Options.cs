@@ -119,7 +119,7 @@ public class MenuController_Options : MenuAbstract {
         imgBtnQuality1.sprite = unSelSprite;
         imgBtnQuality2.sprite = selSprite;
         GameUI.qualityLevel = 2;
-        QualitySettings.SetQualityLevel(6 + GameUI.qualityLevel, true); ;
+        QualitySettings.SetQualityLevel(6 + GameUI.qualityLevel, true);
         GameUI.saveRecord();
     }
 

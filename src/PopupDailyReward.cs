@@ -53,7 +53,7 @@ public class PopupDailyReward : Popup
             // Day items are looked up by dayID as name, so items are reused across calls rather
             // than instantiated again.
             Transform item = rewardItemRoot.FindChild(dailyRewardData.dayID.ToString());
-            GameObject dayRewardItem = null; ;
+            GameObject dayRewardItem = null;
             if (item == null)
             {
                 dayRewardItem = GameObject.Instantiate(rewardItemPrefab, rewardItemRoot);

@@ -15,7 +15,6 @@ public class PopupPurchase_Energy : Popup
             return _instance;
         }
     }
-    static callFun gx;
     void Start()
     {
         _instance = this;
