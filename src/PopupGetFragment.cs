@@ -31,15 +31,15 @@ public class PopupGetFragment : Popup
 	{
 		base.Show();
 		// Rows from the previous Show are removed first so they do not pile up.
-		TransExtensions.DeleteAllChild(this.itemRoot);
+		this.itemRoot.DeleteAllChild();
 		for (int i = 0; i < stageDatas.Count; i++)
 		{
 			StageData stageData = stageDatas[i];
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.itemPrefab, this.itemRoot) as GameObject;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			FragmentGetWayItem component = gameObject.GetComponent<FragmentGetWayItem>();
-			component.Init(stageDatas[i]);
+			GameObject item = UnityEngine.Object.Instantiate(this.itemPrefab, this.itemRoot) as GameObject;
+			item.transform.localPosition = Vector3.zero;
+			item.transform.localScale = Vector3.one;
+			FragmentGetWayItem getWayItem = item.GetComponent<FragmentGetWayItem>();
+			getWayItem.Init(stageData);
 		}
 	}
 
