@@ -64,7 +64,7 @@ public class CharItem : MonoBehaviour
     /// </summary>
     public void GroupButton(int groupId, int itemId)
     {
-        if (groupId != 1)
+        if (groupId != Utils.GROUP_BUTTON_CHAR_SELECT)
         {
             return;
         }
@@ -102,6 +102,6 @@ public class CharItem : MonoBehaviour
         MenuController_Char.Instance.ShowChar(charData.charId);
 
         // Every item in group 1, this one included, updates its highlight from this event.
-        Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", 1, charData.charId);
+        Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_CHAR_SELECT, charData.charId);
     }
 }

@@ -69,7 +69,7 @@ public class PetItem : MonoBehaviour {
 
 	}
 	public void GroupButton(int groupId,int itemId){
-		if (groupId != 4) {
+		if (groupId != Utils.GROUP_BUTTON_PET_SELECT) {
 			return;
 		}
 		if (petData.id == itemId) {
@@ -88,7 +88,7 @@ public class PetItem : MonoBehaviour {
 			MenuController_Pet.Instance.ShowAllParamsUnselected ();
 		}
 		MenuController_Pet.Instance.SetCurPetData (petData);
-		Evt<int,int>.Dispatch ("EVT_GROUP_BUTTONS", 4,petData.id);
+		Evt<int,int>.Dispatch ("EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_PET_SELECT,petData.id);
 	}
 
 	public void SetItemSelect(List<int> paramSelected){

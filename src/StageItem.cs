@@ -54,7 +54,7 @@ public class StageItem : MonoBehaviour
 	public void GroupButton(int groupId, int itemId)
 	{
 		// Only group 2 (stage buttons) is handled.
-		if (groupId != 2)
+		if (groupId != Utils.GROUP_BUTTON_STAGE_SELECT)
 			return;
 
 		if (m_stageData.stageId == itemId)
@@ -79,7 +79,7 @@ public class StageItem : MonoBehaviour
 
 		GameUI.mapID = m_stageData.stageId;
 		// Highlights this stage and resets the colours of the other stage buttons.
-		Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", 2, m_stageData.stageId);
+		Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_STAGE_SELECT, m_stageData.stageId);
 
 		MenuController_Stage.Instance.ShowStageInfo(GameUI.mapID);
 	}

@@ -48,7 +48,7 @@ public class StageItem_Story : MonoBehaviour
 	}
 
 	public void GroupButton(int groupId,int itemId){
-		if (groupId != 2) {
+		if (groupId != Utils.GROUP_BUTTON_STAGE_SELECT) {
 			return;
 		}
 		if (m_itemId == itemId) {
@@ -78,6 +78,6 @@ public class StageItem_Story : MonoBehaviour
 			GameUI.setState (GameUI.ST_END);
 		}
 		// This is dispatched on both paths, so a locked entry still takes the highlight.
-		Evt<int,int>.Dispatch("EVT_GROUP_BUTTONS",2,m_itemId);
+		Evt<int,int>.Dispatch("EVT_GROUP_BUTTONS",Utils.GROUP_BUTTON_STAGE_SELECT,m_itemId);
 	}
 }

@@ -26,6 +26,6 @@ public class StagePanel_Personal : MonoBehaviour
 			fi.Init (m_floorData);
 		}
 		// The highlight is sent in group 3 after all floor items exist.
-		Evt<int,int>.Dispatch("EVT_GROUP_BUTTONS",3,GameUI.curFloorData.id );
+		Evt<int,int>.Dispatch("EVT_GROUP_BUTTONS",Utils.GROUP_BUTTON_FLOOR_SELECT,GameUI.curFloorData.id );
 	}
 }
