@@ -152,13 +152,13 @@ public class GuideManager : MonoBehaviour
         if (DataManager.achievementProgress[TypeManager.AchievementType.Achieve_SingleStageFirstWin] < 6)
         {
             DataManager.achievementProgress[TypeManager.AchievementType.Achieve_SingleStageFirstWin] = 5;
-            PlayerPrefs.SetInt("DATA_ACHIEVEMENT_EACH_PROGRESS" + 1, 5);
+            PlayerPrefs.SetInt("DATA_ACHIEVEMENT_EACH_PROGRESS" + (int)TypeManager.AchievementType.Achieve_SingleStageFirstWin, 5);
             PlayerPrefs.Save();
         }
         if (DataManager.achievementProgress[TypeManager.AchievementType.Achieve_StageWinSum] < 6)
         {
             DataManager.achievementProgress[TypeManager.AchievementType.Achieve_StageWinSum] = 5;
-            PlayerPrefs.SetInt("DATA_ACHIEVEMENT_EACH_PROGRESS" + 5, 5);
+            PlayerPrefs.SetInt("DATA_ACHIEVEMENT_EACH_PROGRESS" + (int)TypeManager.AchievementType.Achieve_StageWinSum, 5);
             PlayerPrefs.Save();
         }
         GameUI.saveRecord();
@@ -335,8 +335,7 @@ public class GuideManager : MonoBehaviour
     /// </summary>
     IEnumerator Guide()
     {
-        // 7 is Chapter_Box.
-        if (m_curData.chapterId == 7)//箱子教学，弹窗标记置为false
+        if (m_curData.chapterId == (int)Guide_Chapter.Chapter_Box)//箱子教学，弹窗标记置为false
         {
             showBoxGuidePop = false;
         }

@@ -101,7 +101,7 @@ public class PetItem : MonoBehaviour {
 		// Five skill slots. A slot matches only if its final param is above zero, and each match
 		// removes one entry. Filter [3,5] against slots of type 3 (param 2) and type 5 (param 0)
 		// leaves [5], so the pet is excluded.
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < Utils.pet_Max_SkillNum; i++) {
 			if (paramTemp.Contains (petData.GetSkillType (i))  &&  petData.GetSkillParamFinal (i) > 0) {
 				paramTemp.Remove (petData.GetSkillType (i));
 			}

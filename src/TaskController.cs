@@ -30,7 +30,7 @@ public class TaskController : MonoBehaviour
             // Seconds of cooldown: 900 minus 60 for each unit of the cooldown parameter. A
             // parameter of 5 gives 600 s. A zero interval makes any empty slot with a nonzero
             // refresh time refresh at once.
-            return (60 * 15 - 60 * (int)(DataManager.GetParamScale(TypeManager.paramType.Param_TaskCoolDown, false, true))); //15分钟刷新所有任务
+            return (Utils.Task_Refresh_Time - 60 * (int)(DataManager.GetParamScale(TypeManager.paramType.Param_TaskCoolDown, false, true))); //15分钟刷新所有任务
         }
     }
 
@@ -621,7 +621,7 @@ public class TaskController : MonoBehaviour
             // Adds one frame's deltaTime each time a no-damage check arrives for this slot, and
             // finishes at 20 s. The 20 matches the value shown in taskDesc.
             noDamageTimeCount += Time.deltaTime;
-            if (noDamageTimeCount >= 20)
+            if (noDamageTimeCount >= Utils.TASK_NO_DAMAGE_TIME)
             {
                 Evt<TaskData>.Dispatch("EVT_TASK_GAME_CHECK_FINISH", _taskData);
                 FinishTask(taskIndex);
@@ -637,7 +637,7 @@ public class TaskController : MonoBehaviour
         {
             SaveEnermyKillCountData();
             // 100 kills on the map finish the quest. The same 100 is shown in taskDesc.
-            if (enemyKillCount[_taskData.mapId] >= 100)
+            if (enemyKillCount[_taskData.mapId] >= Utils.Task_KILL_ENERMY_COUNT)
             {
                 Evt<TaskData>.Dispatch("EVT_TASK_GAME_CHECK_FINISH", _taskData);
                 FinishTask(taskIndex);
@@ -728,11 +728,11 @@ public class TaskData
             string desc = ScriptLocalization.Get(taskType + "");
             if (taskType == TypeManager.TaskType.Task_NoDamage)
             {
-                desc = string.Format(desc, mapId, 20);
+                desc = string.Format(desc, mapId, Utils.TASK_NO_DAMAGE_TIME);
             }
             else if (taskType == TypeManager.TaskType.Task_KillEnermy)
             {
-                desc = string.Format(desc, mapId, TaskController.GetEnermyKillCount(mapId), 100);
+                desc = string.Format(desc, mapId, TaskController.GetEnermyKillCount(mapId), Utils.Task_KILL_ENERMY_COUNT);
             }
             else if (taskType == TypeManager.TaskType.Task_PassLevel)
             {
