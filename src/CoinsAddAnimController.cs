@@ -118,16 +118,16 @@ public class CoinsAddAnimController : MonoBehaviour
         int countNum = 20;
         // The change is spread over at most 20 steps of 0.02 seconds; e.g. +50 gives 2.5,
         // truncated to 2 per step.
-        float coinDeltaTemp = (float)coinsDelta / countNum;
+        float coinStep = (float)coinsDelta / countNum;
         if (coinsDelta > 0)
         {
             // Gains under 20 step by at least 1 so the count still moves.
-            if (coinDeltaTemp < 1)
-                coinDeltaTemp = 1.0f;
+            if (coinStep < 1)
+                coinStep = 1.0f;
             while (countNum > 0 && last_coinsCount < finalCoins)
             {
                 countNum--;
-                last_coinsCount += (int)coinDeltaTemp;
+                last_coinsCount += (int)coinStep;
 
                 updateCoinUI(last_coinsCount);
                 yield return new WaitForSeconds(0.02f);
@@ -136,12 +136,12 @@ public class CoinsAddAnimController : MonoBehaviour
         else
         {
             // Losses step by at least -1 in the same way.
-            if (coinDeltaTemp > -1)
-                coinDeltaTemp = -1;
+            if (coinStep > -1)
+                coinStep = -1;
             while (countNum > 0 && last_coinsCount > finalCoins)
             {
                 countNum--;
-                last_coinsCount += (int)coinDeltaTemp;
+                last_coinsCount += (int)coinStep;
 
                 updateCoinUI(last_coinsCount);
                 yield return new WaitForSeconds(0.02f);

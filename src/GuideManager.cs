@@ -608,8 +608,8 @@ public class GuideManager : MonoBehaviour
             }
             if (GetGuide(datas.Key) > 0)
             {
-                GuideData t = datas.Value.Find(o => o.guideId == GetGuide(datas.Key) + 1);
-                if (t == null)
+                GuideData nextData = datas.Value.Find(o => o.guideId == GetGuide(datas.Key) + 1);
+                if (nextData == null)
                 {
                     Debug.Log("教学数据配置有误！chapterid=" + datas.Key + ", GuideManager.GetGuide(datas.Key)=" + GetGuide(datas.Key));
                     continue;
@@ -629,7 +629,7 @@ public class GuideManager : MonoBehaviour
                     DataManager.PetUpdateFragments(0, 1);
                     DataManager.PetUpgrade(0, -1);
                 }
-                if (t.canSkipToFinish)
+                if (nextData.canSkipToFinish)
                 {
                     SetGuideFinish(datas.Key);
                 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class StageItem_Story : MonoBehaviour
 {
-	private const int iTEM_ID = 1000;
+	private const int ITEM_ID_BASE = 1000;
 	private StageData m_stageData;
 	public Color defaultSprite_lock;
 	public Color defaultSprite_unlock;
@@ -43,7 +43,7 @@ public class StageItem_Story : MonoBehaviour
 
 		imgBg.color = defaultSprite;
 		// This id is matched against ids dispatched in group 2. Stage 10 gives 1010.
-		m_itemId = iTEM_ID + stagedata.stageId;
+		m_itemId = ITEM_ID_BASE + stagedata.stageId;
 		objRoot.SetActive(!GameUI.isMulti);
 	}
 
@@ -60,7 +60,7 @@ public class StageItem_Story : MonoBehaviour
 	public void Invoke_Story()
 	{		
 		// Stage 10 plays ending 1; every other stage plays ending 2.
-		int StoryId = m_stageData.stageId == 10 ? 1 : 2;
+		int storyId = m_stageData.stageId == 10 ? 1 : 2;
 		if (m_stageData.stageId >= GameUI.unlockedStage[GameUI.curFloorData.id])
 		{
 			Common.PlayForcedSound("noammo");
@@ -72,7 +72,7 @@ public class StageItem_Story : MonoBehaviour
 		{
 			GameUI.mapID = m_stageData.stageId;
 			Common.PlayForcedSound ("click");
-			GameUI.endId = StoryId;
+			GameUI.endId = storyId;
 			// The fade mask restarts from zero before the state switch.
 			GameUI.GetInstance ().menuLoad.SetToShow (true);
 			GameUI.setState (GameUI.ST_END);

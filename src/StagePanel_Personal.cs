@@ -18,12 +18,12 @@ public class StagePanel_Personal : MonoBehaviour
 		List<FloorData> floorList = CsvDataManager.floorDatasByType [TypeManager.FloorType.Floor_Single];
 		// Clearing first keeps repeated Init calls from stacking duplicate items.
 		itemRoot.DeleteAllChild ();
-		foreach (FloorData m_floorData in floorList) {
+		foreach (FloorData floorData in floorList) {
 			GameObject g = Instantiate (floorItemPrefab, itemRoot) as GameObject;
 			g.transform.localScale = Vector3.one;
-			g.name = m_floorData.id.ToString();
+			g.name = floorData.id.ToString();
 			FloorItem fi = g.GetComponent<FloorItem>();
-			fi.Init (m_floorData);
+			fi.Init (floorData);
 		}
 		// The highlight is sent in group 3 after all floor items exist.
 		Evt<int,int>.Dispatch("EVT_GROUP_BUTTONS",Utils.GROUP_BUTTON_FLOOR_SELECT,GameUI.curFloorData.id );

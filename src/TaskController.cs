@@ -214,7 +214,7 @@ public class TaskController : MonoBehaviour
     /// </summary>
     public static void ResetRefreshTaskData()
     {
-        long _StartSaveTime = -1;
+        long freeRefreshStartTime = -1;
         //第1栏任务可刷新
         if (TaskRefreshTimeOut(1))
         {
@@ -223,7 +223,7 @@ public class TaskController : MonoBehaviour
             // their refresh times. That way slot 3 does not count down while no quest was held.
             if (GetTaskData(2).IsDataNull())
             {
-                _StartSaveTime = GetTaskDataRefreshTime(1);
+                freeRefreshStartTime = GetTaskDataRefreshTime(1);
             }
             RandomTask(1);
             Evt.Dispatch("EVT_TASK_ITEM_REFRESH_DATA");
@@ -232,25 +232,25 @@ public class TaskController : MonoBehaviour
         if (TaskRefreshTimeOut(2))
         {
             autoShowTaskInStage = true;
-            if (_StartSaveTime > 0 || GetTaskData(1).IsDataNull())
+            if (freeRefreshStartTime > 0 || GetTaskData(1).IsDataNull())
             {
-                if (_StartSaveTime > 0)
+                if (freeRefreshStartTime > 0)
                 {
-                    _StartSaveTime = GetTaskDataRefreshTime(2) > _StartSaveTime ? GetTaskDataRefreshTime(2) : _StartSaveTime;
+                    freeRefreshStartTime = GetTaskDataRefreshTime(2) > freeRefreshStartTime ? GetTaskDataRefreshTime(2) : freeRefreshStartTime;
                 }
                 else
                 {
-                    _StartSaveTime = GetTaskDataRefreshTime(2);
+                    freeRefreshStartTime = GetTaskDataRefreshTime(2);
                 }
             }
             RandomTask(2);
             Evt.Dispatch("EVT_TASK_ITEM_REFRESH_DATA");
         }
         // 免费任务刷新冷却时间刷新
-        if (_StartSaveTime > 0)
+        if (freeRefreshStartTime > 0)
         {
             // Only reached when an empty-pair refresh happened in this call.
-            SaveTaskDataRefreshTime(3, _StartSaveTime + refreshInterval);
+            SaveTaskDataRefreshTime(3, freeRefreshStartTime + refreshInterval);
         }
         //免费任务可刷新
         if (TaskRefreshTimeOut(3))
@@ -290,17 +290,17 @@ public class TaskController : MonoBehaviour
     public static void RandomTask(int taskIndex)
     {
         // 选出一关
-        int mapId = 0;
+        int mapIndex = 0;
         if (GuideManager.GetAllGuideFinish())
         {
             int mapCount = GameUI.unlockedStage[0];
             // The result is an index into the map reward table, from 0 to unlockedStage[0] - 1,
             // not a map id. The id comes from the table row.
-            mapId = UnityEngine.Random.Range(0, mapCount);
+            mapIndex = UnityEngine.Random.Range(0, mapCount);
         }
         else
         {
-            mapId = GameUI.unlockedStage[0] - 1;
+            mapIndex = GameUI.unlockedStage[0] - 1;
         }
 
         // 选出任务类型  1 为击杀任务  0 不受伤
@@ -310,7 +310,7 @@ public class TaskController : MonoBehaviour
         // 选出奖励类型
         InfoType.ItemType rewardType = UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f ? InfoType.ItemType.Item_coin : InfoType.ItemType.Item_energy;
         // 设定奖励
-        TaskRewardData_Map taskRewardData_Map = CsvDataManager.taskRewardData_maps[mapId];
+        TaskRewardData_Map taskRewardData_Map = CsvDataManager.taskRewardData_maps[mapIndex];
         TaskRewardData_Type taskRewardData_Type = CsvDataManager.taskRewardData_types[index];
 
         // 判定 在进行的任务中没有相同任务
