@@ -51,7 +51,7 @@ public class QRCodeController : MonoBehaviour
         popupRoot.SetActive(false);
 
         ShowQRCode = false;
-        GameUI.GetInstance().menuLoad.SetToShow(true, false); ;
+        GameUI.GetInstance().menuLoad.SetToShow(true, false);
         GameUI.setState(GameUI.ST_TITLE);
     }
 }

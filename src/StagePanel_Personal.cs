@@ -19,7 +19,7 @@ public class StagePanel_Personal : MonoBehaviour
 		// Clearing first keeps repeated Init calls from stacking duplicate items.
 		itemRoot.DeleteAllChild ();
 		foreach (FloorData floorData in floorList) {
-			GameObject g = Instantiate (floorItemPrefab, itemRoot) as GameObject;
+			GameObject g = Instantiate (floorItemPrefab, itemRoot);
 			g.transform.localScale = Vector3.one;
 			g.name = floorData.id.ToString();
 			FloorItem fi = g.GetComponent<FloorItem>();

@@ -29,7 +29,7 @@ public class TalentLevelLsitItem : MonoBehaviour
 		txtUnlockLevel.text = string.Format(Utils.GetStringFromLanguage("Format_lv"), unLockPlayerLevel);
 		foreach (TalentData talentData in talentDatas)
 		{
-			GameObject go = Instantiate(talentItemPrefab, itemRoot) as GameObject;
+			GameObject go = Instantiate(talentItemPrefab, itemRoot);
 			go.transform.localScale = Vector3.one;
 			go.name = talentData.talentID.ToString();
 			int talentId = talentData.talentID;

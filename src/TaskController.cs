@@ -94,8 +94,7 @@ public class TaskController : MonoBehaviour
         showFlag = true;
         taskRoot.SetActive(true);
         noMoneyInfoRoot.SetActive(false);
-        EvtDelegate fp = new EvtDelegate(SetTask);
-        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", fp);
+        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", new EvtDelegate(SetTask));
 
         SetTask();
 
@@ -128,8 +127,7 @@ public class TaskController : MonoBehaviour
         showFlag = true;
         taskRoot.SetActive(true);
         noMoneyInfoRoot.SetActive(false);
-        EvtDelegate fp = new EvtDelegate(SetTask);
-        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", fp);
+        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", new EvtDelegate(SetTask));
 
         SetTask();
 
@@ -160,10 +158,9 @@ public class TaskController : MonoBehaviour
     {
         showFlag = false;
         taskRoot.SetActive(false);
-        EvtDelegate fp = new EvtDelegate(SetTask);
         // A new delegate on the same method and target compares equal, so this removes the handler
         // added in Show or ShowInGame.
-        EvtBase<EvtDelegate>.Unregister("EVT_TASK_ITEM_REFRESH_DATA", fp);
+        EvtBase<EvtDelegate>.Unregister("EVT_TASK_ITEM_REFRESH_DATA", new EvtDelegate(SetTask));
         GameUI.blockButtonCount = 30;
     }
     public void HideInfo()
@@ -377,7 +374,6 @@ public class TaskController : MonoBehaviour
     public static void ClearTaskData(int taskIndex)
     {
         TaskData taskData = new TaskData();
-        string saveHead = TaskDataSave + taskIndex;
         taskData.taskType = TypeManager.TaskType.Task_None;
         taskData.mapId = 0;
         taskData.rewardType = InfoType.ItemType.Item_None;
@@ -413,15 +409,14 @@ public class TaskController : MonoBehaviour
     public static void ClearTaskDataRefreshTime(int taskIndex)
     {
         string saveHead = TaskDataSave + taskIndex;
-        PlayerPrefs.SetString(saveHead + "REFRESHTIME", 0 + "");
+        PlayerPrefs.SetString(saveHead + "REFRESHTIME", "0");
         PlayerPrefs.Save();
     }
 
     public static long GetTaskDataRefreshTime(int taskIndex)
     {
         string saveHead = TaskDataSave + taskIndex;
-        long refreshTime = long.Parse(PlayerPrefs.GetString(saveHead + "REFRESHTIME", "0"));
-        return refreshTime;
+        return long.Parse(PlayerPrefs.GetString(saveHead + "REFRESHTIME", "0"));
     }
 
     public static long GetTaskRefreshTimeCountDown(int taskIndex)
@@ -683,8 +678,7 @@ public class TaskController : MonoBehaviour
     public static int GetEnermyKillCountFromePrefs(int mapID)
     {
         string saveHead = "DATA_TASK_ENERMY_COUNT" + mapID;
-        int enermyKillCount = PlayerPrefs.GetInt(saveHead, 0);
-        return enermyKillCount;
+        return PlayerPrefs.GetInt(saveHead, 0);
     }
 
     public static int GetEnermyKillCount(int mapID)

@@ -85,7 +85,7 @@ public class TopBarController : MonoBehaviour
 			if (second > 0) {
 				txtEnergyTime.text = string.Format ("<color=#ffffff>{0}</color>" ,Utils.TimeFormat (TimeManager.GetCountDown_AutoGetEnergy (),false));
 			} else {
-				txtEnergyTime.text = string.Format ("体力已满");
+				txtEnergyTime.text = "体力已满";
 			}
 
 		} else {
@@ -95,7 +95,7 @@ public class TopBarController : MonoBehaviour
 				txtEnergyTime.gameObject.SetActive (true);
 				long second = TimeManager.GetCountDown_EnergyNoCost ();
 				if (second > 0) {
-					txtEnergyTime.text = string.Format ("<color=#00ff00>{0}</color>" ,Utils.TimeFormat (TimeManager.GetCountDown_EnergyNoCost (),false), true);
+					txtEnergyTime.text = string.Format ("<color=#00ff00>{0}</color>" ,Utils.TimeFormat (TimeManager.GetCountDown_EnergyNoCost (),false));
 				} else {
 					txtEnergyTime.text = string.Empty;
 				}
