@@ -30,7 +30,7 @@ public class TaskController : MonoBehaviour
             // Seconds of cooldown: 900 minus 60 for each unit of the cooldown parameter. A
             // parameter of 5 gives 600 s. A zero interval makes any empty slot with a nonzero
             // refresh time refresh at once.
-            return (60 * 15 - 60 * (int)(DataManager.GetParamScale(TypeManager.paramType.Param_TaskCoolDown, false, true))); //15分钟刷新所有任务
+            return (Utils.Task_Refresh_Time - 60 * (int)(DataManager.GetParamScale(TypeManager.paramType.Param_TaskCoolDown, false, true))); //15分钟刷新所有任务
         }
     }
 
@@ -94,8 +94,7 @@ public class TaskController : MonoBehaviour
         showFlag = true;
         taskRoot.SetActive(true);
         noMoneyInfoRoot.SetActive(false);
-        EvtDelegate fp = new EvtDelegate(SetTask);
-        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", fp);
+        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", new EvtDelegate(SetTask));
 
         SetTask();
 
@@ -128,8 +127,7 @@ public class TaskController : MonoBehaviour
         showFlag = true;
         taskRoot.SetActive(true);
         noMoneyInfoRoot.SetActive(false);
-        EvtDelegate fp = new EvtDelegate(SetTask);
-        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", fp);
+        EvtBase<EvtDelegate>.Register("EVT_TASK_ITEM_REFRESH_DATA", new EvtDelegate(SetTask));
 
         SetTask();
 
@@ -160,10 +158,9 @@ public class TaskController : MonoBehaviour
     {
         showFlag = false;
         taskRoot.SetActive(false);
-        EvtDelegate fp = new EvtDelegate(SetTask);
         // A new delegate on the same method and target compares equal, so this removes the handler
         // added in Show or ShowInGame.
-        EvtBase<EvtDelegate>.Unregister("EVT_TASK_ITEM_REFRESH_DATA", fp);
+        EvtBase<EvtDelegate>.Unregister("EVT_TASK_ITEM_REFRESH_DATA", new EvtDelegate(SetTask));
         GameUI.blockButtonCount = 30;
     }
     public void HideInfo()
@@ -214,7 +211,7 @@ public class TaskController : MonoBehaviour
     /// </summary>
     public static void ResetRefreshTaskData()
     {
-        long _StartSaveTime = -1;
+        long freeRefreshStartTime = -1;
         //第1栏任务可刷新
         if (TaskRefreshTimeOut(1))
         {
@@ -223,7 +220,7 @@ public class TaskController : MonoBehaviour
             // their refresh times. That way slot 3 does not count down while no quest was held.
             if (GetTaskData(2).IsDataNull())
             {
-                _StartSaveTime = GetTaskDataRefreshTime(1);
+                freeRefreshStartTime = GetTaskDataRefreshTime(1);
             }
             RandomTask(1);
             Evt.Dispatch("EVT_TASK_ITEM_REFRESH_DATA");
@@ -232,25 +229,25 @@ public class TaskController : MonoBehaviour
         if (TaskRefreshTimeOut(2))
         {
             autoShowTaskInStage = true;
-            if (_StartSaveTime > 0 || GetTaskData(1).IsDataNull())
+            if (freeRefreshStartTime > 0 || GetTaskData(1).IsDataNull())
             {
-                if (_StartSaveTime > 0)
+                if (freeRefreshStartTime > 0)
                 {
-                    _StartSaveTime = GetTaskDataRefreshTime(2) > _StartSaveTime ? GetTaskDataRefreshTime(2) : _StartSaveTime;
+                    freeRefreshStartTime = GetTaskDataRefreshTime(2) > freeRefreshStartTime ? GetTaskDataRefreshTime(2) : freeRefreshStartTime;
                 }
                 else
                 {
-                    _StartSaveTime = GetTaskDataRefreshTime(2);
+                    freeRefreshStartTime = GetTaskDataRefreshTime(2);
                 }
             }
             RandomTask(2);
             Evt.Dispatch("EVT_TASK_ITEM_REFRESH_DATA");
         }
         // 免费任务刷新冷却时间刷新
-        if (_StartSaveTime > 0)
+        if (freeRefreshStartTime > 0)
         {
             // Only reached when an empty-pair refresh happened in this call.
-            SaveTaskDataRefreshTime(3, _StartSaveTime + refreshInterval);
+            SaveTaskDataRefreshTime(3, freeRefreshStartTime + refreshInterval);
         }
         //免费任务可刷新
         if (TaskRefreshTimeOut(3))
@@ -290,17 +287,17 @@ public class TaskController : MonoBehaviour
     public static void RandomTask(int taskIndex)
     {
         // 选出一关
-        int mapId = 0;
+        int mapIndex = 0;
         if (GuideManager.GetAllGuideFinish())
         {
             int mapCount = GameUI.unlockedStage[0];
             // The result is an index into the map reward table, from 0 to unlockedStage[0] - 1,
             // not a map id. The id comes from the table row.
-            mapId = UnityEngine.Random.Range(0, mapCount);
+            mapIndex = UnityEngine.Random.Range(0, mapCount);
         }
         else
         {
-            mapId = GameUI.unlockedStage[0] - 1;
+            mapIndex = GameUI.unlockedStage[0] - 1;
         }
 
         // 选出任务类型  1 为击杀任务  0 不受伤
@@ -310,7 +307,7 @@ public class TaskController : MonoBehaviour
         // 选出奖励类型
         InfoType.ItemType rewardType = UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f ? InfoType.ItemType.Item_coin : InfoType.ItemType.Item_energy;
         // 设定奖励
-        TaskRewardData_Map taskRewardData_Map = CsvDataManager.taskRewardData_maps[mapId];
+        TaskRewardData_Map taskRewardData_Map = CsvDataManager.taskRewardData_maps[mapIndex];
         TaskRewardData_Type taskRewardData_Type = CsvDataManager.taskRewardData_types[index];
 
         // 判定 在进行的任务中没有相同任务
@@ -377,7 +374,6 @@ public class TaskController : MonoBehaviour
     public static void ClearTaskData(int taskIndex)
     {
         TaskData taskData = new TaskData();
-        string saveHead = TaskDataSave + taskIndex;
         taskData.taskType = TypeManager.TaskType.Task_None;
         taskData.mapId = 0;
         taskData.rewardType = InfoType.ItemType.Item_None;
@@ -413,15 +409,14 @@ public class TaskController : MonoBehaviour
     public static void ClearTaskDataRefreshTime(int taskIndex)
     {
         string saveHead = TaskDataSave + taskIndex;
-        PlayerPrefs.SetString(saveHead + "REFRESHTIME", 0 + "");
+        PlayerPrefs.SetString(saveHead + "REFRESHTIME", "0");
         PlayerPrefs.Save();
     }
 
     public static long GetTaskDataRefreshTime(int taskIndex)
     {
         string saveHead = TaskDataSave + taskIndex;
-        long refreshTime = long.Parse(PlayerPrefs.GetString(saveHead + "REFRESHTIME", "0"));
-        return refreshTime;
+        return long.Parse(PlayerPrefs.GetString(saveHead + "REFRESHTIME", "0"));
     }
 
     public static long GetTaskRefreshTimeCountDown(int taskIndex)
@@ -621,7 +616,7 @@ public class TaskController : MonoBehaviour
             // Adds one frame's deltaTime each time a no-damage check arrives for this slot, and
             // finishes at 20 s. The 20 matches the value shown in taskDesc.
             noDamageTimeCount += Time.deltaTime;
-            if (noDamageTimeCount >= 20)
+            if (noDamageTimeCount >= Utils.TASK_NO_DAMAGE_TIME)
             {
                 Evt<TaskData>.Dispatch("EVT_TASK_GAME_CHECK_FINISH", _taskData);
                 FinishTask(taskIndex);
@@ -637,7 +632,7 @@ public class TaskController : MonoBehaviour
         {
             SaveEnermyKillCountData();
             // 100 kills on the map finish the quest. The same 100 is shown in taskDesc.
-            if (enemyKillCount[_taskData.mapId] >= 100)
+            if (enemyKillCount[_taskData.mapId] >= Utils.Task_KILL_ENERMY_COUNT)
             {
                 Evt<TaskData>.Dispatch("EVT_TASK_GAME_CHECK_FINISH", _taskData);
                 FinishTask(taskIndex);
@@ -683,8 +678,7 @@ public class TaskController : MonoBehaviour
     public static int GetEnermyKillCountFromePrefs(int mapID)
     {
         string saveHead = "DATA_TASK_ENERMY_COUNT" + mapID;
-        int enermyKillCount = PlayerPrefs.GetInt(saveHead, 0);
-        return enermyKillCount;
+        return PlayerPrefs.GetInt(saveHead, 0);
     }
 
     public static int GetEnermyKillCount(int mapID)
@@ -728,11 +722,11 @@ public class TaskData
             string desc = ScriptLocalization.Get(taskType + "");
             if (taskType == TypeManager.TaskType.Task_NoDamage)
             {
-                desc = string.Format(desc, mapId, 20);
+                desc = string.Format(desc, mapId, Utils.TASK_NO_DAMAGE_TIME);
             }
             else if (taskType == TypeManager.TaskType.Task_KillEnermy)
             {
-                desc = string.Format(desc, mapId, TaskController.GetEnermyKillCount(mapId), 100);
+                desc = string.Format(desc, mapId, TaskController.GetEnermyKillCount(mapId), Utils.Task_KILL_ENERMY_COUNT);
             }
             else if (taskType == TypeManager.TaskType.Task_PassLevel)
             {
