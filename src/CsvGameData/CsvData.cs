@@ -62,18 +62,18 @@ namespace CsvGameData
             int csvCols = csvFieldNames.Length;
 
             T targetCls = null;
-            Type keyType = null;
-            string line00 = null;
+            Type recordType = null;
+            string dataLine = null;
 
             for (int i = 1; i < effectiveLines.Count; i++)
             {
-                line00 = effectiveLines[i];
+                dataLine = effectiveLines[i];
                 targetCls = new T();
-                keyType = targetCls.GetType();
+                recordType = targetCls.GetType();
 
                 // contents may be null. Every cell then fails inside the try, and the record is
                 // still added with default values.
-                string[] contents = GetContent(line00, csvCols);
+                string[] contents = GetContent(dataLine, csvCols);
 
 
                 for (int j = 0; j < csvFieldNames.Length; j++)
@@ -83,7 +83,7 @@ namespace CsvGameData
                         // An unknown header gives a null FieldInfo, which throws and is logged.
                         // Fields of types not listed below are left at their defaults without any
                         // log.
-                        FieldInfo info = keyType.GetField(csvFieldNames[j]);
+                        FieldInfo info = recordType.GetField(csvFieldNames[j]);
                         switch (info.FieldType.ToString())
                         {
                             case "System.Int32":
@@ -147,22 +147,22 @@ namespace CsvGameData
         {
             // Counts quotes that are not preceded by a backslash. An odd count means the quotes
             // are unbalanced.
-            int num = 0;
+            int quoteCount = 0;
             for (int i = 0; i < dataLine.Length; i++)
             {
                 if (dataLine[i] == '"')
                 {
                     if (i == 0 || dataLine[i - 1] != '\\')
                     {
-                        num++;
+                        quoteCount++;
                     }
                 }
             }
-            bool flag = false;
-            if (num % 2 == 1)
-                flag = true;
+            bool isOdd = false;
+            if (quoteCount % 2 == 1)
+                isOdd = true;
 
-            return flag;
+            return isOdd;
         }
 
 
@@ -194,13 +194,13 @@ namespace CsvGameData
         //得到字符串中的引号数量
         private static int GetQuotaNum(string dataLine)
         {
-            int num = 0;
+            int quoteCount = 0;
             for (int i = 0; i < dataLine.Length; i++)
             {
                 if (dataLine[i] == '"')
-                    num++;
+                    quoteCount++;
             }
-            return num;
+            return quoteCount;
         }
 
 
