@@ -171,16 +171,14 @@ namespace CsvGameData
         {
             // Requires a non-empty string. Callers pass pieces with an odd quote count or of two
             // characters or more.
-            bool flag = (dataLine[0] == '"');
-            return flag;
+            return dataLine[0] == '"';
         }
 
         //判断字符串是不是以引号结束
         private static bool IfEndWithQuota(string dataLine)
         {
             // An empty piece, as between two commas, does not end with a quote.
-            bool flag = dataLine.Length > 0 && dataLine[dataLine.Length - 1] == '"';
-            return flag;
+            return dataLine.Length > 0 && dataLine[dataLine.Length - 1] == '"';
         }
 
         // A piece quoted on both sides, as "x", loses its quotes; any other piece is kept.
