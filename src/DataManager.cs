@@ -117,25 +117,25 @@ public class DataManager : MonoBehaviour
         float paramFinal = 0;
         float petPassiveScale = 0;//宠物被动加成
         float petTalentScale = 0;//专精加成
-        int flag = isAddition ? 1 : -1;
+        int sign = isAddition ? 1 : -1;
 
         if (!isPercentScale)
         {
             //百分比加成
             if (pet_params.TryGetValue((int)pType, out petPassiveScale))
-                paramFinal += petPassiveScale *= flag;
+                paramFinal += petPassiveScale *= sign;
             if (talent_Params.TryGetValue(pType, out petTalentScale))
-                paramFinal += petTalentScale *= flag;
+                paramFinal += petTalentScale *= sign;
         }
         else
         {
             paramFinal = 1;
             if (pet_params.TryGetValue((int)pType, out petPassiveScale))
             {
-                paramFinal *= 1 + petPassiveScale * flag;
+                paramFinal *= 1 + petPassiveScale * sign;
             }
             if (talent_Params.TryGetValue(pType, out petTalentScale))
-                paramFinal *= 1 + petTalentScale * flag;
+                paramFinal *= 1 + petTalentScale * sign;
         }
         return paramFinal;
     }
