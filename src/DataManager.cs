@@ -85,8 +85,7 @@ public class DataManager : MonoBehaviour
         float paramFinal = 6f;
         if (DataManager.talent_Params.TryGetValue(TypeManager.paramType.Param_PickupRange, out petTalentScale))
             paramFinal += petTalentScale;//计算角色专精
-        // The pet passive here is read under type id 10.
-        if (DataManager.pet_params.TryGetValue(10, out petPassiveScale))
+        if (DataManager.pet_params.TryGetValue((int)TypeManager.paramType.Param_PickupRange, out petPassiveScale))
             paramFinal *= 1 + petPassiveScale;//计算宠物被动
         return paramFinal;
     }
@@ -96,12 +95,11 @@ public class DataManager : MonoBehaviour
         //计算武器冷却
         float petPassiveScale = 0;//宠物被动加成
         float petTalentScale = 0;//专精加成
-        // Result = (base - talent) * (1 - pet). A base of 10, talent 2 and pet 0.25 give 6. The
-        // pet value is read under type id 7.
+        // Result = (base - talent) * (1 - pet). A base of 10, talent 2 and pet 0.25 give 6.
         float paramFinal = Utils.AUTO_GET_AMMO_COOLDOWN;
         if (talent_Params.TryGetValue(TypeManager.paramType.Param_WeaponCoolDown, out petTalentScale))
             paramFinal -= petTalentScale;//计算角色专精
-        if (pet_params.TryGetValue(7, out petPassiveScale))
+        if (pet_params.TryGetValue((int)TypeManager.paramType.Param_WeaponCoolDown, out petPassiveScale))
             paramFinal *= 1 - petPassiveScale;//计算宠物被动
         return paramFinal;
     }
@@ -231,7 +229,7 @@ public class DataManager : MonoBehaviour
         {
             if (GameUI.unlockedPet[petData.id])
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < Utils.pet_Max_SkillNum; i++)
                 {
                     // Each unlocked pet adds all five of its skill contributions. Several pets or
                     // skills sharing a type id stack.
@@ -447,7 +445,7 @@ public class DataManager : MonoBehaviour
             //2点到21点为白天
             if (TimeManager.curDateTime.Hour >= 2 && TimeManager.curDateTime.Hour <= 21)
             {
-                if ((int)boxTimes[3] == 0)
+                if (boxTimes[3] == TypeManager.BoxType.Box_None)
                 {
                     rateSimpleC = 0.7f;
                 }
@@ -458,7 +456,7 @@ public class DataManager : MonoBehaviour
             }
             else
             {
-                if ((int)boxTimes[3] == 0)
+                if (boxTimes[3] == TypeManager.BoxType.Box_None)
                 {
                     rateSimpleC = 0f;
                     if (timeGreatGuarantee)
@@ -477,7 +475,7 @@ public class DataManager : MonoBehaviour
             //2点到21点为白天
             if (TimeManager.curDateTime.Hour >= 2 && TimeManager.curDateTime.Hour <= 21)
             {
-                if ((int)boxTimes[3] == 0)
+                if (boxTimes[3] == TypeManager.BoxType.Box_None)
                 {
                     rateSimpleC = 0.9f;
                 }
@@ -488,7 +486,7 @@ public class DataManager : MonoBehaviour
             }
             else
             {
-                if ((int)boxTimes[3] == 0)
+                if (boxTimes[3] == TypeManager.BoxType.Box_None)
                 {
                     rateSimpleC = 0.2f;
                     if (timeGreatGuarantee)
@@ -527,7 +525,7 @@ public class DataManager : MonoBehaviour
         // still spawned and reported but not stored.
         for (int i = 0; i < 4; i++)
         {
-            if ((int)boxTimes[i] == 0)
+            if (boxTimes[i] == TypeManager.BoxType.Box_None)
             {
                 if (getBoxSimple)
                 {
@@ -550,9 +548,7 @@ public class DataManager : MonoBehaviour
     {
         //获取的是金箱！
         boxTimes[0] = TypeManager.BoxType.Box_Time_Great;
-        // The raw 2 written here must equal (int)Box_Time_Great, or the reload in LoadData gives
-        // another type.
-        PlayerPrefs.SetInt("DATA_BOX_TYPE_TIME" + 0, 2);
+        PlayerPrefs.SetInt("DATA_BOX_TYPE_TIME" + 0, (int)TypeManager.BoxType.Box_Time_Great);
         PlayerPrefs.Save();
 
         EventCollection.EventSend_Count(21);
@@ -770,7 +766,7 @@ public class DataManager : MonoBehaviour
     public static void PetUpgrade(int petId, int levelAdd)
     {
         PetData petData = CsvDataManager.petDatas.Find(o => o.id == petId);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Utils.pet_Max_SkillNum; i++)
         {
             // The pet's contributions are taken out before the level changes and added back after,
             // so pet_params stays the sum for current levels. Reordering these steps would leave
@@ -785,7 +781,7 @@ public class DataManager : MonoBehaviour
         PlayerPrefs.SetInt("DATA_PET_LEVELS" + petId, pet_Levels[petId]);
         PlayerPrefs.Save();
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < Utils.pet_Max_SkillNum; i++)
         {
             pet_params[petData.GetSkillType(i)] += petData.GetSkillParamFinal(i);
             pet_Params_display[petData.GetSkillType(i)] += petData.GetSkillParamFinalDisplay(i);
@@ -1112,11 +1108,11 @@ public class DataManager : MonoBehaviour
         {
             // A boss gives 1 + bossScale. Other enemies give 0.15 + enemyScale, so 0.05 with a
             // talent bonus of 0.1 gives 0.3.
-            scaleStage = 1 + CsvDataManager.floorDatas.Find(o => o.FloorType == floorType && o.floorId == hardId).petFragmentBossScale;
+            scaleStage = Utils.Pet_Fragments_Boss_Scale_Base + CsvDataManager.floorDatas.Find(o => o.FloorType == floorType && o.floorId == hardId).petFragmentBossScale;
         }
         else
         {
-            scaleStage = .15f + CsvDataManager.floorDatas.Find(o => o.FloorType == floorType && o.floorId == hardId).petFragmentEnemyScale;
+            scaleStage = Utils.Pet_Fragments_Enemy_Scale_Base + CsvDataManager.floorDatas.Find(o => o.FloorType == floorType && o.floorId == hardId).petFragmentEnemyScale;
         }
 
         //专精加成_碎片
