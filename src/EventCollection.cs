@@ -78,7 +78,7 @@ public class EventCollection : MonoBehaviour {
         System.DateTime currentTime = System.DateTime.Now;
         // ToShortDateString follows the device's current culture, so the "Date" value's order and
         // separators vary by locale, e.g. "6/6/2015" or "2015/6/6".
-        string data = currentTime.ToShortDateString().ToString();
+        string data = currentTime.ToShortDateString();
         AndroidInfo.instance.EventCollection_Custom(index, "Date", data, string.Empty, string.Empty, string.Empty, string.Empty);
         if (showEventLog)
         {

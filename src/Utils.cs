@@ -192,7 +192,7 @@ public class Utils : MonoBehaviour
         // There is no rounding, so float products can print long fractions. For example, 0.25
         // gives "25%".
         float iPercent = num * 100;
-        string per = string.Format( "{0}%".ToString() , iPercent);
+        string per = string.Format( "{0}%" , iPercent);
         return per;
     }
 
