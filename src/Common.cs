@@ -165,11 +165,11 @@ public class Common : MonoBehaviour {
     }
 
     // A revive is being bought for the player (or, false, no longer): its token waits meanwhile.
-    public void sendRevive(Player player, bool flag) {
+    public void sendRevive(Player player, bool reviving) {
         string id = player.objectID;
         StartCoroutine(receive(() => {
             Pickup token = respawnOf(id);
-            if (token) token.respawn_ReviveFlag = flag;
+            if (token) token.respawn_ReviveFlag = reviving;
         }));
     }
 
