@@ -81,8 +81,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return false;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_showMoreGame);
-			return b;
+			return AndroidIns.Call<bool>(m_fun_showMoreGame);
 		}
 	}
 
@@ -92,9 +91,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return false;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_showAbout);
-			
-			return b;
+			return AndroidIns.Call<bool>(m_fun_showAbout);
 		}
 	}
 
@@ -115,9 +112,7 @@ public class AndroidInfo : MonoBehaviour {
 				return defaultMsg;
 			}
 
-			string msg = AndroidIns.Call<string>(m_fun_aboutGameMsg);
-			
-			return msg;
+			return AndroidIns.Call<string>(m_fun_aboutGameMsg);
 		}
 	}
 
@@ -127,9 +122,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return false;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_quitGameFlag);
-			
-			return b;
+			return AndroidIns.Call<bool>(m_fun_quitGameFlag);
 		}
 	}
 
@@ -139,9 +132,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return false;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_ChapingAdvertFlag);
-			
-			return b;
+			return AndroidIns.Call<bool>(m_fun_ChapingAdvertFlag);
 		}
 	}
 	public bool VedioAdvertFlag
@@ -150,9 +141,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return false;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_VedioAdvertFlag);
-			
-			return b;
+			return AndroidIns.Call<bool>(m_fun_VedioAdvertFlag);
 		}
 	}
 
@@ -209,9 +198,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return false;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_TVFlag);
-			
-			return b;
+			return AndroidIns.Call<bool>(m_fun_TVFlag);
 		}
 	}
 
@@ -223,9 +210,7 @@ public class AndroidInfo : MonoBehaviour {
 			if(!GameUI.exportProFlag){
 				return true;
 			}
-			bool b = AndroidIns.Call<bool>(m_fun_DebugFlag);
-			
-			return b;
+			return AndroidIns.Call<bool>(m_fun_DebugFlag);
 		}
 	}
 
