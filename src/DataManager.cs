@@ -79,12 +79,12 @@ public class DataManager : MonoBehaviour
     {
         //计算道具获取范围
         float petPassiveScale = 0;//宠物被动加成
-        float petTalentScale = 0;//专精加成
+        float talentScale = 0;//专精加成
         // The talent bonus is added before the pet factor, so the pet bonus also scales it. A
         // talent of 1 and a pet of 0.2 give (6 + 1) * 1.2 = 8.4.
         float paramFinal = 6f;
-        if (DataManager.talent_Params.TryGetValue(TypeManager.paramType.Param_PickupRange, out petTalentScale))
-            paramFinal += petTalentScale;//计算角色专精
+        if (DataManager.talent_Params.TryGetValue(TypeManager.paramType.Param_PickupRange, out talentScale))
+            paramFinal += talentScale;//计算角色专精
         if (DataManager.pet_params.TryGetValue((int)TypeManager.paramType.Param_PickupRange, out petPassiveScale))
             paramFinal *= 1 + petPassiveScale;//计算宠物被动
         return paramFinal;
@@ -94,11 +94,11 @@ public class DataManager : MonoBehaviour
     {
         //计算武器冷却
         float petPassiveScale = 0;//宠物被动加成
-        float petTalentScale = 0;//专精加成
+        float talentScale = 0;//专精加成
         // Result = (base - talent) * (1 - pet). A base of 10, talent 2 and pet 0.25 give 6.
         float paramFinal = Utils.AUTO_GET_AMMO_COOLDOWN;
-        if (talent_Params.TryGetValue(TypeManager.paramType.Param_WeaponCoolDown, out petTalentScale))
-            paramFinal -= petTalentScale;//计算角色专精
+        if (talent_Params.TryGetValue(TypeManager.paramType.Param_WeaponCoolDown, out talentScale))
+            paramFinal -= talentScale;//计算角色专精
         if (pet_params.TryGetValue((int)TypeManager.paramType.Param_WeaponCoolDown, out petPassiveScale))
             paramFinal *= 1 - petPassiveScale;//计算宠物被动
         return paramFinal;
@@ -114,7 +114,7 @@ public class DataManager : MonoBehaviour
     {
         float paramFinal = 0;
         float petPassiveScale = 0;//宠物被动加成
-        float petTalentScale = 0;//专精加成
+        float talentScale = 0;//专精加成
         int sign = isAddition ? 1 : -1;
 
         if (!isPercentScale)
@@ -122,8 +122,8 @@ public class DataManager : MonoBehaviour
             //百分比加成
             if (pet_params.TryGetValue((int)pType, out petPassiveScale))
                 paramFinal += petPassiveScale *= sign;
-            if (talent_Params.TryGetValue(pType, out petTalentScale))
-                paramFinal += petTalentScale *= sign;
+            if (talent_Params.TryGetValue(pType, out talentScale))
+                paramFinal += talentScale *= sign;
         }
         else
         {
@@ -132,8 +132,8 @@ public class DataManager : MonoBehaviour
             {
                 paramFinal *= 1 + petPassiveScale * sign;
             }
-            if (talent_Params.TryGetValue(pType, out petTalentScale))
-                paramFinal *= 1 + petTalentScale * sign;
+            if (talent_Params.TryGetValue(pType, out talentScale))
+                paramFinal *= 1 + talentScale * sign;
         }
         return paramFinal;
     }
