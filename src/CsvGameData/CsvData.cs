@@ -62,18 +62,18 @@ namespace CsvGameData
             int csvCols = csvFieldNames.Length;
 
             T targetCls = null;
-            Type keyType = null;
-            string line00 = null;
+            Type recordType = null;
+            string dataLine = null;
 
             for (int i = 1; i < effectiveLines.Count; i++)
             {
-                line00 = effectiveLines[i];
+                dataLine = effectiveLines[i];
                 targetCls = new T();
-                keyType = targetCls.GetType();
+                recordType = targetCls.GetType();
 
                 // contents may be null. Every cell then fails inside the try, and the record is
                 // still added with default values.
-                string[] contents = GetContent(line00, csvCols);
+                string[] contents = GetContent(dataLine, csvCols);
 
 
                 for (int j = 0; j < csvFieldNames.Length; j++)
@@ -83,7 +83,7 @@ namespace CsvGameData
                         // An unknown header gives a null FieldInfo, which throws and is logged.
                         // Fields of types not listed below are left at their defaults without any
                         // log.
-                        FieldInfo info = keyType.GetField(csvFieldNames[j]);
+                        FieldInfo info = recordType.GetField(csvFieldNames[j]);
                         switch (info.FieldType.ToString())
                         {
                             case "System.Int32":
@@ -147,22 +147,22 @@ namespace CsvGameData
         {
             // Counts quotes that are not preceded by a backslash. An odd count means the quotes
             // are unbalanced.
-            int num = 0;
+            int quoteCount = 0;
             for (int i = 0; i < dataLine.Length; i++)
             {
                 if (dataLine[i] == '"')
                 {
                     if (i == 0 || dataLine[i - 1] != '\\')
                     {
-                        num++;
+                        quoteCount++;
                     }
                 }
             }
-            bool flag = false;
-            if (num % 2 == 1)
-                flag = true;
+            bool isOdd = false;
+            if (quoteCount % 2 == 1)
+                isOdd = true;
 
-            return flag;
+            return isOdd;
         }
 
 
@@ -171,16 +171,14 @@ namespace CsvGameData
         {
             // Requires a non-empty string. Callers pass pieces with an odd quote count or of two
             // characters or more.
-            bool flag = (dataLine[0] == '"');
-            return flag;
+            return dataLine[0] == '"';
         }
 
         //判断字符串是不是以引号结束
         private static bool IfEndWithQuota(string dataLine)
         {
             // An empty piece, as between two commas, does not end with a quote.
-            bool flag = dataLine.Length > 0 && dataLine[dataLine.Length - 1] == '"';
-            return flag;
+            return dataLine.Length > 0 && dataLine[dataLine.Length - 1] == '"';
         }
 
         // A piece quoted on both sides, as "x", loses its quotes; any other piece is kept.
@@ -194,13 +192,13 @@ namespace CsvGameData
         //得到字符串中的引号数量
         private static int GetQuotaNum(string dataLine)
         {
-            int num = 0;
+            int quoteCount = 0;
             for (int i = 0; i < dataLine.Length; i++)
             {
                 if (dataLine[i] == '"')
-                    num++;
+                    quoteCount++;
             }
-            return num;
+            return quoteCount;
         }
 
 
