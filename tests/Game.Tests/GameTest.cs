@@ -19,7 +19,7 @@ public abstract class GameTest : IDisposable
 		NewProcess();
 	}
 
-	/// <summary>As in a new process: the totals DataManager adds up on each load start empty, no guide step is showing, no bot room's hero (drawn at random) is left, the language is the first on offer.</summary>
+	/// <summary>As in a new process: the totals DataManager adds up on each load start empty, no toast is queued, no guide step is showing, no bot room's hero (drawn at random) is left, the language is the first on offer.</summary>
 	static void NewProcess()
 	{
 		DataManager.talent_maxLevels.Clear();
@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
 		DataManager.pet_Params_display.Clear();
 		DataManager.charTrialsEndTime.Clear();
 		DataManager.myTalentTotalCost = 0;
+		PopupToast.toastSchedule.Clear();
 		typeof(GuideManager).GetField("m_guiding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		RobotGameManager.charId = 0;
 		I2.Loc.LocalizationManager.CurrentLanguage = "English";

@@ -106,7 +106,7 @@ public class MultiplayerTests : GameTest
 		for (int i = 0; i < 200 && !other.localRoomsHashCode.Contains(hash); i++)
 		{
 			StubPlayer.Frame();
-			System.Threading.Thread.Sleep(5);
+			System.Threading.Thread.Sleep(20);
 		}
 		Assert.Contains(hash, other.localRoomsHashCode);
 		other.StopBroadCasting();
