@@ -35,8 +35,7 @@ public class FloorItem : MonoBehaviour
 
 	public void GroupButton(int groupId, int itemId)
 	{
-		// Only group 3 (floor buttons) is handled.
-		if (groupId != 3)
+		if (groupId != Utils.GROUP_BUTTON_FLOOR_SELECT)
 			return;
 		objSelected.SetActive(m_floorData.id == itemId);
 	}
@@ -52,7 +51,7 @@ public class FloorItem : MonoBehaviour
 		}
 		GameUI.SetCurFloorData(m_floorData);
 		GameUI.mapID = Mathf.Min(GameUI.unlockedStage[m_floorData.id], CsvDataManager.stageDatas.Count);
-		Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", 3, m_floorData.id);
+		Evt<int, int>.Dispatch("EVT_GROUP_BUTTONS", Utils.GROUP_BUTTON_FLOOR_SELECT, m_floorData.id);
 		// Dispatched after GameUI is updated, so the stage list reads the new floor and mapID.
 		Evt<FloorData, int>.Dispatch("EVT_STAGE_UPDATE", GameUI.curFloorData, GameUI.mapID);
 	}
