@@ -141,7 +141,8 @@ public class Common : MonoBehaviour {
         action();
     }
 
-    static Pickup respawnOf(string id) {
+    // The respawn token that waits for that player, or null.
+    public static Pickup respawnOf(string id) {
         foreach (DictionaryEntry de in MapManager.objectMap) {
             Pickup p = de.Value as Pickup;
             if (de.Key.ToString().Contains("respawn") && p && p.targetID == id) {

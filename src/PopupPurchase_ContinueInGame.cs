@@ -127,19 +127,11 @@ public class PopupPurchase_ContinueInGame : Popup
 			DataManager.UpdateContinues(-1);
 			Time.timeScale = 1f;
 			GameUI.msgBoxStatus = "continue";
-			Pickup pickup = null;
 			// The player's own respawn token is used, not the bot's or a teammate's.
-			foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
-			{
-				if (dictionaryEntry.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry.Value).targetID == Common.getMyPlayerID())
-				{
-					pickup = (Pickup)MapManager.objectMap[dictionaryEntry.Key.ToString()];
-					break;
-				}
-			}
+			Pickup pickup = Common.respawnOf(Common.getMyPlayerID());
 			// Firing the trigger with the player's own collider revives them as if they had walked
 			// onto their own respawn pickup.
-			if (pickup != null && Common.getMyPlayerID() == pickup.targetID)
+			if (pickup != null)
 			{
 				BoxCollider playerBox = Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true);
 				pickup.OnTriggerEnter(playerBox.GetComponent<Collider>());
@@ -151,16 +143,8 @@ public class PopupPurchase_ContinueInGame : Popup
 			DataManager.UpdateCoins(-this.m_curContinueCoins);
 			Time.timeScale = 1f;
 			GameUI.msgBoxStatus = "continue";
-			Pickup pickup = null;
-			foreach (DictionaryEntry dictionaryEntry in MapManager.objectMap)
-			{
-				if (dictionaryEntry.Key.ToString().Contains("respawn") && ((Pickup)dictionaryEntry.Value).targetID == Common.getMyPlayerID())
-				{
-					pickup = (Pickup)MapManager.objectMap[dictionaryEntry.Key.ToString()];
-					break;
-				}
-			}
-			if (pickup != null && Common.getMyPlayerID() == pickup.targetID)
+			Pickup pickup = Common.respawnOf(Common.getMyPlayerID());
+			if (pickup != null)
 			{
 				BoxCollider playerBox = Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true);
 				pickup.OnTriggerEnter(playerBox.GetComponent<Collider>());

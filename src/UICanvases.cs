@@ -1398,18 +1398,10 @@ public class UICanvases : MonoBehaviour
             GameUI.objOverlay.transform.Find("btnContinue_multi").gameObject.GetComponent<Button>().interactable = GameUI.myContinue > 0;
         }
 
-        Pickup respawn = null;
-        foreach (DictionaryEntry de in MapManager.objectMap)
+        Pickup respawn = Common.respawnOf(Common.getMyPlayerID());
+        if (respawn != null)
         {
-            if (de.Key.ToString().Contains("respawn"))
-            {
-                respawn = (Pickup)MapManager.objectMap[de.Key.ToString()] ;
-            }
-            if (respawn != null && Common.getMyPlayerID() == respawn.targetID)
-            {
-                respawn.OnTriggerEnter(Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true).GetComponent<Collider>());
-                break;
-            }
+            respawn.OnTriggerEnter(Player.GetMyPlayer().transform.GetComponentInChildren<BoxCollider>(true).GetComponent<Collider>());
         }
         GameUI.removeOverlay();
     }
