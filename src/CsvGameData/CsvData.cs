@@ -158,11 +158,7 @@ namespace CsvGameData
                     }
                 }
             }
-            bool isOdd = false;
-            if (quoteCount % 2 == 1)
-                isOdd = true;
-
-            return isOdd;
+            return quoteCount % 2 == 1;
         }
 
 
